@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class BgToScreen : MonoBehaviour
+{
+  private Transform tran;
+  private Vector3 value_v3;
+  private float rateX;
+  private float rateY;
+
+  /// <summary>
+  /// Scales against a 1920x1080 reference. At 1280x720 both rates are 0.667. The scale is
+  /// multiplied again on every enable.
+  /// </summary>
+  private void OnEnable()
+  {
+    tran = transform;
+    value_v3 = tran.localScale;
+    rateX = (float) Screen.width / 1920f;
+    rateY = (float) Screen.height / 1080f;
+    tran.localScale = new Vector3(value_v3.x * rateX, value_v3.y * rateY, 1f);
+  }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CheckDistance : MonoBehaviour
+{
+    #region[unity-api]
+    private void Awake()
+    {
+    }
+    // Use this for initialization
+    void Start()
+    {
+    }
+    // Update is called once per frame
+    void Update () {
+
+    }
+    #endregion
+}

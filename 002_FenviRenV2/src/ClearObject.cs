@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+public class ClearObject : MonoBehaviour
+{
+  /// <summary>
+  /// Destroy takes effect at the end of the frame, so the children still count until then.
+  /// </summary>
+  public static void ClearAll(Transform _transform)
+  {
+    foreach (Transform transform in _transform)
+      UnityEngine.Object.Destroy(transform.gameObject);
+  }
+
+  public static void Destroy(GameObject game)
+  {
+    UnityEngine.Object.Destroy(game);
+  }
+}

@@ -1,0 +1,125 @@
+using FenviRenV2.Data;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+namespace FenviRenV2.Engine
+{
+    public class ApplicationManager:MonoBehaviour
+    {
+        static Dictionary<string, float> config = new Dictionary<string, float>();
+
+        static Dictionary<string, string> settings = new Dictionary<string, string>();
+        static bool readSetting = false;
+        public static void SetSetting(string key,string value)
+        {
+            if(settings.ContainsKey(key))
+            {
+                settings[key] = value;
+            }
+            else
+            {
+                settings.Add(key, value);
+            }
+
+            string[] strs = new string[settings.Count];
+
+            int index = 0;
+            foreach (var item in settings)
+            {
+                strs[index] = item.Key + "=" + item.Value;
+                index++;
+            }
+
+            File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", strs);
+
+            EventCenter.Instance.Broadcast(EventType.App_onSettingChanged, null);
+        }
+
+        public static string GetSetting(string key)
+        {
+            if(!File.Exists(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt"))
+            {
+                settings.Add("3DMode", "红蓝眼镜（右蓝）");
+                settings.Add("Sound_BG","100");
+                settings.Add("Sound_Sound", "100");
+                string[] strs_ = new string[settings.Count];
+                int index_ = 0;
+                foreach (var item in settings)
+                {
+                    strs_[index_] = item.Key + "=" + item.Value;
+                    index_++;
+                }
+                File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", strs_);
+                readSetting = true;
+            }
+            if(!readSetting)
+            {
+                string[] strs = File.ReadAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt");
+                for (int i = 0; i < strs.Length; i++)
+                {
+                    if(!string.IsNullOrEmpty(strs[i]))
+                    {
+                        var kv = strs[i].Split('=');
+                        settings.Add(kv[0], kv[1]);
+                    }
+                }
+                readSetting = true;
+            }
+            
+            return settings[key];
+        }
+
+        public static float GetConfig(string key)
+        {
+
+            if(config.ContainsKey(key))
+            {
+                return config[key];
+            }
+            return -1;
+        }
+
+        public static string GetUpdateFilePath()
+        {
+            return Application.dataPath.Substring(0,Application.dataPath.LastIndexOf('/')) + "/application.ver";
+        }
+
+        public static string GetRootPath()
+        {
+            return Application.dataPath.Substring(0, Application.dataPath.LastIndexOf('/'));
+        }
+
+        public static void Quit()
+        {
+            AccountManager.LogOut();
+            Application.Quit();
+        }
+
+        public static string paltform = "windows";
+
+        public static int model
+        {
+            get
+            {
+                if(paltform == "windows")
+                {
+                    return 1;
+                }
+                else if(paltform == "android")
+                {
+                    return 2;
+                }
+                else if(paltform == "ios")
+                {
+                    return 3;
+                }
+                return 1;
+               
+            }
+        }
+
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Collections;
+using FenviRenV2.Engine;
+using UnityEngine.UI;
+namespace Games_sjjx_007
+{
+    /// <summary>
+    /// Switches material every 15 s with a random _Type of 0 or 1, and feeds _E every frame.
+    /// </summary>
+    public class BgAction : MonoBehaviour
+    {
+        public Material[] mat_group;
+        int k = 0;
+        TreatManager.AdjuectData checkData;
+        SpriteRenderer render;
+        public Text tex;
+        void Awake()
+        {
+            checkData = TreatManager.AdjustSetting("visualchack");
+            render = GetComponent<SpriteRenderer>();
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            StartCoroutine(ChangeMat());
+            FilePath.IsPLAY = true;
+        }
+        void Update()
+        {
+            tex.text = "E值是" + checkData.E;
+            if (checkData != null)
+            {
+                render.material.SetFloat("_E", checkData.E);
+            }
+        }
+        public IEnumerator ChangeMat()
+
+        {
+            // Wrapping only resets k and applies no material, so the last material stays for an
+            // extra 15 s. With 3 materials, the 4th round just waits.
+            if (k >= mat_group.Length)
+            {
+                k = 0;
+            }
+            else
+            {
+                GetComponent<SpriteRenderer>().material = mat_group[k];
+                int a = Random.Range(0, 2);
+                render.material.SetFloat("_Type", a);
+                k++;
+
+            }
+
+
+            yield return new WaitForSeconds(15);
+            // Restarts itself instead of looping, starting a fresh coroutine after each wait.
+            StartCoroutine(ChangeMat());
+        }
+    }
+
+}

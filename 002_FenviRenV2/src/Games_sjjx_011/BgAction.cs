@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using FenviRenV2.Engine;
+namespace Games_sjjx_011
+{
+    /// <summary>
+    /// Cycles the background through the materials every 15 seconds and passes the adjusted E value
+    /// to the shader.
+    /// </summary>
+    public class BgAction : MonoBehaviour
+    {
+        public Material[] mat_group;
+        int k;
+
+        TreatManager.AdjuectData checkData;
+        RawImage render;
+        public Text tex;
+        // Use this for initialization
+        void Awake()
+        {
+            checkData = TreatManager.AdjustSetting("visualchack");
+            render = GetComponent<RawImage>();
+        }
+        void Start()
+        {
+
+            StartCoroutine(ChangeMat());
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+            tex.text = "E值是" + checkData.E.ToString();
+            if (checkData != null)
+            {
+                render.material.SetFloat("_E", checkData.E);
+            }
+        }
+
+        public IEnumerator ChangeMat()
+        {
+            // On wrap-around only the index resets; the material stays the same for one more
+            // 15-second period.
+            if (k >= mat_group.Length)
+            {
+                k = 0;
+            }
+            else
+            {
+                GetComponent<RawImage>().material = mat_group[k];
+                k++;
+                // The upper bound is exclusive, so _Type is 0 or 1.
+                int type = Random.Range(0, 2);
+                render.material.SetFloat("_Type", type);
+            }
+            yield return new WaitForSeconds(15);
+            StartCoroutine(ChangeMat());
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class NewReplayGame : MonoBehaviour {
+
+    public GameObject gamePre;
+    public GameObject g;
+    /// <summary>
+    /// Spawns in Awake, earlier than the replay scripts that wait a frame.
+    /// </summary>
+    private void Awake()
+    {
+        g = Instantiate(gamePre) as GameObject;
+        g.transform.SetParent(transform);
+    }
+
+    // Use this for initialization
+    void Start () {
+
+    }
+}

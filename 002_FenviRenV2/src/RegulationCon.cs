@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RegulationCon : MonoBehaviour
+{
+    private bool b = true;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Each click flips the first child's visibility. The first click shows it, because b
+        // starts true.
+        GetComponent<Button>().onClick.AddListener(() =>
+        {
+            transform.GetChild(0).gameObject.SetActive(b);
+            b = !b;
+        });
+    }
+}

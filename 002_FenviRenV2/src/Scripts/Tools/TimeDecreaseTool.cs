@@ -1,0 +1,19 @@
+using UnityEngine;
+using Scripts.Base;
+
+namespace Scripts.Tools
+{
+    /// <summary>
+    /// Singleton tool whose init and release hooks do nothing.
+    /// </summary>
+    public class TimeDecreaseTool : SingleTemplate_lts_001<TimeDecreaseTool>, ToolBase_lts_001
+    {
+        public void OnInit()
+        {
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using NativeGalleryNamespace;
+
+public class SelctVedioTool
+{
+  /// <summary>
+  /// Returns at once while the picker is open, so repeated taps cannot stack pickers. The callback
+  /// broadcasts the chosen path and then collects the sibling videos.
+  /// </summary>
+  public static void PickVideo()
+  {
+    if (NativeGallery.IsMediaPickerBusy())
+      return;
+    NativeGallery.Permission videoFromGallery = NativeGallery.GetVideoFromGallery((NativeGallery.MediaPickCallback) (Url =>
+    {
+      Debug.Log((object) "NativeGallery.GetVideoFromGallery");
+      Debug.Log((object) ("Video path: " + Url));
+      FilePath.currentUrl = Url;
+      FenviRenV2.MonoSingleton<FenviRenV2.Engine.EventCenter>.Instance.Broadcast(FenviRenV2.Engine.EventType.Get_Vidoe_Url, new FenviRenV2.Data.ErrorCode()
+      {
+        msg = Url
+      });
+      FilePath.GetAllVideoPathToList(Url);
+    }), "Select a video", "video/*");
+    Debug.Log((object) ("Permission result: " + videoFromGallery.ToString()));
+  }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SteroManager : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using RenderHeads.Media.AVProVideo;
+using FenviRenV2.Data;
+using FenviRenV2.Engine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Stereopsis player. Each eye's image is shifted in opposite directions by the calibrated pixel
+/// offset.
+/// </summary>
+public class Steropsisplayer : MonoBehaviour
+{
+  public GameObject rotateTip;
+  public UIFrameEventAction ui;
+  public MaterialSetter setter;
+  public DisplayUGUI displayUGUI;
+  public Text distance;
+  private TreatManager.AdjuectData adjustData;
+  private float offset;
+
+  private void Awake()
+  {
+    ui = UIFrameEventAction.Load(this.transform);
+    ui.SetAllEnables(false);
+    ui.EnableCloseBtn = true;
+    ui.EnableStopTips = true;
+    ui.GetComponent<Canvas>().sortingOrder = 600;
+    setter.scaler = 0.8f;
+    adjustData = TreatManager.AdjustSetting("stereopsischeck");
+    offset = adjustData.disPix;
+  }
+
+  private void Start()
+  {
+    displayUGUI.material.SetFloat("_VideoBackSize", 0.8f);
+    // The left and right offsets mirror each other, so their total separation is offset*2 in
+    // pixels.
+    displayUGUI.material.SetVector("_OffsetL", new Vector4(8f, 0f, offset, 0f));
+    displayUGUI.material.SetVector("_OffsetR", new Vector4(-8f, 0f, -offset, 0f));
+
+    // The separation is turned into degrees with 16 as the second factor. For example, a disPix of
+    // 5 gives 10 px.
+    float num = TreatManager.PixToDegInStero(offset * 2f, 16f);
+    distance.text = TreatManager.DegToStringInStero(num);
+
+    GetVideoFile.getVideoFile.GetVideoUrl(0);
+  }
+
+  private void Update()
+  {
+    displayUGUI.material.SetFloat("_VideoBackSize", setter.scaler);
+  }
+
+  public void OnRotateTipEnter()
+  {
+    rotateTip.SetActive(true);
+  }
+
+  public void OnRotateTipLeave()
+  {
+    rotateTip.SetActive(false);
+  }
+
+  public void OnBtnHelpClick()
+  {
+    ui.OpenHelpTips();
+  }
+}

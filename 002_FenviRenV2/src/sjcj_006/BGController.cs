@@ -1,0 +1,69 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using FenviRenV2.Engine;
+
+namespace sjcj_006
+{
+    public class BGController : MonoBehaviour
+    {
+        public float ShaderValue;
+        public Material[] mat_group;
+        private int k = 0;
+
+
+        // 保存当前图形的对象
+        TreatManager.AdjuectData checkData;
+        private RawImage render;
+        public Text tex;
+
+        private void Awake()
+        {
+            checkData = TreatManager.AdjustSetting("visualchack");  //检测 
+            render = GetComponent<RawImage>();
+        }
+
+        // Use this for initialization
+        private void Start()
+        {
+            StartCoroutine(ChangeMat());
+
+        }
+
+        // Update is called once per frame
+        private void Update()
+        {
+            // checkData is read here before the null check below, so a null result throws at this
+            // line.
+            tex.text = "E值是" + checkData.E.ToString();
+            GetComponent<RawImage>().material.SetFloat("_I", ShaderValue);
+
+            if (checkData != null)
+            {
+                render.material.SetFloat("_E", checkData.E);
+            }
+        }
+
+        // 改变材质
+        public IEnumerator ChangeMat()
+        {
+            // After the last material, this tick only resets k, so the background holds for one
+            // extra 15 s cycle before the first material comes back.
+            if (k >= mat_group.Length)
+            {
+                k = 0;
+            }
+            else
+            {
+                GetComponent<RawImage>().material = mat_group[k];
+                k++;
+                int random = Random.Range(0, 2);
+                // _Type is chosen at random as 0 or 1 on each switch.
+                GetComponent<RawImage>().material.SetFloat("_Type", random);
+            }
+            yield return new WaitForSeconds(15f);
+            // Each tick starts a fresh coroutine instead of looping inside this one.
+            StartCoroutine(ChangeMat());
+        }
+    }
+}

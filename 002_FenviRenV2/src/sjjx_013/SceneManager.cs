@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace sjjx_013
+{
+    public class Scenemanager : MonoBehaviour
+    {
+        public void GoScene(string s)
+        {
+            // The name must match a scene included in the build.
+            SceneManager.LoadScene(s);
+        }
+        public void ExitGames()
+        {
+        }
+    }
+}
