@@ -1,4 +1,3 @@
-using FenviRenV2.Fix;
 using XLua;
 
 namespace FenviRenV2.Data

@@ -1,6 +1,3 @@
-using FenviRenV2.Bahaviour;
-using FenviRenV2.Bahaviour.Components;
-using FenviRenV2.Bahaviour.Components.SceneComponents;
 using FenviRenV2.Data;
 using System;
 using System.Collections;

@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Loads assets by their asset path ("Assets/Res/Txt/apidef.json") from asset bundles kept under
+/// StreamingAssets/bundles, one bundle a folder of Assets/Res, named after that folder.
+/// </summary>
+public static class BundleUnit
+{
+    public static Dictionary<string, AssetBundle> loadedBundles = new Dictionary<string, AssetBundle>();
+
+    public static string bundleRoot;
+
+    public static void Init()
+    {
+        bundleRoot = Application.streamingAssetsPath + "/bundles/";
+        loadedBundles.Clear();
+    }
+
+    /// <summary>The bundle that holds an asset: its folder under Assets/Res, lower case ("Assets/Res/Txt/cn/tips.json" → "txt/cn").</summary>
+    public static string GetBundleNames(string path)
+    {
+        string dir = Path.GetDirectoryName(path.Replace('\\', '/')).Replace('\\', '/');
+        if (dir.StartsWith("Assets/Res/"))
+        {
+            dir = dir.Substring("Assets/Res/".Length);
+        }
+        return dir.ToLowerInvariant();
+    }
+
+    static AssetBundle GetBundle(string path)
+    {
+        if (bundleRoot == null)
+        {
+            Init();
+        }
+        string name = GetBundleNames(path);
+        AssetBundle ab;
+        if (!loadedBundles.TryGetValue(name, out ab))
+        {
+            ab = AssetBundle.LoadFromFile(bundleRoot + name);
+            loadedBundles[name] = ab;
+        }
+        return ab;
+    }
+
+    public static T LoadBundle<T>(string path) where T : Object
+    {
+        return GetBundle(path).LoadAsset<T>(path);
+    }
+
+    /// <summary>Loads the bundle of an asset without blocking; it is in loadedBundles when the request is done.</summary>
+    public static IEnumerator LoadBundleRequest(string path)
+    {
+        if (bundleRoot == null)
+        {
+            Init();
+        }
+        string name = GetBundleNames(path);
+        if (!loadedBundles.ContainsKey(name))
+        {
+            AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(bundleRoot + name);
+            yield return request;
+            loadedBundles[name] = request.assetBundle;
+        }
+    }
+
+    public static void UnLoadBundleWithBundleName(string name)
+    {
+        AssetBundle ab;
+        if (name != null && loadedBundles.TryGetValue(name, out ab))
+        {
+            ab.Unload(false);
+            loadedBundles.Remove(name);
+        }
+    }
+}
