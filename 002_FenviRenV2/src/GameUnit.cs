@@ -4,8 +4,6 @@ using System;
 using UnityEngine;
 using FenviRenV2.Bahaviour;
 using UnityEngine.UI;
-using FenviRenV2.Window;
-using Robot.Bahaviour;
 using FenviRenV2.Engine;
 
 /// <summary>

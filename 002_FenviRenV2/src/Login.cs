@@ -1,6 +1,5 @@
 using System;
 using FenviRenV2.Data;
-using FenviRenV2.Net;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

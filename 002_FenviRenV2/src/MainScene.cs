@@ -7,8 +7,6 @@ using DG.Tweening;
 using FenviRenV2.Engine;
 using FenviRenV2.Data;
 using System;
-using TableTool;
-using FenviRenV2.Service;
 using UnityEngine.Events;
 
 public class MainScene : MonoBehaviour
@@ -875,7 +873,7 @@ public class MainScene : MonoBehaviour
         Hashtable data = new Hashtable();
         data.Add("email", email);
         data.Add("password", MD5Encrypt32(password));
-        data.Add("model", ApplicationManager.get_model());
+        data.Add("model", ApplicationManager.model);
         data.Add("sysInfo", ShowInfo.InitGetJson(email));
 
         yield return HTTPAPI.POST("login_20240220", JSON.jsonEncode(data));

@@ -14,7 +14,7 @@ using FenviRenV2.Bahaviour;
 /// Host for stacked message dialogs; each call clones a template into this object, which stays
 /// active only while at least one dialog is open.
 /// </summary>
-public class MessageBox : MonoBehaviour
+public class MessageBox : MessageBoxBase
 {
     public static MessageBox _instance;
 

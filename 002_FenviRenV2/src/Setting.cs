@@ -1,5 +1,4 @@
 using FenviRenV2.Bahaviour;
-using FenviRenV2.Common;
 using FenviRenV2.Engine;
 using System.Collections;
 using System.Collections.Generic;

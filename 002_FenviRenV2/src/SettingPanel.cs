@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FenviRenV2.Bahaviour;
-using FenviRenV2.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using FenviRenV2.Data;
 using FenviRenV2.Engine;
-using FenviRenV2.Net;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

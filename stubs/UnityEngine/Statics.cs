@@ -258,3 +258,13 @@ namespace UnityEngine
         public RequireComponent(Type a, Type b, Type c) { Types = new[] { a, b, c }; }
     }
 }
+
+namespace AOT
+{
+    /// <summary>Stand-in for Unity's AOT marker on methods that native code calls back.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class MonoPInvokeCallbackAttribute : Attribute
+    {
+        public MonoPInvokeCallbackAttribute(Type type) { }
+    }
+}

@@ -78,7 +78,9 @@ namespace UnityEngine
         public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         /// <summary>Finds a descendant by a path of child names ("a/b"). In a lenient object a missing path is made blank.</summary>
-        public Transform Find(string n)
+        public Transform Find(string n) => Find(n, true);
+
+        internal Transform Find(string n, bool make)
         {
             var t = this;
             foreach (var part in n.Split('/'))
@@ -87,7 +89,7 @@ namespace UnityEngine
                 var next = t.children.FirstOrDefault(c => c.go.name == part);
                 if (next == null)
                 {
-                    if (!t.go.lenient) return null;
+                    if (!t.go.lenient || !make) return null;
                     next = PlayerLoop.Blank(part, t).transform;
                 }
                 t = next;

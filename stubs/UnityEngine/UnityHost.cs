@@ -103,7 +103,7 @@ namespace UnityEngine
                 if (root.name == parts[0])
                 {
                     if (parts.Length == 1) return root.gameObject;
-                    var t = root.transform.Find(parts[1]);
+                    var t = root.transform.Find(parts[1], false);
                     if (t != null) return t.gameObject;
                 }
             return null;

@@ -1,107 +1,125 @@
-using UnityEngine;
 using FenviRenV2.Data;
-using FenviRenV2.Utils;
-using FenviRenV2.MessageBox;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
 namespace FenviRenV2.Engine
 {
-    public class ApplicationManager
-    {    
-        #region SYSTEM INFO
-        /// <summary>
-        /// The model number depends only on the current root folder name. Only "FenviRen-China"
-        /// gives 1001; every other region, including the default, gives 1002.
-        /// </summary>
-        static public int model
+    public partial class ApplicationManager : MonoBehaviour
+    {
+        static Dictionary<string, float> config = new Dictionary<string, float>();
+
+        static Dictionary<string, string> settings = new Dictionary<string, string>();
+        static bool readSetting = false;
+        public static void SetSetting(string key,string value)
+        {
+            if(settings.ContainsKey(key))
+            {
+                settings[key] = value;
+            }
+            else
+            {
+                settings.Add(key, value);
+            }
+
+            string[] strs = new string[settings.Count];
+
+            int index = 0;
+            foreach (var item in settings)
+            {
+                strs[index] = item.Key + "=" + item.Value;
+                index++;
+            }
+
+            File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", strs);
+
+            EventCenter.Instance.Broadcast(EventType.App_onSettingChanged, null);
+        }
+
+        public static string GetSetting(string key)
+        {
+            if(!File.Exists(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt"))
+            {
+                settings.Add("3DMode", "红蓝眼镜（右蓝）");
+                settings.Add("Sound_BG","100");
+                settings.Add("Sound_Sound", "100");
+                string[] strs_ = new string[settings.Count];
+                int index_ = 0;
+                foreach (var item in settings)
+                {
+                    strs_[index_] = item.Key + "=" + item.Value;
+                    index_++;
+                }
+                File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", strs_);
+                readSetting = true;
+            }
+            if(!readSetting)
+            {
+                string[] strs = File.ReadAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt");
+                for (int i = 0; i < strs.Length; i++)
+                {
+                    if(!string.IsNullOrEmpty(strs[i]))
+                    {
+                        var kv = strs[i].Split('=');
+                        settings.Add(kv[0], kv[1]);
+                    }
+                }
+                readSetting = true;
+            }
+            
+            return settings[key];
+        }
+
+        public static float GetConfig(string key)
+        {
+
+            if(config.ContainsKey(key))
+            {
+                return config[key];
+            }
+            return -1;
+        }
+
+        public static string GetUpdateFilePath()
+        {
+            return Application.dataPath.Substring(0,Application.dataPath.LastIndexOf('/')) + "/application.ver";
+        }
+
+        public static string GetRootPath()
+        {
+            return Application.dataPath.Substring(0, Application.dataPath.LastIndexOf('/'));
+        }
+
+        public static void Quit()
+        {
+            AccountManager.LogOut();
+            Application.Quit();
+        }
+
+        public static string paltform = "windows";
+
+        public static int model
         {
             get
             {
-                if(DataManager.Persistent.ROOT_PATH_NAME == "FenviRen-China")
+                if(paltform == "windows")
                 {
-                    return 1001;
+                    return 1;
                 }
-                else
+                else if(paltform == "android")
                 {
-                    return 1002;
+                    return 2;
                 }
-            }            
-        }
-
-        /// <summary>
-        /// The property name is spelled "paltform", and the Lua binding uses that same name, so
-        /// renaming it here also means renaming it in the generated wrapper and in the scripts.
-        /// </summary>
-        static public string paltform
-        {
-            get;
-            set;
-        } = "PC";
-        #endregion
-
-        #region BASIC INTERFACE
-        /// <summary>
-        /// Only the "local" setting is handled, and other names are ignored. Unknown region codes
-        /// fall back to the default folder, so the root path always changes on a "local" call. Code
-        /// is matched case-sensitively.
-        /// </summary>
-        static public void SetSetting(string name, string value)
-        {
-            switch(name)
-            {
-                case "local":
-                    if(value == "cn")
-                    {
-                        DataManager.Persistent.ROOT_PATH_NAME = "FenviRen-China";
-                    }
-                    else if(value == "eu")
-                    {
-                        DataManager.Persistent.ROOT_PATH_NAME = "FenviRen-Europe";
-                    }
-                    else if(value == "us")
-                    {
-                        DataManager.Persistent.ROOT_PATH_NAME = "FenviRen-America";
-                    }
-                    else
-                    {
-                        DataManager.Persistent.ROOT_PATH_NAME = "FenviRen-Default";
-                    }
-                    break;
+                else if(paltform == "ios")
+                {
+                    return 3;
+                }
+                return 1;
+               
             }
-
         }
 
-        static public string GetSetting(string name)
-        {
-            return "";
-        }
-
-        static public float GetConfig(string name)
-        {
-
-            return 0.0f;
-        }
-
-        static public string GetUpdateFilePath()
-        {
-            return "";
-        }
-
-        /// <summary>
-        /// The root path follows ROOT_PATH_NAME, so call SetSetting("local", ...) before reading
-        /// it.
-        /// </summary>
-        static public string GetRootPath()
-        {
-            return DataManager.Persistent.RootPath;
-        }
-
-        /// <summary>
-        /// Application.Quit has no effect in the Unity editor.
-        /// </summary>
-        static public void Quit()
-        {
-            Application.Quit();
-        }
-        #endregion
     }
-   
 }

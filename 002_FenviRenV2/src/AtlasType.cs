@@ -1,0 +1,6 @@
+/// <summary>Picture quality of the sprite atlases (setting "AtlaType").</summary>
+public enum AtlasType
+{
+    High,
+    Low,
+}
