@@ -1,3 +1,4 @@
+using FenviRenV2.Engine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +66,12 @@ public static class BundleUnit
             yield return request;
             loadedBundles[name] = request.assetBundle;
         }
+    }
+
+    /// <summary>Loads the bundle of the sprite atlases for the picture quality in use (TreatManager.currentAtlas).</summary>
+    public static IEnumerator LoadAtlasAnsync()
+    {
+        yield return LoadBundleRequest("Assets/Res/Atlas/" + TreatManager.currentAtlas + "/atlas.spriteatlas");
     }
 
     public static void UnLoadBundleWithBundleName(string name)

@@ -152,7 +152,7 @@ public class GameUnit : MonoBehaviour
     public static bool CheckPay(string scenceName)
     {
         var scene = SceneManager.sceneInfos[scenceName];
-        int tempDay = GameParam.residueDays;
+        int tempDay = (int)GameParam.residueDays;
         Hashtable table = HttpApi.reduceDays2023(scenceName);
         string msg = table["msg"].ToString();
         if (table["code"].ToString() == "10000")

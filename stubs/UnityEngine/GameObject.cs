@@ -94,7 +94,11 @@ namespace UnityEngine
         {
             var c = GetComponentRaw(type);
             if (c == null && lenient && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-                c = AddComponent(type);
+            {
+                c = AddComponentRaw(type);
+                PlayerLoop.Fill(c);
+                if (c is MonoBehaviour mb) PlayerLoop.Added(mb);
+            }
             return c;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

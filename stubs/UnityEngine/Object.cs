@@ -213,7 +213,7 @@ namespace UnityEngine
             return go;
         }
 
-        static readonly HashSet<string> standInAssemblies = new HashSet<string> { "UnityEngine", "TMPro", "DOTween", "XLua", "AVProVideo", "EasyTouch" };
+        internal static readonly HashSet<string> standInAssemblies = new HashSet<string> { "UnityEngine", "TMPro", "DOTween", "XLua", "AVProVideo", "EasyTouch", "ASeeTracker", "BestHTTP", "NativeGallery" };
 
         /// <summary>Copies what Unity serializes: public and [SerializeField] fields (all fields of stand-in types).</summary>
         public static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth = 0)

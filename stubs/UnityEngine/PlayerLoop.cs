@@ -83,19 +83,22 @@ namespace UnityEngine
             if (go.activeInHierarchy) ActiveChanged(go, true);
         }
 
+        /// <summary>An object tree became active (all Awake calls first, then OnEnable) or inactive.</summary>
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            foreach (var t in go.transform.SelfAndDescendants().ToArray())
-            {
-                var g = t.gameObject;
-                if (g.destroyed || (nowActive ? !g.activeInHierarchy : !g.activeSelf && g != go)) continue;
-                foreach (var mb in g.components.OfType<MonoBehaviour>().ToArray())
+            var tree = go.transform.SelfAndDescendants().Select(t => t.gameObject).ToArray();
+            foreach (var pass in nowActive ? new[] { 0, 1 } : new[] { 2 })
+                foreach (var g in tree)
                 {
-                    if (!behaviours.Contains(mb)) behaviours.Add(mb);
-                    if (nowActive) Wake(mb);
-                    else { Sleep(mb); mb.StopAllCoroutines(); }
+                    if (g.destroyed || (nowActive ? !g.activeInHierarchy : !g.activeSelf && g != go)) continue;
+                    foreach (var mb in g.components.OfType<MonoBehaviour>().ToArray())
+                    {
+                        if (!behaviours.Contains(mb)) behaviours.Add(mb);
+                        if (pass == 0 && !mb.awoken) { mb.awoken = true; Message(mb, "Awake"); }
+                        else if (pass == 1 && Live(mb)) Wake(mb);
+                        else if (pass == 2) { Sleep(mb); mb.StopAllCoroutines(); }
+                    }
                 }
-            }
         }
 
         internal static void EnabledChanged(MonoBehaviour mb)
@@ -221,6 +224,8 @@ namespace UnityEngine
                     object value = null;
                     if (ft == typeof(GameObject)) value = Blank(f.Name, c.transform);
                     else if (typeof(Transform).IsAssignableFrom(ft)) value = Blank(f.Name, c.transform).transform;
+                    else if (typeof(Component).IsAssignableFrom(ft) && !Cloner.standInAssemblies.Contains(ft.Assembly.GetName().Name) && c.transform.root.GetComponentsInChildren(ft, true).FirstOrDefault() is Component existing)
+                        value = existing;
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                     {
                         var part = Blank(f.Name, c.transform).AddComponent(ft);

@@ -35,7 +35,12 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        /// <summary>In a lenient object a missing child is made blank.</summary>
+        public Transform GetChild(int index)
+        {
+            while (go.lenient && index >= children.Count && index < 64) PlayerLoop.Blank("child" + children.Count, this);
+            return children[index];
+        }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public bool hasChanged { get; set; }

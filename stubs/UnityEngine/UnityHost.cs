@@ -92,6 +92,9 @@ namespace UnityEngine
         }
         public static T AddRoot<T>(Transform parent = null) where T : Component => (T)AddRoot(typeof(T).FullName, parent);
 
+        /// <summary>A blank lenient object under parent: a scene object holding whatever the code looks for.</summary>
+        public static GameObject Placeholder(string name, Transform parent) => PlayerLoop.Blank(name, parent);
+
         /// <summary>Fills the null serialized reference fields of a component with blank placeholders.</summary>
         public static void FillFields(Component c) => PlayerLoop.Fill(c);
 

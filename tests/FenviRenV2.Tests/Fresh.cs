@@ -18,6 +18,32 @@ namespace FenviRenV2.Tests
             UnityHost.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
             Edata.MainHash = null;
             Edata.checkDistance_cm = 0;
+            Loading.globalType = 0;
+            Loading.softWareType = 1;
+            FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
+        }
+
+        /// <summary>Runs frames until the condition holds, giving background requests real time (10 s at most).</summary>
+        protected static bool RunUntil(Func<bool> condition)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > 10) return false;
+                UnityHost.Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        /// <summary>A loopback port where nothing listens.</summary>
+        protected static int ClosedPort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public virtual void Dispose()

@@ -63,7 +63,7 @@ namespace FenviRenV2.Engine
                     if(!string.IsNullOrEmpty(strs[i]))
                     {
                         var kv = strs[i].Split('=');
-                        settings.Add(kv[0], kv[1]);
+                        settings[kv[0]] = kv[1];
                     }
                 }
                 readSetting = true;

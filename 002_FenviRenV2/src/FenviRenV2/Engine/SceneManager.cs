@@ -3,6 +3,7 @@ using FenviRenV2.Data;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -256,6 +257,7 @@ namespace FenviRenV2.Engine
 
         public static string GetPersistentPath()
         {
+            Directory.CreateDirectory(Application.persistentDataPath + "/FenviRenV2/");
             return Application.persistentDataPath + "/FenviRenV2/";
         }
         public static string GetStreamingAssetPath()

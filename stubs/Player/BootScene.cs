@@ -1,0 +1,42 @@
+// Stand-in for the boot scene that Unity would load: the scene-level objects the program expects,
+// each carrying its root component with its serialized fields filled, and the main scene's prefab.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Player
+{
+    public static class BootScene
+    {
+        /// <summary>Sets the paths, points the program at serverUrl (when given) and builds the boot scene.</summary>
+        public static Loading Build(string persistentPath, string serverUrl = null)
+        {
+            UnityHost.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistentPath);
+            if (serverUrl != null)
+            {
+                Loading.globalType = 1;
+                Edata.SetData("CurrentServerURL", serverUrl);
+            }
+            var main = UnityHost.MakePrefab("MainScene", "mainscene");
+            UnityHost.AddRoot("Timer", main.transform);
+            UnityHost.AddRoot("GetVideoFile", main.transform);
+            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path("mainscene"), main);
+
+            UnityHost.AddRoot("UnityEngine.Canvas").gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
+            var events = UnityHost.AddRoot("UnityEngine.EventSystems.EventSystem").gameObject;
+            events.name = "EventSystem";
+            events.AddComponent(UnityHost.FindType("BvInputModule"));
+            UnityHost.AddRoot("GlobleEvent").gameObject.name = "GlobleEventSystem";
+            var box = (MessageBox)UnityHost.AddRoot("MessageBox");
+            box.BoxUnits = new GameObject[3];
+            for (int i = 0; i < box.BoxUnits.Length; i++)
+            {
+                box.BoxUnits[i] = UnityHost.Placeholder("BoxUnit" + i, box.transform);
+                box.BoxUnits[i].SetActive(false);
+            }
+            UnityHost.AddRoot("Toast");
+            UnityHost.AddRoot("TipsController");
+            return (Loading)UnityHost.AddRoot("Loading");
+        }
+    }
+}

@@ -1,0 +1,109 @@
+// The Player's typed commands: what a person does to the running program (clicks, typing, keys)
+// and what a prefab wires to a button (call), plus frames, scene loading and a dump of the scene.
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Component = UnityEngine.Component;
+
+namespace Player
+{
+    public static class Commands
+    {
+        public static void Run(string line, TextWriter output)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string Rest(int from) => string.Join(" ", parts.Skip(from));
+            switch (parts[0])
+            {
+                case "frames": UnityHost.Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1); break;
+                case "click": Click(Find(parts[1])); UnityHost.Step(); break;
+                case "call": output.WriteLine(Call(Find(parts[1]), parts[2], parts.Skip(3).ToArray()) ?? "ok"); UnityHost.Step(); break;
+                case "type": Type(Find(parts[1]), Rest(2)); UnityHost.Step(); break;
+                case "key":
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true);
+                    UnityHost.KeyDown(key); UnityHost.Step(); UnityHost.KeyUp(key); UnityHost.Step();
+                    break;
+                case "mouse":
+                    UnityHost.MouseMove(float.Parse(parts[1]), float.Parse(parts[2]));
+                    if (parts.Length > 3)
+                    {
+                        var button = KeyCode.Mouse0 + int.Parse(parts[3]);
+                        UnityHost.KeyDown(button); UnityHost.Step(); UnityHost.KeyUp(button);
+                    }
+                    UnityHost.Step();
+                    break;
+                case "scene": LoadScene(parts[1], parts[2]); UnityHost.Step(); break;
+                case "add": UnityHost.AddRoot(parts[1], parts.Length > 2 ? Find(parts[2]).transform : null); UnityHost.Step(); break;
+                case "dump": Dump(parts.Length > 1 ? Find(parts[1]) : null, output); break;
+                default: output.WriteLine("! unknown command " + parts[0]); break;
+            }
+        }
+
+        /// <summary>An object by its path from a root ("mainscene/main/login"), or by name.</summary>
+        public static GameObject Find(string path) =>
+            UnityHost.FindPath(path) ?? GameObject.Find(path) ?? throw new ArgumentException("no object " + path);
+
+        /// <summary>A pointer press, release and click on the object, as the event system delivers them.</summary>
+        public static void Click(GameObject go)
+        {
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = Input.mousePosition };
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>Calls Component.Method on the object with the arguments converted to its parameter types.</summary>
+        public static object Call(GameObject go, string target, string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            var component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == target.Substring(0, dot) || c.GetType().FullName == target.Substring(0, dot))
+                ?? throw new ArgumentException("no component " + target.Substring(0, dot) + " on " + go.name);
+            var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length)
+                ?? throw new ArgumentException("no method " + target);
+            var values = method.GetParameters().Select((p, i) => TypeDescriptor.GetConverter(p.ParameterType).ConvertFromInvariantString(args[i])).ToArray();
+            var result = method.Invoke(method.IsStatic ? null : component, values);
+            if (result is System.Collections.IEnumerator routine && component is MonoBehaviour mb) { mb.StartCoroutine(routine); return null; }
+            return result;
+        }
+
+        /// <summary>Types text into an input field.</summary>
+        public static void Type(GameObject go, string text)
+        {
+            var field = go.GetComponent<InputField>() ?? throw new ArgumentException("no InputField on " + go.name);
+            field.text = text;
+        }
+
+        /// <summary>Puts a scene's prefab (an object carrying Type) where the program loads it from, then loads it.</summary>
+        public static void LoadScene(string name, string typeName)
+        {
+            var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
+            var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
+            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), UnityHost.MakePrefab(typeName, name));
+            FenviRenV2.Engine.SceneManager.LoadScene(name);
+        }
+
+        public static void Dump(GameObject root, TextWriter output)
+        {
+            if (root != null) { Dump(root.transform, 0, output); return; }
+            foreach (var go in UnityHost.Roots) Dump(go.transform, 0, output);
+        }
+
+        static void Dump(Transform t, int depth, TextWriter output)
+        {
+            var go = t.gameObject;
+            var line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]");
+            var types = go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name).ToArray();
+            if (types.Length > 0) line += " {" + string.Join(", ", types) + "}";
+            var text = go.GetComponents<InputField>().FirstOrDefault()?.text ?? go.GetComponents<Text>().FirstOrDefault()?.text;
+            if (!string.IsNullOrEmpty(text)) line += " \"" + text.Replace("\n", "\\n") + "\"";
+            output.WriteLine(line);
+            foreach (Transform child in t) Dump(child, depth + 1, output);
+        }
+    }
+}

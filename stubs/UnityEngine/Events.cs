@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.Events: the UnityAction delegates and UnityEvent with its runtime listeners
+// (those added by AddListener). Persistent listeners live in scenes and prefabs, which are not here;
+// Instantiate copies an event without its runtime listeners, as Unity does.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] readonly List<Delegate> calls = new List<Delegate>();
+
+        internal void Add(Delegate call) { if (call != null) calls.Add(call); }
+        /// <summary>The listeners as they are when the event is raised (a listener may add or remove others).</summary>
+        internal Delegate[] Calls => calls.ToArray();
+
+        public void RemoveAllListeners() => calls.Clear();
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void Invoke()
+        {
+            foreach (UnityAction call in Calls) call();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in Calls) call(arg0);
+        }
+    }
+}
