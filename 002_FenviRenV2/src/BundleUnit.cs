@@ -31,17 +31,22 @@ public static class BundleUnit
         return dir.ToLowerInvariant();
     }
 
-    static AssetBundle GetBundle(string path)
+    static string BundleFile(string name)
     {
         if (bundleRoot == null)
         {
             Init();
         }
+        return bundleRoot + name;
+    }
+
+    static AssetBundle GetBundle(string path)
+    {
         string name = GetBundleNames(path);
         AssetBundle ab;
         if (!loadedBundles.TryGetValue(name, out ab))
         {
-            ab = AssetBundle.LoadFromFile(bundleRoot + name);
+            ab = AssetBundle.LoadFromFile(BundleFile(name));
             loadedBundles[name] = ab;
         }
         return ab;
@@ -55,14 +60,10 @@ public static class BundleUnit
     /// <summary>Loads the bundle of an asset without blocking; it is in loadedBundles when the request is done.</summary>
     public static IEnumerator LoadBundleRequest(string path)
     {
-        if (bundleRoot == null)
-        {
-            Init();
-        }
         string name = GetBundleNames(path);
         if (!loadedBundles.ContainsKey(name))
         {
-            AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(bundleRoot + name);
+            AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(BundleFile(name));
             yield return request;
             loadedBundles[name] = request.assetBundle;
         }

@@ -92,6 +92,17 @@ public class HttpRequest
     /// <summary>Posts files (and the table's fields) as multipart form data; the reply text, or null.</summary>
     public static string HttpPostUpFile(List<string> files, string api, Hashtable hashtable)
     {
+        return Send(HttpMethod.Post, create_url(api), Form(files, hashtable));
+    }
+
+    /// <summary>Uploads a log file to url; the reply text, or null.</summary>
+    public static string UploadLog(string filePath, string url)
+    {
+        return Send(HttpMethod.Post, url, Form(new List<string> { filePath }, null));
+    }
+
+    static MultipartFormDataContent Form(List<string> files, Hashtable hashtable)
+    {
         var form = new MultipartFormDataContent();
         if (hashtable != null)
         {
@@ -104,14 +115,6 @@ public class HttpRequest
         {
             form.Add(new ByteArrayContent(File.ReadAllBytes(file)), "file", Path.GetFileName(file));
         }
-        return Send(HttpMethod.Post, create_url(api), form);
-    }
-
-    /// <summary>Uploads a log file to url; the reply text, or null.</summary>
-    public static string UploadLog(string filePath, string url)
-    {
-        var form = new MultipartFormDataContent();
-        form.Add(new ByteArrayContent(File.ReadAllBytes(filePath)), "file", Path.GetFileName(filePath));
-        return Send(HttpMethod.Post, url, form);
+        return form;
     }
 }

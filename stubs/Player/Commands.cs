@@ -20,7 +20,7 @@ namespace Player
             string Rest(int from) => string.Join(" ", parts.Skip(from));
             switch (parts[0])
             {
-                case "frames": UnityHost.Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1); break;
+                case "frames": Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1); break;
                 case "click": Click(Find(parts[1])); UnityHost.Step(); break;
                 case "call": output.WriteLine(Call(Find(parts[1]), parts[2], parts.Skip(3).ToArray()) ?? "ok"); UnityHost.Step(); break;
                 case "type": Type(Find(parts[1]), Rest(2)); UnityHost.Step(); break;
@@ -41,6 +41,18 @@ namespace Player
                 case "add": UnityHost.AddRoot(parts[1], parts.Length > 2 ? Find(parts[2]).transform : null); UnityHost.Step(); break;
                 case "dump": Dump(parts.Length > 1 ? Find(parts[1]) : null, output); break;
                 default: output.WriteLine("! unknown command " + parts[0]); break;
+            }
+        }
+
+        /// <summary>Runs frames at Unity's pace (60 a second), so that requests have the time they would have.</summary>
+        public static void Frames(int n)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; i < n && !Application.quitRequested; i++)
+            {
+                UnityHost.Step();
+                var ahead = (i + 1) * 1000.0 / 60 - clock.Elapsed.TotalMilliseconds;
+                if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
             }
         }
 

@@ -24,35 +24,18 @@ namespace Player
             }
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             BootScene.Build(data, server);
-            Frames(bootFrames);
+            Commands.Frames(bootFrames);
             Console.WriteLine("> ready (frame " + Time.frameCount + "); type a command, 'quit' to stop");
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
                 if (line.Trim() == "quit") break;
                 if (line.Trim().Length == 0) continue;
-                try
-                {
-                    var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                    if (parts[0] == "frames") Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1);
-                    else Commands.Run(line, Console.Out);
-                }
+                try { Commands.Run(line, Console.Out); }
                 catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e)); }
             }
             if (!Application.quitRequested) Application.Quit();
             return 0;
-        }
-
-        /// <summary>Runs frames at Unity's pace (60 a second), so that requests have the time they would have.</summary>
-        static void Frames(int n)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            for (int i = 0; i < n && !Application.quitRequested; i++)
-            {
-                UnityHost.Step();
-                var ahead = (i + 1) * 1000.0 / 60 - clock.Elapsed.TotalMilliseconds;
-                if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
-            }
         }
     }
 }

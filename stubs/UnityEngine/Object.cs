@@ -224,7 +224,7 @@ namespace UnityEngine
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.FieldType.IsPointer) continue;
-                    if (!all && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                    if (!all && !PlayerLoop.Serialized(f)) continue;
                     if (!all && typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(dst, Remap(f.GetValue(src), map, depth, all));
                 }

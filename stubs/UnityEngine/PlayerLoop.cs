@@ -210,6 +210,10 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>What Unity serializes: public and [SerializeField] fields, not [NonSerialized] or readonly ones.</summary>
+        internal static bool Serialized(FieldInfo f) =>
+            !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+
         static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Font), typeof(Shader), typeof(Mesh) };
 
         /// <summary>Fills each null serialized reference field with a blank placeholder, as a scene would hold it.</summary>
@@ -218,7 +222,7 @@ namespace UnityEngine
             for (var type = c.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
+                    if (!Serialized(f)) continue;
                     if (f.GetValue(c) != null) continue;
                     var ft = f.FieldType;
                     object value = null;

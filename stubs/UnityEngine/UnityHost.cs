@@ -34,12 +34,17 @@ namespace UnityEngine
         }
 
         public static void Step(float dt = FrameTime) => PlayerLoop.Step(dt);
-        public static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Step(); }
-        /// <summary>Runs frames until the condition holds or the frame budget is used; true when it held.</summary>
-        public static bool RunUntil(Func<bool> condition, int maxFrames = 600)
+        /// <summary>Runs frames until the condition holds, giving background requests real time; false after the timeout.</summary>
+        public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 10)
         {
-            for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Step(); }
-            return condition();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > timeoutSeconds) return false;
+                Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
         }
 
         public static void KeyDown(KeyCode key) => Input.Press(key);

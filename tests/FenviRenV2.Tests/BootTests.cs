@@ -21,7 +21,7 @@ namespace FenviRenV2.Tests
             Assert.True(loading.canvasInit.activeSelf);
 
             loading.InitScenec();
-            Assert.True(RunUntil(() => MainScene._Instance != null && !loading.canvasLoading.activeSelf));
+            Assert.True(UnityHost.RunUntil(() => MainScene._Instance != null && !loading.canvasLoading.activeSelf));
             Assert.Equal("BV-1", Loading.name_version);
             Assert.False(Loading.IsActiveEquip);
             Assert.True(MainScene._Instance.login.activeInHierarchy);
@@ -67,7 +67,7 @@ namespace FenviRenV2.Tests
                 Setting.CurrentServerURL = url;
                 bool done = false;
                 Main.Instance.StartCoroutine(Then(BLL.CheckVersion(), () => done = true));
-                Assert.True(RunUntil(() => done));
+                Assert.True(UnityHost.RunUntil(() => done));
                 Assert.Equal(edition, Loading.softWareType);
                 Assert.Equal(active, Loading.IsActiveEquip);
             }

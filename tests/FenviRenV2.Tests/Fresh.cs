@@ -23,19 +23,6 @@ namespace FenviRenV2.Tests
             FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
         }
 
-        /// <summary>Runs frames until the condition holds, giving background requests real time (10 s at most).</summary>
-        protected static bool RunUntil(Func<bool> condition)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > 10) return false;
-                UnityHost.Step();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
-
         /// <summary>A loopback port where nothing listens.</summary>
         protected static int ClosedPort()
         {
