@@ -925,18 +925,21 @@ public class MainScene : MonoBehaviour
             if (available == "0")
             {
                 MessageBox.ShowMessageBox("提示：账号已停用,无法训练,请联系训练师", null, null, MessageBox.Style.OKAndClose);
+                this.logging = false;
                 signIn.GetComponent<Image>().sprite = SpriteLogin;
                 yield break;
             }
             if (haveCaseInfo == 0)
             {
                 MessageBox.ShowMessageBox("提示：没有病例,无法训练,请联系训练师！", null, null, MessageBox.Style.OKAndClose);
+                this.logging = false;
                 signIn.GetComponent<Image>().sprite = SpriteLogin;
                 yield break;
             }
             if (haveTreatPlan == 0)
             {
                 MessageBox.ShowMessageBox("提示：没有训练方案,无法训练,请联系训练师！", null, null, MessageBox.Style.OKAndClose);
+                this.logging = false;
                 signIn.GetComponent<Image>().sprite = SpriteLogin;
                 yield break;
             }
@@ -952,6 +955,7 @@ public class MainScene : MonoBehaviour
             AccountInfo.id_number = HashTool.RandHashDefault(user, "idNumber", "").ToString();
             AccountInfo.address = HashTool.RandHashDefault(user, "address", "").ToString();
             AccountInfo.ImageUrl = HashTool.RandHash(user, "imgUrl").ToString();
+            new System.Threading.Thread(BLL.UserFace).Start();
             AccountInfo.userTypeContent = HashTool.RandHashDefault(user, "userTypeContent", "").ToString();
 
             GameParam.userLife = Convert.ToInt32(HashTool.RandHash(user, "applyLifelongUserStatus"));

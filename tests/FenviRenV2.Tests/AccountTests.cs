@@ -1,0 +1,181 @@
+using System.Linq;
+using Assets.Res.Scenes.mainscene.Scripts;
+using FenviRenV2.Data;
+using FenviRenV2.Engine;
+using Player;
+using Server;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace FenviRenV2.Tests
+{
+    /// <summary>The account jobs against the server replacement, started in-process on a free loopback port.</summary>
+    public class AccountTests : Fresh
+    {
+        protected readonly Backend backend = new Backend();
+
+        public AccountTests()
+        {
+            backend.Start();
+            TreatManager.IsLogin = false;
+            AccountInfo.LoginToken = null;
+        }
+
+        public override void Dispose()
+        {
+            backend.Dispose();
+            base.Dispose();
+        }
+
+        /// <summary>Boots against the replacement and closes the first-start panel, as a user does.</summary>
+        protected MainScene Boot()
+        {
+            var loading = BootScene.Build(persistent, backend.Url);
+            UnityHost.Step();
+            loading.InitScenec();
+            Assert.True(UnityHost.RunUntil(() => MainScene._Instance != null && !loading.canvasLoading.activeSelf));
+            return MainScene._Instance;
+        }
+
+        /// <summary>Types the account and password and clicks sign-in; true once the plan screen shows.</summary>
+        protected static bool SignIn(MainScene main, string account, string password)
+        {
+            int shown = Messages().Length;
+            main.accountInput.text = account;
+            main.passwordInput.text = password;
+            main.OnLoginClick();
+            return UnityHost.RunUntil(() => main.lobby1.activeInHierarchy || Messages().Length > shown)
+                && main.lobby1.activeInHierarchy;
+        }
+
+        /// <summary>The texts of the message boxes on screen, oldest first.</summary>
+        protected static string[] Messages() =>
+            Object.FindObjectsOfType<MessageBoxUnit>().Where(u => u.gameObject.activeInHierarchy).Select(u => u.transform.Find("Content/TextCN").GetComponent<Text>().text).ToArray();
+
+        [Fact]
+        public void SignInFillsTheAccountAndPlansAndSignOutReturnsToTheLogin()
+        {
+            var main = Boot();
+            Assert.Contains("设备未激活", Messages());
+            main.RememberPassword.isOn = true;
+
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            Assert.True(TreatManager.IsLogin);
+            Assert.Equal("Patient One", AccountInfo.Name);
+            Assert.Equal(5, TreatManager.treatPlanLists.Count);
+            Assert.Equal("patient01", Edata.GetData("Account", ""));
+            Assert.True(UnityHost.RunUntil(() => BLL.State_CaseInfo == 2 && BLL.State_UserFace == 2));
+            Assert.Equal(2, GameParam.fuseType);
+
+            main.OnLogoutClick();
+            UnityHost.Step();
+            Assert.True(main.login.activeInHierarchy);
+        }
+
+        [Theory]
+        [InlineData("patient01", "wrong12", "密码错误")]
+        [InlineData("disabled01", "secret1", "提示：账号已停用,无法训练,请联系训练师")]
+        [InlineData("nocase01", "secret1", "提示：没有病例,无法训练,请联系训练师！")]
+        [InlineData("noplan01", "secret1", "提示：没有训练方案,无法训练,请联系训练师！")]
+        public void ARefusedSignInShowsWhyAndTheNextTryStillWorks(string account, string password, string message)
+        {
+            var main = Boot();
+            Assert.False(SignIn(main, account, password));
+            Assert.Equal(message, Messages().Last());
+            Assert.False(TreatManager.IsLogin);
+
+            Assert.True(SignIn(main, "patient01", "secret1"));
+        }
+
+        [Fact]
+        public void TheLoginSendsThePasswordAsItsMd5()
+        {
+            Assert.Equal("e52d98c459819a11775936d8dfbb7929", HttpApi.MD5Encrypt32("secret1"));
+            Assert.Equal(HttpApi.MD5Encrypt32("secret1"), UnityHost.AddRoot<MainScene>().MD5Encrypt32("secret1"));
+        }
+
+        [Fact]
+        public void AForgottenPasswordIsResetWithTheSmsCode()
+        {
+            var main = Boot();
+            var find = UnityHost.AddRoot<FindPassword>();
+            Text(find, "BackGroup1/zhanghao", "patient01");
+            Text(find, "BackGroup1/Phone", "13800000001");
+            find.GetCode_OnClick();
+            Assert.Equal("提示：验证码已发送", Messages().Last());
+
+            Text(find, "BackGroup1/InputCode", backend.SentCodes["13800000001"]);
+            find.Next1_OnClick();
+            Text(find, "BackGroup2/Password", "newpass1");
+            Text(find, "BackGroup2/ConfirmPassword", "newpass1");
+            find.Next2_OnClick();
+            Assert.True(find.transform.Find("BackGroup3").gameObject.activeSelf);
+
+            Assert.False(SignIn(main, "patient01", "secret1"));
+            Assert.True(SignIn(main, "patient01", "newpass1"));
+        }
+
+        [Fact]
+        public void AWrongSmsCodeOrAnotherPhoneIsRefused()
+        {
+            Boot();
+            var find = UnityHost.AddRoot<FindPassword>();
+            Text(find, "BackGroup1/zhanghao", "patient01");
+            Text(find, "BackGroup1/Phone", "13800000002");
+            find.GetCode_OnClick();
+            Assert.Equal("提示：验证码发送失败", Messages().Last());
+
+            Text(find, "BackGroup1/Phone", "13800000001");
+            find.GetCode_OnClick();
+            Text(find, "BackGroup1/InputCode", backend.SentCodes["13800000001"] == "000000" ? "000001" : "000000");
+            find.Next1_OnClick();
+            Text(find, "BackGroup2/Password", "newpass1");
+            Text(find, "BackGroup2/ConfirmPassword", "newpass1");
+            find.Next2_OnClick();
+            Assert.Equal("验证码错误", Messages().Last());
+            Assert.False(find.transform.Find("BackGroup3").gameObject.activeSelf);
+        }
+
+        static void Text(Component root, string path, string text) => root.transform.Find(path).GetComponent<InputField>().text = text;
+
+        [Fact]
+        public void ActivationIsRefusedAndThePanelStays()
+        {
+            Boot();
+            var panel = UnityHost.AddRoot<SNPanel>();
+            UnityHost.Step();
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, panel.txtUdid.text);
+            panel.cardNo.text = "CARD-0001";
+            panel.snNo.text = "KEY-0001";
+            panel.OnSureClick();
+            Assert.Equal("激活失败：卡号或卡密无效", Messages().Last());
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.False(Loading.IsActiveEquip);
+        }
+
+        [Fact]
+        public void EditionTwoShowsTheActivationPanelWhenTheDeviceIsNotValid()
+        {
+            Boot();
+            Loading.softWareType = 2;
+            var keys = UnityHost.AddRoot<OfflineKeys>();
+            keys.SNPanel.SetActive(false);
+            UnityHost.Step();
+            Assert.True(UnityHost.RunUntil(() => keys.SNPanel.activeSelf));
+            Assert.False(OfflineKeys.IsActiveEquip);
+        }
+
+        [Fact]
+        public void TheAvatarAndAccountTypeShowAfterSignIn()
+        {
+            var main = Boot();
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            var image = UnityHost.AddRoot<GetUserImage>();
+            var basic = UnityHost.AddRoot<PersonalBasic>();
+            Assert.True(UnityHost.RunUntil(() => image.isLoaed, 20));
+            Assert.NotNull(image.UserMInImage.sprite);
+            Assert.Equal("标准用户", basic.Text.text);
+        }
+    }
+}
