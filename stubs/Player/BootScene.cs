@@ -20,6 +20,10 @@ namespace Player
             var main = UnityHost.MakePrefab("MainScene", "mainscene");
             UnityHost.AddRoot("Timer", main.transform);
             UnityHost.AddRoot("GetVideoFile", main.transform);
+            // the lobby's row of tile slots, one for each scene of the scene list
+            var tiles = main.GetComponent<MainScene>().lobby2.transform.Find("游戏列表/Viewport/Content");
+            for (int i = 0; i < 45; i++)
+                UnityHost.AddRoot("GameUnit", tiles).gameObject.name = "GameUnit" + i;
             UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path("mainscene"), main);
 
             UnityHost.AddRoot("UnityEngine.Canvas").gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();

@@ -70,7 +70,7 @@ namespace Server
                 ["haveTreatPlan"] = user["treatPlan"].Any() ? 1 : 0,
                 ["loginCount"] = loginsToday[day],
                 ["expirationDays"] = user["expirationDays"],
-                ["todayFinishCount"] = List("finishedPlans").Count(f => (string)f["userId"] == (string)user["id"] && (string)f["date"] == DateTime.Today.ToString("yyyy-MM-dd")),
+                ["todayFinishCount"] = List("finishedSessions").Count(f => (string)f["userId"] == (string)user["id"] && (string)f["date"] == DateTime.Today.ToString("yyyy-MM-dd")),
                 ["maxPalyCount"] = user["maxPalyCount"],
                 ["treatPlanList"] = Plans(user),
             });

@@ -27,6 +27,8 @@ namespace Server
 
         readonly HttpListener listener = new HttpListener();
         readonly JObject data;
+        /// <summary>What the replacement holds: the shipped data and what was posted.</summary>
+        public JObject Data => data;
         readonly Dictionary<string, Func<Call, object>> routes = new Dictionary<string, Func<Call, object>>();
         readonly Dictionary<string, JObject> tokens = new Dictionary<string, JObject>();
 
@@ -37,6 +39,7 @@ namespace Server
         {
             data = JObject.Parse(File.ReadAllText(dataFile ?? Path.Combine(AppContext.BaseDirectory, "data.json")));
             AccountRoutes();
+            LobbyRoutes();
         }
 
         /// <summary>Starts listening on 127.0.0.1 (port 0: a free port); the base address.</summary>

@@ -114,10 +114,12 @@ namespace UnityEngine
             quitting?.Invoke();
             PlayerLoop.Quit();
         }
-        public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
+        /// <summary>The address that OpenURL was last given (the stand-in opens nothing).</summary>
+        public static string openedURL { get; internal set; }
+        public static void OpenURL(string url) { openedURL = url; Debug.Log("Application.OpenURL " + url); }
         [Obsolete] public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
         [Obsolete] public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
-        internal static void ResetEvents() { deepLinkActivated = null; lowMemory = null; quitting = null; logMessageReceived = null; quitRequested = false; absoluteURL = ""; }
+        internal static void ResetEvents() { deepLinkActivated = null; lowMemory = null; quitting = null; logMessageReceived = null; quitRequested = false; absoluteURL = ""; openedURL = null; }
     }
 
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }

@@ -19,6 +19,7 @@ namespace FenviRenV2.Tests
             backend.Start();
             TreatManager.IsLogin = false;
             AccountInfo.LoginToken = null;
+            BLL.State_CaseInfo = -1;
         }
 
         public override void Dispose()
@@ -37,7 +38,7 @@ namespace FenviRenV2.Tests
             return MainScene._Instance;
         }
 
-        /// <summary>Types the account and password and clicks sign-in; true once the plan screen shows.</summary>
+        /// <summary>Types the account and password and clicks sign-in; true once the plan screen shows and its case is loaded.</summary>
         protected static bool SignIn(MainScene main, string account, string password)
         {
             int shown = Messages().Length;
@@ -45,7 +46,7 @@ namespace FenviRenV2.Tests
             main.passwordInput.text = password;
             main.OnLoginClick();
             return UnityHost.RunUntil(() => main.lobby1.activeInHierarchy || Messages().Length > shown)
-                && main.lobby1.activeInHierarchy;
+                && main.lobby1.activeInHierarchy && UnityHost.RunUntil(() => BLL.State_CaseInfo == 2);
         }
 
         /// <summary>The texts of the message boxes on screen, oldest first.</summary>

@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using FenviRenV2.Engine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace FenviRenV2.Tests
+{
+    /// <summary>The main menu after sign-in: plan, level list, entering a training or a check, coming back.</summary>
+    public class LobbyTests : WithServer
+    {
+        [Fact]
+        public void ATileOfTheChosenTypeIsRefusedAtTheUsageDayCheck()
+        {
+            var main = Boot();
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            main.OnTrainTypeButtonClick(0);
+            main.OnGoTrainClick();
+            UnityHost.Step();
+            Assert.True(main.lobby2.gameObject.activeInHierarchy);
+            var tiles = main.lobby2.GetComponentsInChildren<GameUnit>().Where(t => t.gameObject.activeSelf).ToArray();
+            Assert.Equal(SceneManager.sceneInfos.Values.Where(i => i.treatmentType == TreatmentType.SimultaneousVision).Select(i => i.sceneName).OrderBy(n => n),
+                tiles.Select(t => t.scenceName).OrderBy(n => n));
+
+            var debugger = UnityHost.MakePrefab("FenviRenV2.Bahaviour.LuaCompontent", "debugger");
+            debugger.GetComponent<FenviRenV2.Bahaviour.LuaCompontent>().scriptFile = new TextAsset("");
+            UnityHost.RegisterPrefab("Assets/Res/Prefabs/Components/debugger.prefab", debugger);
+            var tile = tiles.First(t => t.scenceName == "tss_dacaidan");
+            tile.transform.Find("btnStar").GetComponent<Button>().onClick.Invoke();
+            UnityHost.Step();
+            Assert.True(UnityHost.FindPath("debugger(Clone)").activeSelf);
+            Assert.Same(SceneManager.mainSceneInfo, SceneManager.currentSceneInfo);
+        }
+
+        [Fact]
+        public void ATrainingLoadedFromTheLobbyReturnsToItWithThePlanUpdated()
+        {
+            var main = Boot();
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            main.OnTrainTypeButtonClick(0);
+            main.OnGoTrainClick();
+            UnityHost.Step();
+
+            Player.Commands.LoadScene("tss_dacaidan", "UnityEngine.RectTransform");
+            Assert.False(main.gameObject.activeInHierarchy);
+            Assert.Equal("tss_dacaidan", SceneManager.currentSceneInfo.sceneName);
+            FilePath.IsPLAY = true;
+            for (int i = 0; i < 120; i++) UnityHost.Step();
+            FilePath.IsPLAY = false;
+
+            SceneManager.BackToMain();
+            var plan = backend.Data["users"][0]["treatPlan"][0];
+            Assert.True(UnityHost.RunUntil(() => (int)plan["treatTime"] > 0));
+            Assert.InRange((int)plan["treatTime"], 597, 599);
+            Assert.True(main.lobby2.gameObject.activeInHierarchy);
+            Assert.Null(SceneManager.game_root);
+        }
+
+        [Theory]
+        [InlineData("loginNumber", "提示：您今日已经达到最大登录次数", true)]
+        [InlineData("finishedSessions", "今日训练已经完成，请点击确定，关闭软件。", true)]
+        [InlineData("expirationDays", "当前剩余3次，请尽快去医院充值！", false)]
+        public void EnteringTheLobbyRunsTheLoginQuotaAndRemainingDayLimits(string limit, string message, bool quits)
+        {
+            var today = new JObject { ["userId"] = 1, ["date"] = DateTime.Today.ToString("yyyy-MM-dd") };
+            if (limit == "loginNumber") backend.Data["baseConfig"]["loginNumber"] = 0;
+            if (limit == "finishedSessions") backend.Data["finishedSessions"] = new JArray(today, today);
+            if (limit == "expirationDays") backend.Data["users"][0]["expirationDays"] = 3;
+            var main = Boot();
+            main.accountInput.text = "patient01";
+            main.passwordInput.text = "secret1";
+            main.OnLoginClick();
+            Assert.True(UnityHost.RunUntil(() => Messages().Contains(message)));
+
+            var unit = UnityEngine.Object.FindObjectsOfType<MessageBoxUnit>().Last(u => u.gameObject.activeInHierarchy);
+            unit.transform.Find("OK").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(quits, Application.quitRequested);
+        }
+
+        [Fact]
+        public void TheStageFallsBackToTheNextPendingPlan()
+        {
+            TreatManager.treatPlanLists.Clear();
+            foreach (int project in new[] { 1, 2, 5 })
+                TreatManager.treatPlanLists.Add(new TreatManager.TreatPlan { Projectid = project, completed = project == 1, DurationTime = 600, treatTime = project == 5 ? 120 : 0 });
+            TreatManager.currentStage = 0;
+            TreatManager.SetCurrentStage();
+            Assert.Equal(4, TreatManager.currentStage);
+            Assert.Equal(120, TreatManager.UseTime);
+
+            TreatManager.currentStage = 1;
+            TreatManager.SetCurrentStage();
+            Assert.Equal(1, TreatManager.currentStage);
+            Assert.Equal(600, TreatManager.UseTime);
+        }
+
+        [Fact]
+        public void TheCountdownEndsThePlanWithItsDialog()
+        {
+            Player.BootScene.Build(persistent);
+            Assert.NotNull(FenviRenV2.Bahaviour.Main.Instance);
+            TreatManager.treatPlanLists.Clear();
+            TreatManager.treatPlanLists.Add(new TreatManager.TreatPlan { Projectid = 1, trainEyeType = "双眼" });
+            TreatManager.treatPlanLists.Add(new TreatManager.TreatPlan { Projectid = 2, trainEyeType = "双眼" });
+            TreatManager.currentStage = 0;
+            TreatManager.UseTime = 0.5f;
+            FilePath.IsPLAY = true;
+            for (int i = 0; i < 60; i++) UnityHost.Step();
+            FilePath.IsPLAY = false;
+            Assert.Equal(0, TreatManager.UseTime);
+            Assert.Equal(new[] { "当前模块训练已完成，点击确定进入下一个模块训练！" }, Messages());
+        }
+    }
+}
