@@ -757,7 +757,7 @@ public class Simutaneousvisioncheck : MonoBehaviour
 
     public void OnDropdownChange()
     {
-        FusionCheck.OnDistanceOptionChanged (dropdown);
+        distance = FusionCheck.OnDistanceOptionChanged (dropdown);
     }
 
     public void OnShuoMingClick()

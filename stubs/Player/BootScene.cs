@@ -34,6 +34,8 @@ namespace Player
                 box.BoxUnits[i] = UnityHost.Placeholder("BoxUnit" + i, box.transform);
                 box.BoxUnits[i].SetActive(false);
             }
+            CheckScenes.Register();
+            UnityHost.AddRoot("AllCheck");
             UnityHost.AddRoot("Toast");
             UnityHost.AddRoot("TipsController");
             return (Loading)UnityHost.AddRoot("Loading");

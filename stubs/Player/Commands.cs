@@ -94,10 +94,18 @@ namespace Player
         /// <summary>Puts a scene's prefab (an object carrying Type) where the program loads it from, then loads it.</summary>
         public static void LoadScene(string name, string typeName)
         {
+            RegisterScene(name, typeName);
+            FenviRenV2.Engine.SceneManager.LoadScene(name);
+        }
+
+        /// <summary>Puts a scene's prefab (an object carrying Type, laid out as its scene holds it) where the program loads it from.</summary>
+        public static void RegisterScene(string name, string typeName)
+        {
             var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
             var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
-            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), UnityHost.MakePrefab(typeName, name));
-            FenviRenV2.Engine.SceneManager.LoadScene(name);
+            var scene = UnityHost.MakePrefab(typeName, name);
+            CheckScenes.Lay(scene.GetComponent(UnityHost.FindType(typeName)));
+            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), scene);
         }
 
         public static void Dump(GameObject root, TextWriter output)
