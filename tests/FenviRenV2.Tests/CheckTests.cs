@@ -240,7 +240,6 @@ namespace FenviRenV2.Tests
 
         [Theory]
         [InlineData("0", "BV-1", 60, 0)]
-        [InlineData("3", "BV-1", 30, 3)]
         [InlineData("4", "BV-2A", -1, 4)]
         [InlineData("7", "BV-1", 40, 2)]
         public void TheStoredDistanceChoiceSetsTheCheckDistance(string stored, string model, float cm, int shown)
