@@ -37,8 +37,12 @@ namespace Player
                     }
                     UnityHost.Step();
                     break;
-                case "scene": LoadScene(parts[1], parts[2]); UnityHost.Step(); break;
-                case "add": UnityHost.AddRoot(parts[1], parts.Length > 2 ? Find(parts[2]).transform : null); UnityHost.Step(); break;
+                case "scene": LoadScene(parts[1], parts[2], parts.Skip(3).ToArray()); UnityHost.Step(); break;
+                case "add":
+                    var parent = parts.Length > 2 && !parts[2].Contains('=') ? Find(parts[2]).transform : null;
+                    UnityHost.AddRoot(parts[1], parent, c => SetFields(c, parts.Skip(parent != null ? 3 : 2).ToArray()));
+                    UnityHost.Step();
+                    break;
                 case "dump": Dump(parts.Length > 1 ? Find(parts[1]) : null, output); break;
                 default: output.WriteLine("! unknown command " + parts[0]); break;
             }
@@ -91,13 +95,28 @@ namespace Player
             field.text = text;
         }
 
-        /// <summary>Puts a scene's prefab (an object carrying Type) where the program loads it from, then loads it.</summary>
-        public static void LoadScene(string name, string typeName)
+        /// <summary>
+        /// Puts a scene's prefab (an object carrying Type, with the fields given as "field=value" set as the
+        /// prefab holds them) where the program loads it from, then loads it.
+        /// </summary>
+        public static void LoadScene(string name, string typeName, params string[] fields)
         {
             var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
             var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
-            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), UnityHost.MakePrefab(typeName, name));
+            var go = UnityHost.MakePrefab(typeName, name);
+            SetFields(go.GetComponent(UnityHost.FindType(typeName)), fields);
+            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), go);
             FenviRenV2.Engine.SceneManager.LoadScene(name);
+        }
+
+        /// <summary>Sets the component's fields from "field=value" (what the scene or prefab holds in them).</summary>
+        static void SetFields(Component c, string[] fields)
+        {
+            foreach (var field in fields)
+            {
+                var f = c.GetType().GetField(field.Substring(0, field.IndexOf('='))) ?? throw new ArgumentException("no field " + field);
+                f.SetValue(c, TypeDescriptor.GetConverter(f.FieldType).ConvertFromInvariantString(field.Substring(field.IndexOf('=') + 1)));
+            }
         }
 
         public static void Dump(GameObject root, TextWriter output)

@@ -86,11 +86,12 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>A scene object carrying the root component, fields filled before its Awake runs.</summary>
-        public static Component AddRoot(string typeName, Transform parent = null)
+        /// <summary>A scene object carrying the root component, fields filled (and set) before its Awake runs.</summary>
+        public static Component AddRoot(string typeName, Transform parent = null, Action<Component> set = null)
         {
             var go = MakePrefab(typeName);
             var type = FindType(typeName);
+            set?.Invoke(go.GetComponent(type));
             if (parent != null) go.transform.SetParentRaw(parent);
             PlayerLoop.Attach(go);
             return go.GetComponent(type);

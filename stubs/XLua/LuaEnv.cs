@@ -64,6 +64,14 @@ namespace.__index = function(ns, k)
     elseif kind == 'type' then
         if not loaded[assembly] then load_assembly(assembly); loaded[assembly] = true end
         v = import_type(name)
+        local own, proxy = classes[name], v
+        if own then
+            -- the static methods that take a LuaFunction or LuaTable come from own, the rest from NLua
+            v = setmetatable({}, {
+                __index = function(t, k) local f = rawget(own, k); if f ~= nil then return f end; return proxy[k] end,
+                __newindex = function(t, k, x) proxy[k] = x end,
+                __call = function(t, ...) return proxy(...) end })
+        end
     end
     if v == nil then v = setmetatable({ ['.fqn'] = name }, namespace) end
     rawset(ns, k, v)
@@ -150,7 +158,8 @@ return ERR, wrap_cs, make_class, get, set
         }
 
         // The C# type lookup behind CS: nothing for an unknown name, "wrap" once the type's generated wrap
-        // has built its class table, else "type" and the assembly for NLua's import_type.
+        // has built its class table, else "type" and the assembly for NLua's import_type (with a class table
+        // of the static methods that take Lua functions or tables, when the type has any).
         [MonoPInvokeCallback(typeof(lua_CSFunction))]
         static int Import(IntPtr L)
         {
@@ -171,6 +180,11 @@ return ERR, wrap_cs, make_class, get, set
                     }
                     LuaDLL.Lua.lua_pushstring(L, "wrap");
                     return 1;
+                }
+                if (!translator.registeredWraps.Contains(type))
+                {
+                    Utils.RegisterLuaParameterMethods(type, L, translator);
+                    translator.registeredWraps.Add(type);
                 }
                 LuaDLL.Lua.lua_pushstring(L, "type");
                 LuaDLL.Lua.lua_pushstring(L, type.Assembly.FullName);

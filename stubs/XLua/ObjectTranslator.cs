@@ -3,6 +3,8 @@
 // a wrapped type's class table (static methods, getters, setters, constructor) that CS.<type> then is.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using XLua.LuaDLL;
 
 namespace XLua
@@ -132,6 +134,55 @@ namespace XLua
                 throw new InvalidOperationException("registering " + type.FullName + ": " + error);
             }
             Native.lua_settop(L, top - 4);
+        }
+
+        /// <summary>
+        /// xLua's reflection binding hands a Lua function or table to a parameter of type LuaFunction or
+        /// LuaTable; NLua's knows only its own types. The public static methods of an unwrapped type that
+        /// take one get a class table (found before NLua's proxy) whose functions call them by reflection.
+        /// </summary>
+        internal static void RegisterLuaParameterMethods(Type type, IntPtr L, ObjectTranslator translator)
+        {
+            var groups = type.GetMethods(BindingFlags.Public | BindingFlags.Static)
+                .Where(m => m.GetParameters().Any(p => typeof(LuaBase).IsAssignableFrom(p.ParameterType)))
+                .GroupBy(m => m.Name).ToList();
+            if (groups.Count == 0)
+                return;
+            BeginClassRegister(type, L, null, groups.Count, 0, 0);
+            foreach (var group in groups)
+            {
+                MethodInfo[] overloads = group.ToArray();
+                RegisterFunc(L, CLS_IDX, group.Key, l => CallStatic(l, overloads));
+            }
+            EndClassRegister(type, L, translator);
+        }
+
+        /// <summary>Calls the overload taking as many arguments as Lua gave, converting each to its parameter type.</summary>
+        static int CallStatic(IntPtr L, MethodInfo[] overloads)
+        {
+            try
+            {
+                ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+                int count = LuaDLL.Lua.lua_gettop(L);
+                MethodInfo method = overloads.FirstOrDefault(m => m.GetParameters().Length == count);
+                if (method == null)
+                    return LuaDLL.Lua.luaL_error(L, "invalid arguments to " + overloads[0].DeclaringType.FullName + "." + overloads[0].Name + "!");
+                ParameterInfo[] parameters = method.GetParameters();
+                object[] args = new object[count];
+                for (int i = 0; i < count; i++)
+                    args[i] = translator.GetObject(L, i + 1, parameters[i].ParameterType);
+                object result = method.Invoke(null, args);
+                if (method.ReturnType == typeof(void))
+                    return 0;
+                translator.Push(L, result);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null)
+                    e = e.InnerException;
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + e);
+            }
         }
 
         /// <summary>Pushes func wrapped in a Lua function that raises what luaL_error returns.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,10 @@ namespace FenviRenV2.Tests
             Loading.globalType = 0;
             Loading.softWareType = 1;
             FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
+            // The settings cache belongs to the persistent folder it was read from, as in a new process.
+            var app = typeof(FenviRenV2.Engine.ApplicationManager);
+            app.GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Generic.Dictionary<string, string>());
+            app.GetField("readSetting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
 
         /// <summary>A loopback port where nothing listens.</summary>
