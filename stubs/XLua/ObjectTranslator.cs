@@ -12,7 +12,7 @@ namespace XLua
     public class ObjectTranslator
     {
         internal readonly LuaEnv luaEnv;
-        /// <summary>Types whose wrap has built its class table in this Lua state.</summary>
+        /// <summary>Types looked up in this Lua state whose class table (of their wrap, or of their Lua-parameter methods) is built.</summary>
         internal readonly HashSet<Type> registeredWraps = new HashSet<Type>();
 
         internal ObjectTranslator(LuaEnv luaEnv)
