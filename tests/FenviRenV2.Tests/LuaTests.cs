@@ -102,6 +102,9 @@ function OnDestroy() add('destroy after ' .. frames) end");
             Assert.True(first == null);
             Assert.NotSame(first, ComponentManager.LoadComponent("debugger", new Dictionary<string, object> { { "msg", "c" } }));
 
+            RegisterComponent("rank", "function Init() end");
+            Assert.NotSame(ComponentManager.LoadComponent("rank"), ComponentManager.LoadComponent("rank"));
+
             ComponentManager.ShowTimer();
             Assert.True(ComponentManager.timerOBJ.activeSelf);
             ComponentManager.HideTimer();
