@@ -1,5 +1,6 @@
 // The Player's typed commands: what a person does to the running program (clicks, typing, keys)
-// and what a prefab wires to a button (call), plus frames, scene loading and a dump of the scene.
+// and what a prefab wires to a button (call), plus frames, scene loading, Lua component prefabs and a
+// dump of the scene.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -37,8 +38,13 @@ namespace Player
                     }
                     UnityHost.Step();
                     break;
-                case "scene": LoadScene(parts[1], parts[2]); UnityHost.Step(); break;
-                case "add": UnityHost.AddRoot(parts[1], parts.Length > 2 ? Find(parts[2]).transform : null); UnityHost.Step(); break;
+                case "scene": LoadScene(parts[1], parts[2], parts.Skip(3).ToArray()); UnityHost.Step(); break;
+                case "add":
+                    var parent = parts.Length > 2 && !parts[2].Contains('=') ? Find(parts[2]).transform : null;
+                    UnityHost.AddRoot(parts[1], parent, c => SetFields(c, parts.Skip(parent != null ? 3 : 2).ToArray()));
+                    UnityHost.Step();
+                    break;
+                case "component": RegisterComponent(parts[1], File.ReadAllText(parts[2])); break;
                 case "dump": Dump(parts.Length > 1 ? Find(parts[1]) : null, output); break;
                 default: output.WriteLine("! unknown command " + parts[0]); break;
             }
@@ -91,21 +97,43 @@ namespace Player
             field.text = text;
         }
 
-        /// <summary>Puts a scene's prefab (an object carrying Type) where the program loads it from, then loads it.</summary>
-        public static void LoadScene(string name, string typeName)
+        /// <summary>
+        /// Puts a scene's prefab (an object carrying Type, with the fields given as "field=value" set as the
+        /// prefab holds them) where the program loads it from, then loads it.
+        /// </summary>
+        public static void LoadScene(string name, string typeName, params string[] fields)
         {
-            RegisterScene(name, typeName);
+            RegisterScene(name, typeName, fields);
             FenviRenV2.Engine.SceneManager.LoadScene(name);
         }
 
         /// <summary>Puts a scene's prefab (an object carrying Type, laid out as its scene holds it) where the program loads it from.</summary>
-        public static void RegisterScene(string name, string typeName)
+        public static void RegisterScene(string name, string typeName, params string[] fields)
         {
             var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
             var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
             var scene = UnityHost.MakePrefab(typeName, name);
             CheckScenes.Lay(scene.GetComponent(UnityHost.FindType(typeName)));
+            SetFields(scene.GetComponent(UnityHost.FindType(typeName)), fields);
             UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), scene);
+        }
+
+        /// <summary>A Lua component's prefab (LuaCompontent carrying the script) where ComponentManager loads it from.</summary>
+        public static void RegisterComponent(string name, string script)
+        {
+            var prefab = UnityHost.MakePrefab("FenviRenV2.Bahaviour.LuaCompontent", name);
+            prefab.GetComponent<FenviRenV2.Bahaviour.LuaCompontent>().scriptFile = new TextAsset(script) { name = name };
+            UnityHost.RegisterPrefab("Assets/Res/Prefabs/Components/" + name + ".prefab", prefab);
+        }
+
+        /// <summary>Sets the component's fields from "field=value" (what the scene or prefab holds in them).</summary>
+        static void SetFields(Component c, string[] fields)
+        {
+            foreach (var field in fields)
+            {
+                var f = c.GetType().GetField(field.Substring(0, field.IndexOf('='))) ?? throw new ArgumentException("no field " + field);
+                f.SetValue(c, TypeDescriptor.GetConverter(f.FieldType).ConvertFromInvariantString(field.Substring(field.IndexOf('=') + 1)));
+            }
         }
 
         public static void Dump(GameObject root, TextWriter output)

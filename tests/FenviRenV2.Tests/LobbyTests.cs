@@ -24,13 +24,11 @@ namespace FenviRenV2.Tests
             Assert.Equal(SceneManager.sceneInfos.Values.Where(i => i.treatmentType == TreatmentType.SimultaneousVision).Select(i => i.sceneName).OrderBy(n => n),
                 tiles.Select(t => t.scenceName).OrderBy(n => n));
 
-            var debugger = UnityHost.MakePrefab("FenviRenV2.Bahaviour.LuaCompontent", "debugger");
-            debugger.GetComponent<FenviRenV2.Bahaviour.LuaCompontent>().scriptFile = new TextAsset("");
-            UnityHost.RegisterPrefab("Assets/Res/Prefabs/Components/debugger.prefab", debugger);
+            Player.Commands.RegisterComponent("debugger", "function Init() self.gameObject.name = icon .. '|' .. msg end");
             var tile = tiles.First(t => t.scenceName == "tss_dacaidan");
             tile.transform.Find("btnStar").GetComponent<Button>().onClick.Invoke();
             UnityHost.Step();
-            Assert.True(UnityHost.FindPath("debugger(Clone)").activeSelf);
+            Assert.True(UnityHost.FindPath("tishi|剩余训练天数不足，请联系训练师充值").activeSelf);
             Assert.Same(SceneManager.mainSceneInfo, SceneManager.currentSceneInfo);
         }
 
