@@ -5,9 +5,21 @@ public class GetVideoFile : MonoBehaviour
 {
     public static GetVideoFile getVideoFile;
 
+    /// <summary>The panel's button that starts the training on the external stereo screen (VideoPlayer binds it).</summary>
+    public UnityEngine.UI.Button btnVideoScreen;
+
     void Awake()
     {
         getVideoFile = this;
+    }
+
+    /// <summary>
+    /// Asks for a video: source 0 is the user's gallery. The chosen path comes back through
+    /// EventType.Get_Vidoe_Url.
+    /// </summary>
+    public void GetVideoUrl(int source)
+    {
+        SelctVedioTool.PickVideo();
     }
 
     public void Close()

@@ -7,9 +7,11 @@ using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.UI;
 
+using FenviRenV2;
 using FenviRenV2.Data;
 using FenviRenV2.Engine;
 using static FenviRenV2.Engine.TreatManager;
+using ErrorCode = FenviRenV2.Data.ErrorCode;
 
 /// <summary>
 /// Video player that tints the left and right eye with separate colours. It supports contrast

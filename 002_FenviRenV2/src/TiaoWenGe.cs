@@ -24,10 +24,10 @@ public class TiaoWenGe : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        tex.text = "E值是" + checkData.E;
         GetComponent<RawImage>().material.SetFloat("_I", ShaderValue);
 	    if (checkData != null)
 	    {
+	        tex.text = "E值是" + checkData.E;
 	        GetComponent<RawImage>().material.SetFloat("_E", checkData.E);
         }
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FenviRenV2.Engine;
-using FenviRenV2.Network;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using FenviRenV2.Device;
 using RenderHeads.Media.AVProVideo;
 using System;
 using UnityEngine;

@@ -1,8 +1,10 @@
 // Stand-in for AVPro Video's MediaPlayer and its control/info interfaces. Nothing is decoded or shown:
 // the player keeps its state (path, playing, volume, a playback clock advanced by Time.deltaTime while
 // playing) and raises its events from Update as the plugin does: ReadyToPlay after a video is opened,
-// Started when playback first starts, Closing on CloseVideo, and Error (LoadFailed) when a local file
-// does not exist. The duration is unknown without a decoder and reads 0; no clip ever finishes.
+// Started when playback first starts, FinishedPlaying when the clock reaches the clip's end, Closing on
+// CloseVideo, and Error: LoadFailed when a local file does not exist, DecodeFailed when it holds no
+// movie header. The duration is read from the file's movie header (MovieHeader); a URL's reads 0 and
+// never finishes.
 using System;
 using System.IO;
 using UnityEngine;
@@ -76,10 +78,25 @@ namespace RenderHeads.Media.AVProVideo
                     Raise(MediaPlayerEvent.EventType.Error, ErrorCode.LoadFailed);
                     return;
                 }
+                if (!p.IsUrl && (p.durationMs = MovieHeader.DurationMs(p.path)) < 0)
+                {
+                    p.Close();
+                    Raise(MediaPlayerEvent.EventType.Error, ErrorCode.DecodeFailed);
+                    return;
+                }
                 p.ready = true;
                 Raise(MediaPlayerEvent.EventType.ReadyToPlay, ErrorCode.None);
             }
-            if (p.playing) p.timeMs += Time.deltaTime * 1000f;
+            if (p.playing)
+            {
+                p.timeMs += Time.deltaTime * 1000f;
+                if (p.durationMs > 0 && p.timeMs >= p.durationMs)
+                {
+                    p.timeMs = p.durationMs;
+                    p.playing = p.playRequested = false;
+                    Raise(MediaPlayerEvent.EventType.FinishedPlaying, ErrorCode.None);
+                }
+            }
             else if (p.playRequested)
             {
                 p.playing = true;
@@ -98,7 +115,7 @@ namespace RenderHeads.Media.AVProVideo
         {
             internal string path;
             internal bool ready, started, playing, playRequested;
-            internal float timeMs;
+            internal float timeMs, durationMs;
             float volume = 1f;
 
             internal bool IsUrl => path.Contains("://");
@@ -114,14 +131,14 @@ namespace RenderHeads.Media.AVProVideo
             {
                 path = null;
                 ready = started = playing = playRequested = false;
-                timeMs = 0f;
+                timeMs = durationMs = 0f;
             }
 
             public void SetVolume(float v) => volume = Mathf.Clamp01(v);
             public bool IsPlaying() => playing;
             public float GetCurrentTimeMs() => timeMs;
-            public void Seek(float ms) { if (path != null) timeMs = Math.Max(0f, ms); }
-            public float GetDurationMs() => 0f;
+            public void Seek(float ms) { if (path != null) timeMs = Math.Clamp(ms, 0f, durationMs > 0 ? durationMs : float.MaxValue); }
+            public float GetDurationMs() => durationMs;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace RenderHeads.Media.AVProVideo
     [Serializable]
     public class MediaPlayerEvent
     {
-        public enum EventType { ReadyToPlay, Started, Closing, Error }
+        public enum EventType { ReadyToPlay, Started, FinishedPlaying, Closing, Error }
 
         [NonSerialized] readonly List<Action<MediaPlayer, EventType, ErrorCode>> calls = new List<Action<MediaPlayer, EventType, ErrorCode>>();
 
