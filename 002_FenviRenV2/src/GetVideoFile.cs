@@ -14,8 +14,8 @@ public class GetVideoFile : MonoBehaviour
     }
 
     /// <summary>
-    /// Asks for a video: source 0 is the user's gallery. The chosen path comes back through
-    /// EventType.Get_Vidoe_Url.
+    /// Asks for a video from the user's gallery (the players pass 0). The chosen path comes back
+    /// through EventType.Get_Vidoe_Url.
     /// </summary>
     public void GetVideoUrl(int source)
     {

@@ -29,8 +29,17 @@ namespace FenviRenV2.Tests
             UnityHost.Step();
             loading.InitScenec();
             Assert.True(UnityHost.RunUntil(() => MainScene._Instance != null && !loading.canvasLoading.activeSelf));
+            // the offline edition: the last checks are the results stored on the device (StoredCheck)
             Loading.softWareType = SoftWareType.Offline;
+            // the lobby's scene list, as BLL.BaseConfig builds it
             BLL.updateSceneInfoList();
+        }
+
+        public override void Dispose()
+        {
+            TreatManager.UseTime = 20;
+            FilePath.IsPLAY = false;
+            base.Dispose();
         }
 
         /// <summary>A video file holding only an MP4 movie header ('ftyp', then 'moov' with 'mvhd'): durationMs long.</summary>
@@ -198,7 +207,24 @@ namespace FenviRenV2.Tests
             Assert.False(VideoScreen.isStarted);
             Assert.False(FilePath.IsPLAY);
             Assert.True(screen.blackMask.activeSelf);
-            TreatManager.UseTime = 20;
+        }
+
+        [Fact]
+        public void ExternalScreenStimulationMovesToTheNextBandAndColourEvery15Seconds()
+        {
+            TreatManager.treatPlanLists.Add(new TreatManager.TreatPlan { Projectid = 4, trainEyeType = "双眼" });
+            TreatManager.currentStage = 3;
+            var screen = UnityHost.AddRoot<global::VideoPlayer>();
+            screen.curr_model = 4;
+            UnityHost.Step();
+            screen.ScreenStimulation();
+            for (int band = 2; band <= 9; band++)
+            {
+                UnityHost.Step(15f);
+                Assert.Equal((band - 1) % 8 + 1, C02_Model(VideoScreen.C02_BAND));
+                Assert.Equal((band - 1) % 3, C02_Model(VideoScreen.C02_BAND_COL_NUM));
+            }
+            VideoScreen.ExitTrain();
         }
 
         [Fact]
