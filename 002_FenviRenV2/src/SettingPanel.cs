@@ -115,14 +115,14 @@ public class SettingPanel : MonoBehaviour
     {
         if (toggle2.isOn)
         {
-            Setting.CurrentServerURL = "http://203.0.113.10:8085/api/";
+            Setting.CurrentServerURL = Edata.GetData("TestServerURL", "http://203.0.113.10:8085/api/");
         }
     }
     public void OnValueChanged3()
     {
         if (toggle3.isOn)
         {
-            Setting.CurrentServerURL = "http://203.0.113.10:8085/api/";
+            Setting.CurrentServerURL = Edata.GetData("TestServerURL", "http://203.0.113.10:8085/api/");
         }
     }
 

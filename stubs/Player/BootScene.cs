@@ -16,6 +16,8 @@ namespace Player
             {
                 Loading.globalType = 1;
                 Edata.SetData("CurrentServerURL", serverUrl);
+                Edata.SetData("TestServerURL", serverUrl);
+                Edata.SetData("UploadLogURL", serverUrl + "Upload.ashx?username=");
             }
             var main = UnityHost.MakePrefab("MainScene", "mainscene");
             UnityHost.AddRoot("Timer", main.transform);

@@ -16,12 +16,13 @@ namespace Server
 {
     public partial class Backend : IDisposable
     {
-        /// <summary>One request: its method, path under /api/, query, JSON body and signed-in user.</summary>
+        /// <summary>One request: its method, path under /api/, query, JSON body (and the body as sent) and signed-in user.</summary>
         public class Call
         {
             public string Method, Path;
             public NameValueCollection Query;
             public JObject Body;
+            public string Text;
             public JObject User;
         }
 
@@ -37,6 +38,7 @@ namespace Server
         {
             data = JObject.Parse(File.ReadAllText(dataFile ?? Path.Combine(AppContext.BaseDirectory, "data.json")));
             AccountRoutes();
+            UpdateRoutes();
         }
 
         /// <summary>Starts listening on 127.0.0.1 (port 0: a free port); the base address.</summary>
@@ -84,6 +86,7 @@ namespace Server
                     Path = path,
                     Query = request.QueryString,
                     Body = body.TrimStart().StartsWith("{") ? JObject.Parse(body) : new JObject(),
+                    Text = body,
                     User = tokens.TryGetValue(token, out var user) ? user : null,
                 };
                 // exact routes first, then routes that take the rest of the path ("code/mobileValidCode/")

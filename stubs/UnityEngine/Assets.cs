@@ -94,6 +94,9 @@ namespace UnityEngine
         public static int PropertyToID(string name) => name.GetHashCode();
     }
 
+    /// <summary>Named by a `using static` in DropdownServer; the program uses none of its members.</summary>
+    public sealed class GraphicsBuffer { }
+
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();

@@ -163,7 +163,8 @@ namespace UnityEngine.Networking
         readonly string path;
         FileStream file;
 
-        public DownloadHandlerFile(string path) { this.path = path; }
+        /// <summary>Creates the file's folder when missing, as Unity does.</summary>
+        public DownloadHandlerFile(string path) { this.path = path; Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path))); }
         /// <summary>Whether the file is deleted when the download fails or is aborted.</summary>
         public bool removeFileOnAbort { get; set; }
 

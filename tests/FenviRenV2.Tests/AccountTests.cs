@@ -10,12 +10,12 @@ using Xunit;
 
 namespace FenviRenV2.Tests
 {
-    /// <summary>The account jobs against the server replacement, started in-process on a free loopback port.</summary>
-    public class AccountTests : Fresh
+    /// <summary>The server replacement, started in-process on a free loopback port, and booting and signing in against it.</summary>
+    public abstract class ServerTests : Fresh
     {
         protected readonly Backend backend = new Backend();
 
-        public AccountTests()
+        public ServerTests()
         {
             backend.Start();
             TreatManager.IsLogin = false;
@@ -52,7 +52,11 @@ namespace FenviRenV2.Tests
         /// <summary>The texts of the message boxes on screen, oldest first.</summary>
         protected static string[] Messages() =>
             Object.FindObjectsOfType<MessageBoxUnit>().Where(u => u.gameObject.activeInHierarchy).Select(u => u.transform.Find("Content/TextCN").GetComponent<Text>().text).ToArray();
+    }
 
+    /// <summary>The account jobs against the server replacement.</summary>
+    public class AccountTests : ServerTests
+    {
         [Fact]
         public void SignInFillsTheAccountAndPlansAndSignOutReturnsToTheLogin()
         {

@@ -26,8 +26,8 @@ namespace FenviRenV2.Bahaviour
 
         void Awake()
         { 
- 
-
+            Application.logMessageReceived += OnLogMessageReceived;
+            Application.quitting += QuitApp;
         }
 
         // Update is called once per frame
@@ -91,7 +91,7 @@ namespace FenviRenV2.Bahaviour
                 if (File.Exists(Application.persistentDataPath + "/lg.txt"))
                 {
                    
-                    string url = "http://203.0.113.10:8899/Upload.ashx?username=" + Data.AccountInfo.Account;
+                    string url = Edata.GetData("UploadLogURL", "http://203.0.113.10:8899/Upload.ashx?username=") + Data.AccountInfo.Account;
                     string response = string.Empty;
                     // Holds the lock so SaveLog cannot write while the file is being read.
                     lock (lock0)
