@@ -118,6 +118,13 @@ namespace FenviRenV2.Tests
             Assert.Equal("日志上传成功", Messages().Last());
             Assert.False(File.Exists(LogFile));
             Assert.Contains("a line for the log", backend.Logs["patient01"]);
+
+            panel.toggle1.isOn = true;
+            panel.OnValueChanged1();
+            Assert.Equal(Setting.URLServerChina, Setting.CurrentServerURL);
+            panel.toggle2.isOn = true;
+            panel.OnValueChanged2();
+            Assert.Equal(backend.Url, Setting.CurrentServerURL);
         }
 
         [Theory]
