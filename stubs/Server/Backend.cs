@@ -37,6 +37,7 @@ namespace Server
         {
             data = JObject.Parse(File.ReadAllText(dataFile ?? Path.Combine(AppContext.BaseDirectory, "data.json")));
             AccountRoutes();
+            RecordsRoutes();
         }
 
         /// <summary>Starts listening on 127.0.0.1 (port 0: a free port); the base address.</summary>
