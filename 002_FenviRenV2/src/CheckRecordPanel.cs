@@ -132,6 +132,7 @@ public class CheckRecordPanel : MonoBehaviour
         // Rows from the last visit are cleared before page 1 is loaded again.
         MainScenceStatics.ClearCheckRecords();
 
+        pagemin = 1;
         CheckLogPageMin.text = pagemin.ToString();
         SetDataPage(1);
     }
@@ -372,11 +373,10 @@ public class CheckRecordPanel : MonoBehaviour
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-            // Each zero match writes the other term's translated name, e.g. a zero in c gives "散开度
-            // 不存在".
+            // A zero convergence (c) or divergence (t) is shown as that term's name and "不存在".
             if (c.Contains("集合度:0") || c.Contains("Convergence:0.00°"))
             {
-                sb.Append(TipsController.Text("散开度") + " " + TipsController.Text("不存在"));
+                sb.Append(TipsController.Text("集合度") + " " + TipsController.Text("不存在"));
             }
             else
             {
@@ -385,9 +385,9 @@ public class CheckRecordPanel : MonoBehaviour
 
             sb.Append(" ");
 
-            if (t.Contains("集合度:0") || t.Contains("Divergence:0.00°"))
+            if (t.Contains("散开度:0") || t.Contains("Divergence:0.00°"))
             {
-                sb.Append(TipsController.Text("集合度") + " " + TipsController.Text("不存在"));
+                sb.Append(TipsController.Text("散开度") + " " + TipsController.Text("不存在"));
             }
             else
             {
