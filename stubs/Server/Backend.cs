@@ -42,6 +42,7 @@ namespace Server
             AccountRoutes();
             LobbyRoutes();
             UpdateRoutes();
+            RecordsRoutes();
         }
 
         /// <summary>Starts listening on 127.0.0.1 (port 0: a free port); the base address.</summary>
