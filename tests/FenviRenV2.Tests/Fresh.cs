@@ -22,6 +22,8 @@ namespace FenviRenV2.Tests
             Loading.globalType = 0;
             Loading.softWareType = 1;
             FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
+            FenviRenV2.Engine.TreatManager.IsLogin = false;
+            MainScene._Instance = null;
             // The settings cache belongs to the persistent folder it was read from, as in a new process.
             var app = typeof(FenviRenV2.Engine.ApplicationManager);
             app.GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Generic.Dictionary<string, string>());

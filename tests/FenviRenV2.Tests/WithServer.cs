@@ -17,7 +17,6 @@ namespace FenviRenV2.Tests
         protected WithServer()
         {
             backend.Start();
-            TreatManager.IsLogin = false;
             AccountInfo.LoginToken = null;
             BLL.State_CaseInfo = -1;
         }
