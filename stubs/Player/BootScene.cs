@@ -27,6 +27,8 @@ namespace Player
             events.name = "EventSystem";
             events.AddComponent(UnityHost.FindType("BvInputModule"));
             UnityHost.AddRoot("GlobleEvent").gameObject.name = "GlobleEventSystem";
+            UnityHost.AddRoot("BVEyeTracer");
+            UnityHost.AddRoot("JoystickWatcher");
             var box = (MessageBox)UnityHost.AddRoot("MessageBox");
             box.BoxUnits = new GameObject[3];
             for (int i = 0; i < box.BoxUnits.Length; i++)

@@ -37,6 +37,13 @@ namespace Player
                     }
                     UnityHost.Step();
                     break;
+                case "axis": UnityHost.SetAxis(parts[1], float.Parse(parts[2])); UnityHost.Step(); break;
+                case "tracker":
+                    if (parts[1] == "attach") EyeTrackerDevice.Attach(); else EyeTrackerDevice.Detach();
+                    UnityHost.Step();
+                    break;
+                case "gaze": EyeTrackerDevice.Look(float.Parse(parts[1]), float.Parse(parts[2])); UnityHost.Step(); break;
+                case "place": Place(Find(parts[1]), float.Parse(parts[2]), float.Parse(parts[3]), float.Parse(parts[4]), float.Parse(parts[5])); UnityHost.Step(); break;
                 case "scene": LoadScene(parts[1], parts[2]); UnityHost.Step(); break;
                 case "add": UnityHost.AddRoot(parts[1], parts.Length > 2 ? Find(parts[2]).transform : null); UnityHost.Step(); break;
                 case "dump": Dump(parts.Length > 1 ? Find(parts[1]) : null, output); break;
@@ -67,6 +74,15 @@ namespace Player
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>Lays the object out as its prefab would: a w×h image centred at (x, y), in screen pixels when no canvas is above it.</summary>
+        public static void Place(GameObject go, float x, float y, float w, float h)
+        {
+            if (go.GetComponent<Image>() == null) go.AddComponent<Image>();
+            var rt = (RectTransform)go.transform;
+            rt.sizeDelta = new Vector2(w, h);
+            rt.position = new Vector3(x, y, 0);
         }
 
         /// <summary>Calls Component.Method on the object with the arguments converted to its parameter types.</summary>

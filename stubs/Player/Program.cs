@@ -1,7 +1,8 @@
 // The start: a console host that plays Unity's part. It builds the boot scene, runs frames of 1/60 s
 // and reads typed commands from standard input so that a person can use the program:
 //   frames N | click path | call path Component.Method [args] | type path text | key KeyCode
-//   mouse x y [button] | scene name Type | add Type [parent] | dump [path] | quit
+//   mouse x y [button] | axis name value | tracker attach|detach | gaze x y | place path x y w h
+//   scene name Type | add Type [parent] | dump [path] | quit
 using System;
 using System.IO;
 using System.Linq;

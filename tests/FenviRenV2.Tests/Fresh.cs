@@ -21,6 +21,8 @@ namespace FenviRenV2.Tests
             Loading.globalType = 0;
             Loading.softWareType = 1;
             FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
+            EyeTrackerDevice.Detach();
+            BVEyeTracer.ctx = new BVEyeTracer.TracerCtx();
         }
 
         /// <summary>A loopback port where nothing listens.</summary>
