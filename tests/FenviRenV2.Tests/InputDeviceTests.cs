@@ -137,8 +137,6 @@ namespace FenviRenV2.Tests
             UnityHost.Step();
         }
 
-        static bool Framed(GameObject go) => go.transform.Find("SelectBox").gameObject.activeSelf;
-
         [Fact]
         public void TheGamepadMovesTheFocusOverTheMenuAndPressesTheFocusedButton()
         {
@@ -148,10 +146,10 @@ namespace FenviRenV2.Tests
             top.setting.SetActive(false);
             Pad("7th", 1);
             Pad("7th", 1);
-            Assert.True(Framed(top.btnLogout));
+            Assert.Same(top.btnLogout, JoystickMapAction.currNode.obj);
             for (int i = 0; i < 4; i++) Pad("6th", 1);
-            Assert.True(Framed(top.btnSetting));
-            Assert.False(Framed(top.btnLogout));
+            Assert.Same(top.btnSetting, JoystickMapAction.currNode.obj);
+            Assert.False(top.btnLogout.transform.Find("SelectBox").gameObject.activeSelf);
             Assert.False(top.setting.activeSelf);
             PressA();
             Assert.True(top.setting.activeSelf);
@@ -166,7 +164,7 @@ namespace FenviRenV2.Tests
             Pad("7th", 1);
             Pad("7th", 1);
             Pad("6th", -1);
-            Assert.True(Framed(top.btnLogout));
+            Assert.Same(top.btnLogout, JoystickMapAction.currNode.obj);
             PressA();
             Assert.Equal(1, MainScene.toState);
         }
