@@ -30,6 +30,8 @@ namespace FenviRenV2.Tests
             app.GetField("readSetting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             // So does the cache of Lua components (its objects were destroyed with the engine's).
             ((System.Collections.IDictionary)typeof(FenviRenV2.Engine.ComponentManager).GetField("compontents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            EyeTrackerDevice.Detach();
+            BVEyeTracer.ctx = new BVEyeTracer.TracerCtx();
         }
 
         /// <summary>A loopback port where nothing listens.</summary>
