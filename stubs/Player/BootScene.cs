@@ -24,9 +24,15 @@ namespace Player
 
             UnityHost.AddRoot("UnityEngine.Canvas").gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
             var events = UnityHost.AddRoot("UnityEngine.EventSystems.EventSystem").gameObject;
-            events.name = "EventSystem";
+            // Not "EventSystem": the game scenes hold their own object of that name, which their code finds by name.
+            events.name = "BootEventSystem";
             events.AddComponent(UnityHost.FindType("BvInputModule"));
-            UnityHost.AddRoot("GlobleEvent").gameObject.name = "GlobleEventSystem";
+            var globle = (GlobleEvent)UnityHost.AddRoot("GlobleEvent");
+            globle.name = "GlobleEventSystem";
+            // The scene leaves its panel fields empty: the panels are loaded when first opened.
+            UnityEngine.Object.DestroyImmediate(globle.rankPanel.gameObject);
+            UnityEngine.Object.DestroyImmediate(globle.helpPanel.gameObject);
+            globle.rankPanel = globle.helpPanel = null;
             var box = (MessageBox)UnityHost.AddRoot("MessageBox");
             box.BoxUnits = new GameObject[3];
             for (int i = 0; i < box.BoxUnits.Length; i++)

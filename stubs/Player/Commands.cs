@@ -91,12 +91,19 @@ namespace Player
             field.text = text;
         }
 
-        /// <summary>Puts a scene's prefab (an object carrying Type) where the program loads it from, then loads it.</summary>
+        /// <summary>
+        /// Puts a scene's prefab (an object carrying Type; for a game scene, what GameScenes builds, which
+        /// holds Type) where the program loads it from, then loads it.
+        /// </summary>
         public static void LoadScene(string name, string typeName)
         {
             var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
+            if (infos.Count == 0) BLL.updateSceneInfoList(); // what entering the lobby does, which a session may skip
             var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
-            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), UnityHost.MakePrefab(typeName, name));
+            var scene = GameScenes.Prefabs.TryGetValue(name, out var build) ? build() : UnityHost.MakePrefab(typeName, name);
+            if (scene.GetComponentsInChildren(UnityHost.FindType(typeName), true).Length == 0) throw new ArgumentException(name + " holds no " + typeName);
+            UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), scene);
+            foreach (var part in GameScenes.Components) UnityHost.RegisterPrefab(part.Key, part.Value());
             FenviRenV2.Engine.SceneManager.LoadScene(name);
         }
 

@@ -278,15 +278,16 @@ namespace UnityEngine
     public static class Physics2D
     {
         static IEnumerable<Collider2D> Colliders => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled);
-        /// <summary>Steps along the ray and reports the first collider whose bounds hold the point.</summary>
+        /// <summary>Steps along the ray and reports the first collider whose bounds hold the point (a zero direction tests the origin only).</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
         {
             var dir = direction.normalized;
-            var max = float.IsInfinity(distance) ? 100f : distance;
+            var max = dir == Vector2.zero ? 0 : float.IsInfinity(distance) ? 100f : distance;
+            var colliders = Colliders.ToArray();
             for (float d = 0; d <= max; d += 0.02f)
             {
                 var p = origin + dir * d;
-                var hit = Colliders.FirstOrDefault(c => c.Contains(p));
+                var hit = colliders.FirstOrDefault(c => c.Contains(p));
                 if (hit != null) return new RaycastHit2D { collider = hit, point = p, distance = d };
             }
             return default;

@@ -23,6 +23,7 @@ namespace UnityEngine
         {
             foreach (var r in Roots.ToArray()) DestroyNow(r);
             Roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
+            Contacts.Reset();
         }
 
         internal static bool IsAsset(GameObject go) => !Roots.Contains(go.transform.root.gameObject);
@@ -176,6 +177,7 @@ namespace UnityEngine
                     Message(mb, "Start");
                 }
             Each("FixedUpdate");
+            Contacts.Step();
             Each("Update");
             foreach (var mb in behaviours.ToArray())
                 foreach (var inv in mb.invokes.ToArray())

@@ -206,4 +206,15 @@ namespace UnityEngine
             corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
         }
     }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>A screen point in the rect's local space: through the camera when one is given, else with the screen's centre as the origin of an overlay canvas.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            var world = cam != null ? cam.ScreenToWorldPoint(screenPoint) : new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, 0);
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+    }
 }

@@ -86,6 +86,9 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A blank prefab (kept out of the scene), lenient as an unregistered prefab.</summary>
+        public static GameObject BlankPrefab(string name) => AssetStore.Asset(name);
+
         /// <summary>A scene object carrying the root component, fields filled before its Awake runs.</summary>
         public static Component AddRoot(string typeName, Transform parent = null)
         {
