@@ -241,12 +241,12 @@ public class UIFrameEventAction : MonoBehaviour
         // Resets time first so a replay started from a paused state runs normally.
         Time.timeScale = 1;
 
+        // Uploads the finished round's record before the new round's bar resets its start time.
+        TreatManager.UpgameRecordLogInGame();
         if (GameObject.Find("GlobleEventSystem") != null)
         {
             GameObject.Find("GlobleEventSystem").GetComponent<GlobleEvent>().ReplayGame();
         }
-        // Uploads the finished round's record before the score is cleared.
-        TreatManager.UpgameRecordLogInGame();
         TreatManager.LastGameScore = 0;
     }
 

@@ -8,13 +8,15 @@ namespace FenviRenV2.Tests
     /// <summary>The simultaneous-vision games tss_001 – tss_006, each played to a score and to game over.</summary>
     public class SimultaneousVisionGameTests : GameScene
     {
-        /// <summary>Game over opens the bar's panel; its replay posts the round's record and starts the game again.</summary>
+        /// <summary>Game over opens the bar's panel; its replay posts the round's record (from the round's start) and starts the game again.</summary>
         void ReplayPostsTheRecord(string gameName, int score)
         {
             Assert.True(Bar.GameOverPanel.activeSelf);
             Assert.False(FilePath.IsPLAY);
+            var start = TreatManager.lastTrainTime = System.DateTime.Now.AddMinutes(-3);
             Bar.ReplayGame();
             var record = Assert.Single(records);
+            Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), record["loginTime"]);
             Assert.Equal(gameName, record["gameName"]);
             Assert.Equal(score.ToString(), record["score"]);
         }
