@@ -134,7 +134,7 @@ namespace Player
             return root;
         }
 
-        /// <summary>tss_004: the controller with its managers and states, the grid ("Model") and panels ("View"); the pieces are 2×2 squares.</summary>
+        /// <summary>tss_004: the controller with its managers and states, the grid ("Model") and panels ("View", the restart button and game-over panel hidden); the pieces are 2×2 squares.</summary>
         static GameObject Tetris()
         {
             var root = UnityHost.BlankPrefab("tss_tetris");
@@ -142,7 +142,10 @@ namespace Player
             Filled<tss_004.CameraManager_>(root);
             Filled<tss_004.AudioManager_>(root);
             Part("Model", root.transform, Vector3.zero, typeof(tss_004.Model_)).tag = "Model";
-            Filled<tss_004.View_>(Part("View", root.transform, Vector3.zero)).gameObject.tag = "View";
+            var view = Filled<tss_004.View_>(Part("View", root.transform, Vector3.zero));
+            view.gameObject.tag = "View";
+            view.restartButton.SetActive(false);
+            view.gameOverUI.SetActive(false);
             Part("Menu", root.transform, Vector3.zero, typeof(tss_004.MenuState_));
             Part("Play", root.transform, Vector3.zero, typeof(tss_004.PlayState_));
             Part("Colors", root.transform, Vector3.zero, typeof(Color_elus_tss));

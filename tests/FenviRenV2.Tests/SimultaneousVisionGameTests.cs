@@ -84,6 +84,7 @@ namespace FenviRenV2.Tests
                 Press(KeyCode.DownArrow);
             }
             NextPiece(seen);
+            Assert.False(ctrl.view.gameOverUI.activeSelf);
             Assert.Equal(200, ctrl.model.Score);
             Assert.Equal("200", ctrl.view.score.text);
             Assert.Equal(200, TreatManager.LastGameScore);
