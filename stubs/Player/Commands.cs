@@ -115,11 +115,15 @@ namespace Player
 
         /// <summary>
         /// Puts a scene's prefab (an object carrying Type, with the fields given as "field=value" set as the
-        /// prefab holds them) where the program loads it from, then loads it.
+        /// prefab holds them; for a game scene, what GameScenes builds, which holds Type) where the program
+        /// loads it from, then loads it.
         /// </summary>
         public static void LoadScene(string name, string typeName, params string[] fields)
         {
+            // the scene list: what entering the lobby makes, which a session may skip
+            if (FenviRenV2.Engine.SceneManager.sceneInfos.Count == 0) BLL.updateSceneInfoList();
             RegisterScene(name, typeName, fields);
+            foreach (var part in GameScenes.Components) UnityHost.RegisterPrefab(part.Key, part.Value());
             FenviRenV2.Engine.SceneManager.LoadScene(name);
         }
 
@@ -128,9 +132,10 @@ namespace Player
         {
             var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
             var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
-            var scene = UnityHost.MakePrefab(typeName, name);
-            CheckScenes.Lay(scene.GetComponent(UnityHost.FindType(typeName)));
-            SetFields(scene.GetComponent(UnityHost.FindType(typeName)), fields);
+            var scene = GameScenes.Prefabs.TryGetValue(name, out var build) ? build() : UnityHost.MakePrefab(typeName, name);
+            var root = scene.GetComponentsInChildren(UnityHost.FindType(typeName), true).FirstOrDefault() ?? throw new ArgumentException(name + " holds no " + typeName);
+            CheckScenes.Lay(root);
+            SetFields(root, fields);
             UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), scene);
         }
 

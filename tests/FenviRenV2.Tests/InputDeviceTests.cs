@@ -112,6 +112,7 @@ namespace FenviRenV2.Tests
         /// <summary>Signed in: the lobby's state, as the login's last step sets it; A closes its notice (no days left, with no server).</summary>
         static void ToLobby()
         {
+            GameParam.userCount = GameParam.userLife = 0;
             MainScene.fromState = 1;
             MainScene.toState = 2;
             MainScene._Instance.SetState();

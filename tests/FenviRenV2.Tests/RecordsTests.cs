@@ -153,7 +153,7 @@ namespace FenviRenV2.Tests
 
         [Theory]
         [InlineData("maze", 100f)]
-        [InlineData("tss_dacaidan", 3f)]
+        [InlineData("fusioncheck", 3f)]
         public void TheRankPanelIsPlacedForItsScene(string scene, float planeDistance)
         {
             SignedIn();
