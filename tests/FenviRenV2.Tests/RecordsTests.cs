@@ -13,32 +13,6 @@ namespace FenviRenV2.Tests
     /// <summary>The records jobs: check records, a check's report and its printing, training records, the rank panel.</summary>
     public class RecordsTests : WithServer
     {
-        /// <summary>Signed in, with the scene list that the lobby fetches (BLL.BaseConfig) before a scene starts.</summary>
-        MainScene SignedIn()
-        {
-            var main = Boot();
-            Assert.True(SignIn(main, "patient01", "secret1"));
-            Upload(main, BLL.BaseConfig());
-            return main;
-        }
-
-        /// <summary>Runs one of the program's server coroutines to its end.</summary>
-        void Upload(MainScene main, IEnumerator upload)
-        {
-            bool done = false;
-            IEnumerator Then() { yield return upload; done = true; }
-            main.StartCoroutine(Then());
-            Assert.True(UnityHost.RunUntil(() => done));
-        }
-
-        /// <summary>A check scene's result, posted by BLL.UpRecord once the scene has closed.</summary>
-        void Check(MainScene main, string scene, string result, string details, string remark = "")
-        {
-            SceneManager.lastSceneInfo = SceneManager.sceneInfos[scene];
-            TreatManager.SetChackResult(result, details, remark);
-            Upload(main, BLL.UpRecord());
-        }
-
         static Text Cell(Transform row, int column) => row.GetChild(0).GetChild(column).GetComponent<Text>();
 
         static Transform[] Rows(GameObject content) => content.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();

@@ -16,9 +16,9 @@ namespace FenviRenV2.Tests
             var start = TreatManager.lastTrainTime = System.DateTime.Now.AddMinutes(-3);
             Bar.ReplayGame();
             var record = Assert.Single(records);
-            Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), record["loginTime"]);
-            Assert.Equal(gameName, record["gameName"]);
-            Assert.Equal(score.ToString(), record["score"]);
+            Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), (string)record["loginTime"]);
+            Assert.Equal(gameName, (string)record["gameName"]);
+            Assert.Equal(score.ToString(), (string)record["score"]);
         }
 
         [Fact]
@@ -147,11 +147,11 @@ namespace FenviRenV2.Tests
             Assert.Equal(1, Time.timeScale);
         }
 
-        /// <summary>Ten hits in a row raise the suppressed eye's contrast a step, a miss lowers it a step and
+        /// <summary>Ten hits in a row raise the suppressed eye's contrast a step (the base config's sameTimeVal, 0.2), a miss lowers it a step and
         /// ends the streak; it stays within 0.2 – 1, and a normal result never changes it (tss_003 as the example).</summary>
         [Theory]
-        [InlineData("右眼被抑制", "对比度:0.5", 10, 0, 0.6f)]
-        [InlineData("左眼被抑制", "对比度:0.5", 9, 1, 0.4f)]
+        [InlineData("右眼被抑制", "对比度:0.5", 10, 0, 0.7f)]
+        [InlineData("左眼被抑制", "对比度:0.5", 9, 1, 0.3f)]
         [InlineData("右眼被抑制", "对比度:0.3", 0, 3, 0.2f)]
         [InlineData("正常", "对比度:1", 0, 2, 1f)]
         public void ContrastStepsUpAfterTenHitsAndDownOnAMiss(string result, string details, int hits, int misses, float alpha)

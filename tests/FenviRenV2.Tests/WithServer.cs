@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using FenviRenV2.Data;
 using FenviRenV2.Engine;
@@ -51,5 +52,31 @@ namespace FenviRenV2.Tests
         /// <summary>The texts of the message boxes on screen, oldest first.</summary>
         protected static string[] Messages() =>
             Object.FindObjectsOfType<MessageBoxUnit>().Where(u => u.gameObject.activeInHierarchy).Select(u => u.transform.Find("Content/TextCN").GetComponent<Text>().text).ToArray();
+
+        /// <summary>Signed in, with the scene list that the lobby fetches (BLL.BaseConfig) before a scene starts.</summary>
+        protected MainScene SignedIn()
+        {
+            var main = Boot();
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            Upload(main, BLL.BaseConfig());
+            return main;
+        }
+
+        /// <summary>Runs one of the program's server coroutines to its end.</summary>
+        protected static void Upload(MainScene main, IEnumerator upload)
+        {
+            bool done = false;
+            IEnumerator Then() { yield return upload; done = true; }
+            main.StartCoroutine(Then());
+            Assert.True(UnityHost.RunUntil(() => done));
+        }
+
+        /// <summary>A check scene's result, posted by BLL.UpRecord once the scene has closed.</summary>
+        protected static void Check(MainScene main, string scene, string result, string details, string remark = "")
+        {
+            SceneManager.lastSceneInfo = SceneManager.sceneInfos[scene];
+            TreatManager.SetChackResult(result, details, remark);
+            Upload(main, BLL.UpRecord());
+        }
     }
 }
