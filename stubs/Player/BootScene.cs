@@ -22,8 +22,11 @@ namespace Player
             var main = UnityHost.MakePrefab("MainScene", "mainscene");
             UnityHost.AddRoot("Timer", main.transform);
             UnityHost.AddRoot("GetVideoFile", main.transform);
-            // the lobby's row of tile slots, one for each scene of the scene list
-            var tiles = main.GetComponent<MainScene>().lobby2.transform.Find("游戏列表/Viewport/Content");
+            // the level list where the scene holds it (MainScene looks for Canvas/lobby2), with its row of
+            // tile slots, one for each scene of the scene list
+            var lobby2 = main.GetComponent<MainScene>().lobby2.transform;
+            lobby2.SetParent(main.transform.Find("Canvas"), false);
+            var tiles = lobby2.Find("游戏列表/Viewport/Content");
             for (int i = 0; i < 45; i++)
                 UnityHost.AddRoot("GameUnit", tiles).gameObject.name = "GameUnit" + i;
             UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path("mainscene"), main);
@@ -50,6 +53,7 @@ namespace Player
             }
             CheckScenes.Register();
             UnityHost.AddRoot("AllCheck");
+            UnityHost.AddRoot("TreatManager");
             UnityHost.AddRoot("Toast");
             UnityHost.AddRoot("TipsController");
             return (Loading)UnityHost.AddRoot("Loading");

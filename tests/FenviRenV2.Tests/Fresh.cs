@@ -23,6 +23,9 @@ namespace FenviRenV2.Tests
             Loading.softWareType = 1;
             FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
             FenviRenV2.Engine.TreatManager.IsLogin = false;
+            // no check data yet, as in a new process
+            BLL.ResetParam();
+            GameParam.data = null;
             MainScene._Instance = null;
             // The settings cache belongs to the persistent folder it was read from, as in a new process.
             var app = typeof(FenviRenV2.Engine.ApplicationManager);

@@ -24,7 +24,6 @@ namespace FenviRenV2.Tests
 
         protected GameScene()
         {
-            GameParam.data = null;
             TreatManager.LastGameScore = 0;
         }
 

@@ -51,6 +51,9 @@ namespace FenviRenV2.Tests
             SceneManager.BackToMain();
             var plan = backend.Data["users"][0]["treatPlan"][0];
             Assert.True(UnityHost.RunUntil(() => (int)plan["treatTime"] > 0));
+            var record = backend.Data["gameRecords"].Single();
+            Assert.Equal(SceneManager.sceneInfos["tss_dacaidan"].serverName, (string)record["gameName"]);
+            Assert.True(DateTime.Parse((string)record["loginTime"]) > DateTime.Today);
             Assert.InRange((int)plan["treatTime"], 597, 599);
             Assert.True(main.lobby2.gameObject.activeInHierarchy);
             Assert.Null(SceneManager.game_root);
@@ -109,6 +112,71 @@ namespace FenviRenV2.Tests
             FilePath.IsPLAY = false;
             Assert.Equal(0, TreatManager.UseTime);
             Assert.Equal(new[] { "当前模块训练已完成，点击确定进入下一个模块训练！" }, Messages());
+        }
+
+        [Fact]
+        public void TheLastCheckBecomesTheGameParametersAndAMissingOneIsReported()
+        {
+            var main = SignedIn();
+            TreatManager.AdjustSetting("stereopsischeck");
+            Assert.Equal("获取检测数据失败", Messages().Last());
+
+            Check(main, "stereopsischeck", "正常", "视差:30.00 ;视差:0.00″");
+            var data = TreatManager.AdjustSetting("stereopsischeck");
+            Assert.Equal(30 + GameParam.stereopsis, data.disPix);
+            Assert.Equal(Color.red, data.colorL);
+        }
+
+        [Fact]
+        public void TheTopBarOpensItsPanelsAndGoesBackOrQuits()
+        {
+            var main = Boot();
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            var top = main.top.GetComponent<Top>();
+            top.btnWebClick();
+            Assert.Equal("https://www.vision-training.example", Application.openedURL);
+            top.btnNoticClick();
+            top.btnHelpClick();
+            Assert.True(top.publicnotice.activeSelf && top.help.activeSelf);
+            top.Help_TelephoneClick();
+            Assert.Equal("010-12345678", GUIUtility.systemCopyBuffer);
+            UnityHost.Step();
+            Assert.Equal(DateTime.Now.ToString("HH:mm"), top.time.GetComponent<Text>().text.Substring(0, 5));
+
+            main.OnTrainTypeButtonClick(0);
+            main.OnGoTrainClick();
+            top.btnQuitClick();
+            Assert.True(main.lobby1.activeInHierarchy);
+            top.btnQuitClick();
+            UnityEngine.Object.FindObjectsOfType<MessageBoxUnit>().Last().transform.Find("OK").GetComponent<Button>().onClick.Invoke();
+            Assert.True(Application.quitRequested);
+        }
+
+        [Fact]
+        public void AboutShowsTheVersionNotesAndTheLicence()
+        {
+            Boot();
+            var about = UnityHost.AddRoot<VersionInfo>();
+            Assert.Equal("1.1.0", about.versionLine.text);
+            Assert.StartsWith((string)backend.Data["versionInfoLog"][0]["content"], about.upContent.text);
+            var licence = UnityHost.AddRoot<Word_XieYi>();
+            Assert.Equal(TipsController.softwareLicense, licence.GetComponent<Text>().text);
+            Assert.NotEmpty(TipsController.softwareLicense);
+        }
+
+        [Theory]
+        [InlineData("OK", 1, 0)]
+        [InlineData("Close", 0, 1)]
+        public void ADialogCallsTheCallbackOfItsButtonAndCloses(string button, int oks, int closes)
+        {
+            Player.BootScene.Build(persistent);
+            UnityHost.Step();
+            int ok = 0, close = 0;
+            var unit = MessageBox.ShowMessageBox("确认：确定关闭软件？", () => ok++, () => close++);
+            unit.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+            UnityHost.Step();
+            Assert.Equal((oks, closes), (ok, close));
+            Assert.Empty(Messages());
         }
     }
 }

@@ -19,7 +19,6 @@ namespace FenviRenV2.Tests
 
         public VideoTrainingTests()
         {
-            GameParam.data = null;
             GameParam.stereopsis = 0;
             TreatManager.treatPlanLists.Clear();
             EventCenter.m_EventDict.Clear();
