@@ -35,6 +35,7 @@ namespace Server
             routes["POST login_20240220"] = SignIn;
             routes["GET code/mobileValidCode/"] = SendCode;
             routes["POST findPass"] = ResetPassword;
+            routes["GET checkPhoneIsExit"] = c => data["users"].Any(u => (string)u["mobile"] == c.Query["mobile"]) ? Fail(10001, "该手机已经注册") : Ok();
             routes["GET avatar/"] = c => File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "avatar.png"));
         }
 

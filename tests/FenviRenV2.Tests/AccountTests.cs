@@ -135,5 +135,16 @@ namespace FenviRenV2.Tests
             Assert.NotNull(image.UserMInImage.sprite);
             Assert.Equal("标准用户", basic.Text.text);
         }
+
+        [Theory]
+        [InlineData("13800000001", true)]
+        [InlineData("13900000009", false)]
+        public void TheLuaAccountApiRefusesACodeForARegisteredPhone(string phone, bool refused)
+        {
+            Boot();
+            Player.Commands.RegisterComponent("debugger", "function Init() self.gameObject.name = msg end");
+            AccountManager.GetMessageCode(phone, 1);
+            Assert.Equal(refused, UnityHost.FindPath("该手机已经注册") != null);
+        }
     }
 }
