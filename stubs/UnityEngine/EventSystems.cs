@@ -170,6 +170,17 @@ namespace UnityEngine.EventSystems
             return screen.x >= xMin && screen.x <= xMax && screen.y >= yMin && screen.y <= yMax;
         }
 
+        /// <summary>The inverse of ToScreen for an overlay canvas (or none): the world point that shows at the screen point.</summary>
+        internal static Vector3 ToWorld(RectTransform rt, Vector2 screen)
+        {
+            var canvas = rt.GetComponentInParent<Canvas>();
+            if (canvas == null) return screen;
+            canvas = canvas.rootCanvas;
+            var scaler = canvas.GetComponent<CanvasScaler>();
+            float k = scaler != null && scaler.enabled ? scaler.ScaleFactor() : canvas.scaleFactor;
+            return canvas.transform.TransformPoint(new Vector3((screen.x - Screen.width / 2f) / k, (screen.y - Screen.height / 2f) / k, 0));
+        }
+
         /// <summary>A camera canvas maps through its camera; an overlay canvas puts its centre at the screen's centre, scaled by its CanvasScaler.</summary>
         static Vector2 ToScreen(Canvas canvas, Vector3 world)
         {

@@ -216,5 +216,14 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
+
+        /// <summary>A screen point on the rect's plane: through the camera when one is given, else as the event system maps its canvas.</summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = cam != null ? cam.ScreenToWorldPoint(screenPoint) : EventSystems.ScreenRect.ToWorld(rect, screenPoint);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => EventSystems.ScreenRect.Contains(rect, screenPoint);
     }
 }

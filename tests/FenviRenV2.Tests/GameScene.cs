@@ -17,7 +17,7 @@ namespace FenviRenV2.Tests
     public abstract class GameScene : WithServer
     {
         /// <summary>The last simultaneous-vision check posted before the game: suppressed eye and contrast.</summary>
-        protected string checkResult = "右眼被抑制", checkDetails = "对比度:0.5";
+        protected string checkScene = "simultaneousvisioncheck", checkResult = "右眼被抑制", checkDetails = "对比度:0.5";
 
         /// <summary>The game records that the server received (gameRecord2023), in order.</summary>
         protected JObject[] records => backend.Data["gameRecords"]?.Children<JObject>().ToArray() ?? new JObject[0];
@@ -32,7 +32,7 @@ namespace FenviRenV2.Tests
         protected T Play<T>(string scene) where T : Component
         {
             var main = SignedIn();
-            Check(main, "simultaneousvisioncheck", checkResult, checkDetails);
+            Check(main, checkScene, checkResult, checkDetails);
             Commands.LoadScene(scene, typeof(T).FullName);
             UnityHost.Step();
             return UnityEngine.Object.FindObjectOfType<T>();

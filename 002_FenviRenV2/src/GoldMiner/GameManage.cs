@@ -274,7 +274,7 @@ namespace GoldMiner
         {
             Gross_Score = 0;
             // Reloads scene 0 for a full restart.
-            SceneManager.LoadScene(0);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 
         }
     }
