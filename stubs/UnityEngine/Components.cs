@@ -138,6 +138,8 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public bool useWorldSpace { get; set; } = true;
+        public int numCapVertices { get; set; }
+        public int numCornerVertices { get; set; }
         public void SetPosition(int index, Vector3 p) => points[index] = p;
         public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] p) => points = (Vector3[])p.Clone();
