@@ -6,12 +6,6 @@ using UnityEngine;
 /// </summary>
 public class Sjjx_010_EggAction : MonoBehaviour
 {
-    void Start()
-    {
-        // Every egg resets the score when it starts, not only the first one.
-        TreatManager.LastGameScore = 0;
-    }
-
     void OnTriggerEnter2D(Collider2D other)
     {
         if (other.name.Contains("BasketImage"))

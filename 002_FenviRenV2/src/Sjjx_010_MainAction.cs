@@ -42,6 +42,7 @@ public class Sjjx_010_MainAction : MonoBehaviour
         helpTips.SetActive(false);
 
         Score = 0;
+        FenviRenV2.Engine.TreatManager.LastGameScore = Score;
         GameNumber = 1;
         ui.SetScoreText(Score.ToString());
         ui.SetGuanKaText(TipsController.Text("关卡") + "：" + GameNumber.ToString(), "");
@@ -157,6 +158,7 @@ public class Sjjx_010_MainAction : MonoBehaviour
         }
 
         ui.SetScoreText(Score.ToString());
+        FenviRenV2.Engine.TreatManager.LastGameScore = Score;
 
         BrokenNumber += num;
         GameState(isxx);

@@ -133,10 +133,18 @@ namespace Player
             var infos = FenviRenV2.Engine.SceneManager.sceneInfos;
             var prefab = infos.TryGetValue(name, out var info) && info.prefabName != null ? info.prefabName : name;
             var scene = GameScenes.Prefabs.TryGetValue(name, out var build) ? build() : UnityHost.MakePrefab(typeName, name);
-            var root = scene.GetComponentsInChildren(UnityHost.FindType(typeName), true).FirstOrDefault() ?? throw new ArgumentException(name + " holds no " + typeName);
+            var root = scene.GetComponentsInChildren(UnityHost.FindType(typeName), true).FirstOrDefault() ?? Added(scene, typeName);
             CheckScenes.Lay(root);
             SetFields(root, fields);
             UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path(prefab), scene);
+        }
+
+        /// <summary>Type put at the root of a listed game scene that does not hold it, fields filled.</summary>
+        static Component Added(GameObject scene, string typeName)
+        {
+            var c = scene.AddComponent(UnityHost.FindType(typeName));
+            UnityHost.FillFields(c);
+            return c;
         }
 
         /// <summary>A Lua component's prefab (LuaCompontent carrying the script) where ComponentManager loads it from.</summary>

@@ -55,7 +55,46 @@ namespace UnityEngine
         /// <summary>Blank art: the bytes are kept as they are and the size is not decoded.</summary>
         public bool LoadImage(byte[] data) { encoded = data; return data != null && data.Length > 0; }
         internal byte[] encoded;
-        public byte[] EncodeToPNG() => encoded ?? new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
+        /// <summary>Loaded bytes as they are; else the pixels as an 8-bit RGBA PNG (rows from the top, as the file stores them).</summary>
+        public byte[] EncodeToPNG()
+        {
+            if (encoded != null) return encoded;
+            var raw = new MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++) { Color32 c = pixels[y * width + x]; raw.Write(new[] { c.r, c.g, c.b, c.a }, 0, 4); }
+            }
+            var idat = new MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionLevel.Fastest, true)) raw.WriteTo(z);
+            var png = new MemoryStream();
+            png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+            var ihdr = new byte[13];
+            System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(ihdr, width);
+            System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(ihdr.AsSpan(4), height);
+            ihdr[8] = 8; ihdr[9] = 6;
+            Chunk(png, "IHDR", ihdr);
+            Chunk(png, "IDAT", idat.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void Chunk(Stream png, string type, byte[] data)
+        {
+            var body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            var n = new byte[4];
+            System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(n, data.Length);
+            png.Write(n, 0, 4);
+            png.Write(body, 0, body.Length);
+            uint crc = 0xFFFFFFFF;
+            foreach (var b in body)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            System.Buffers.Binary.BinaryPrimitives.WriteUInt32BigEndian(n, ~crc);
+            png.Write(n, 0, 4);
+        }
         public byte[] EncodeToJPG(int quality = 75) => EncodeToPNG();
     }
 

@@ -207,7 +207,7 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
-        public float gravityScale { get; set; } = 1f;
+        public float gravityScale { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public bool isKinematic { get; set; }
@@ -402,7 +402,8 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename, int superSize = 1) { }
+        /// <summary>No renderer: the screen is blank, written as a PNG of the screen's size.</summary>
+        public static void CaptureScreenshot(string filename, int superSize = 1) => System.IO.File.WriteAllBytes(filename, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
         public static Texture2D CaptureScreenshotAsTexture(int superSize = 1) => new Texture2D(Screen.width, Screen.height);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics step and mouse events on colliders, without a simulation: bodies move by
-// their velocity (no gravity, drag or collision response); colliders whose bounds overlap, one of them a
+// their velocity, 2D bodies gaining Physics2D.gravity times their gravityScale (here 0 unless a body sets
+// it, so bodies laid out to move by velocity alone keep doing so; no drag or collision response); colliders whose bounds overlap, one of them a
 // trigger, get OnTriggerEnter/Stay/Exit (2D and 3D); a mouse press on a collider under the pointer sends
 // it OnMouseDown.
 using System;
@@ -17,7 +18,11 @@ namespace UnityEngine
         internal static void Step()
         {
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
-                if (body.simulated && body.bodyType != RigidbodyType2D.Static) body.position += body.velocity * Time.deltaTime;
+                if (body.simulated && body.bodyType != RigidbodyType2D.Static)
+                {
+                    if (body.bodyType == RigidbodyType2D.Dynamic && !body.isKinematic) body.velocity += Physics2D.gravity * body.gravityScale * Time.deltaTime;
+                    body.position += body.velocity * Time.deltaTime;
+                }
             foreach (var body in Object.FindObjectsOfType<Rigidbody>())
                 if (!body.isKinematic) body.position += body.velocity * Time.deltaTime;
 

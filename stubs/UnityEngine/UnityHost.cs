@@ -104,6 +104,9 @@ namespace UnityEngine
         /// <summary>A blank lenient object under parent: a scene object holding whatever the code looks for.</summary>
         public static GameObject Placeholder(string name, Transform parent) => PlayerLoop.Blank(name, parent);
 
+        /// <summary>Makes a placeholder hold only the components it was given, as a laid-out scene object: GetComponent of another is null.</summary>
+        public static GameObject Strict(GameObject go) { go.lenient = false; return go; }
+
         /// <summary>Fills the null serialized reference fields of a component with blank placeholders.</summary>
         public static void FillFields(Component c) => PlayerLoop.Fill(c);
 

@@ -143,6 +143,7 @@ namespace Games_sjjx_011
                 if (total_score > 0)
                 {
                     total_score -= 1;
+                    TreatManager.LastGameScore = total_score;
                     ui.SetScoreText(total_score.ToString());
                 }
             }
