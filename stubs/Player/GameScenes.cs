@@ -26,6 +26,12 @@ namespace Player
             ["sjcj_pinyincaidan"] = PinyinEggs,
             ["stardetective"] = StarDetective,
             ["dragonandsnake"] = DragonAndSnake,
+            ["pickingeggs"] = PickingEggs,
+            ["countingtheanimals"] = CountingAnimals,
+            ["maze"] = Maze,
+            ["sjjx_caibilainshuzi"] = TraceTheOutline,
+            ["sjjx_016"] = WhichWay,
+            ["sjjx_017"] = TrackTheE,
         };
 
         /// <summary>The component prefabs that the games load, by path: the in-game bar and the rank panel.</summary>

@@ -138,6 +138,8 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public bool useWorldSpace { get; set; } = true;
+        public int numCapVertices { get; set; }
+        public int numCornerVertices { get; set; }
         public void SetPosition(int index, Vector3 p) => points[index] = p;
         public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] p) => points = (Vector3[])p.Clone();
@@ -205,7 +207,7 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
-        public float gravityScale { get; set; } = 1f;
+        public float gravityScale { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public bool isKinematic { get; set; }
@@ -400,7 +402,8 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename, int superSize = 1) { }
+        /// <summary>No renderer: the screen is blank, written as a PNG of the screen's size.</summary>
+        public static void CaptureScreenshot(string filename, int superSize = 1) => System.IO.File.WriteAllBytes(filename, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
         public static Texture2D CaptureScreenshotAsTexture(int superSize = 1) => new Texture2D(Screen.width, Screen.height);
     }
 
