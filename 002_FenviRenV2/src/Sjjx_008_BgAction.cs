@@ -30,7 +30,7 @@ public class Sjjx_008_BgAction : MonoBehaviour
         tex.text = "E值是" + checkData.E.ToString();
         StartCoroutine(ChangeMat());
         // Background volume comes from saved data, with "0" when unset.
-        Camera.main.GetComponent<AudioSource>().volume= float.Parse(FenviRenV2.Data.Edata.GetData("Sound_BG", "0"));
+        Camera.main.GetComponent<AudioSource>().volume= float.Parse(Edata.GetData("Sound_BG", "0"));
         FilePath.IsPLAY = true;
     }
     void Update()

@@ -127,6 +127,7 @@ namespace UnityEngine
         public Vector2 size { get; set; } = Vector2.one;
     }
     public class MeshRenderer : Renderer { }
+    public class TextMesh : Component { public string text { get; set; } = ""; public Color color { get; set; } = Color.white; }
     public class MeshFilter : Component { public Mesh mesh { get; set; } = new Mesh(); public Mesh sharedMesh { get => mesh; set => mesh = value; } }
 
     public class LineRenderer : Renderer
@@ -344,6 +345,7 @@ namespace UnityEngine
         public string playing { get; private set; }
         public bool isPlaying => playing != null;
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
+        public AnimationClip GetClip(string name) => new AnimationClip { name = name };
         public bool Play() { playing = clip?.name ?? ""; return true; }
         public bool Play(string animation) { playing = animation; _ = this[animation]; return true; }
         public void Stop() => playing = null;
