@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Player
 {
-    public static class GameScenes
+    public static partial class GameScenes
     {
         /// <summary>The prefab of a game scene, by scene name; the root of the scene carries rootType.</summary>
         public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>
@@ -20,6 +20,13 @@ namespace Player
             ["tss_tetris"] = Tetris,
             ["tss_happyshooting"] = TargetShooting,
             ["tss_zhaopipei"] = PicturePairs,
+            ["sjjx_dazhuankuai"] = BrickBreaker,
+            ["sjjx_002"] = FlipCards,
+            ["pintu"] = Jigsaw,
+            ["sjjx_004"] = ArithmeticCards,
+            ["sjjx_shuzitaoquan"] = RingToss,
+            ["sjjx_007"] = WhackAMole,
+            ["sjjx_009"] = Fishing,
         };
 
         /// <summary>The component prefabs that the games load, by path: the in-game bar and the rank panel.</summary>

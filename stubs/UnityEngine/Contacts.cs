@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics step and mouse events on colliders, without a simulation: bodies move by
 // their velocity (no gravity, drag or collision response); colliders whose bounds overlap, one of them a
-// trigger, get OnTriggerEnter/Stay/Exit (2D and 3D); a mouse press on a collider under the pointer sends
-// it OnMouseDown.
+// trigger, get OnTriggerEnter/Stay/Exit (2D and 3D), solid 3D colliders (one with a body) OnCollisionEnter
+// when they start to overlap; a mouse press on a collider under the pointer sends it OnMouseDown, then
+// OnMouseDrag while the button is held and OnMouseUp when it is released.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,8 +12,10 @@ namespace UnityEngine
     static class Contacts
     {
         static HashSet<(Component a, Component b)> touching = new HashSet<(Component, Component)>();
+        static HashSet<(Collider a, Collider b)> colliding = new HashSet<(Collider, Collider)>();
+        static GameObject pressed;
 
-        internal static void Reset() => touching.Clear();
+        internal static void Reset() { touching.Clear(); colliding.Clear(); pressed = null; }
 
         internal static void Step()
         {
@@ -31,6 +34,18 @@ namespace UnityEngine
                 for (int j = i + 1; j < solid.Length; j++)
                     if ((solid[i].isTrigger || solid[j].isTrigger) && solid[i].bounds.Intersects(solid[j].bounds)) now.Add((solid[i], solid[j]));
 
+            var hits = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < solid.Length; i++)
+                for (int j = i + 1; j < solid.Length; j++)
+                    if (!solid[i].isTrigger && !solid[j].isTrigger && (solid[i].attachedRigidbody != null || solid[j].attachedRigidbody != null)
+                        && solid[i].bounds.Intersects(solid[j].bounds)) hits.Add((solid[i], solid[j]));
+            foreach (var (a, b) in hits.Where(p => !colliding.Contains(p)).ToArray())
+            {
+                if (a.gameObject.activeInHierarchy) a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b }, SendMessageOptions.DontRequireReceiver);
+                if (!b.destroyed && b.gameObject.activeInHierarchy) b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a }, SendMessageOptions.DontRequireReceiver);
+            }
+            colliding = hits;
+
             var before = touching;
             touching = now;
             foreach (var pair in now) Send(pair, before.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
@@ -40,9 +55,15 @@ namespace UnityEngine
             {
                 var cam = Camera.main;
                 var hit = Physics2D.OverlapPoint(cam.ScreenToWorldPoint(Input.mousePosition));
-                if (hit != null) hit.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-                else if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out var hit3, 100f))
-                    hit3.collider.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+                pressed = hit != null ? hit.gameObject
+                    : Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out var hit3, 100f) ? hit3.collider.gameObject : null;
+                pressed?.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            }
+            else if (pressed != null && !pressed.destroyed && Input.GetMouseButton(0)) pressed.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+            if (Input.GetMouseButtonUp(0) && pressed != null)
+            {
+                if (!pressed.destroyed) pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+                pressed = null;
             }
         }
 

@@ -165,7 +165,8 @@ namespace sjjx_004
                 timer = 0;
             }
 
-            if (timeNums <= 0)
+            // delt is 0 once the game is over, so the game-over block runs only once.
+            if (timeNums <= 0 && delt > 0)
             {
                 ui.OpenGameoverPanel();
                 timeNums = 0;

@@ -123,9 +123,8 @@ namespace sjjx_009
         public void GameOver()
         {
             StartGame(false);
-            // This cancels Invokes on Main only; the fish spawner runs on Btn and is not stopped
-            // here.
-            CancelInvoke();
+            // The fish spawner runs on Btn.
+            transform.GetComponent<Btn>().CancelInvoke();
         }
 
 

@@ -1,0 +1,169 @@
+using System.Linq;
+using FenviRenV2.Engine;
+using UnityEngine;
+using Xunit;
+
+namespace FenviRenV2.Tests
+{
+    /// <summary>The fine-vision games sjjx_001 – sjjx_009, each played to a score and to game over.</summary>
+    public class FineVisionGameTests : GameScene
+    {
+        static T[] All<T>() where T : Component => Object.FindObjectsOfType<T>();
+
+        /// <summary>Drags with the mouse from one point of the world to another, a frame a step.</summary>
+        static void Drag(Vector3 from, Vector3 to)
+        {
+            var a = Camera.main.WorldToScreenPoint(from);
+            var b = Camera.main.WorldToScreenPoint(to);
+            UnityHost.MouseMove(a.x, a.y);
+            UnityHost.KeyDown(KeyCode.Mouse0);
+            UnityHost.Step();
+            UnityHost.MouseMove(b.x, b.y);
+            UnityHost.Step();
+            UnityHost.KeyUp(KeyCode.Mouse0);
+            UnityHost.Step();
+        }
+
+        [Fact]
+        public void BrickBreakerScoresTheBallsBricksAndEndsWhenTheBallsAreSpent()
+        {
+            var game = Play<sjjx_001.NewController_sjjx_001>("sjjx_dazhuankuai");
+            var paddle = GameObject.Find("borad").transform;
+            UnityHost.MouseMove(960 + 108 * 3, 100);
+            Frames(0.1f);
+            Assert.Equal(3, paddle.position.x, 2);
+            Assert.True(Run(() => game.score == 2, 3));
+            Assert.Equal(1, game.brickNum);
+            Assert.Equal("X 9", game.bloodText.text);
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 20));
+            Assert.Equal("11", game.userScoreLoseText.text);
+        }
+
+        static sjjx_002.TurnAnim Card(string name, int nth = 0) => All<sjjx_002.TurnAnim>().Where(c => c.name == name).OrderBy(c => c.transform.position.y).ElementAt(nth);
+
+        static void Turn(sjjx_002.TurnAnim card)
+        {
+            Click(card.transform.position);
+            Frames(0.6f);
+        }
+
+        [Fact]
+        public void FlipCardsScoresAPairTurnsBackOthersAndEndsWhenTheTimeIsUp()
+        {
+            var game = Play<sjjx_002.UIController>("sjjx_002");
+            Turn(Card("card0"));
+            Turn(Card("card1"));
+            Assert.True(Run(() => Card("card0").isTurn && Card("card1").isTurn, 2));
+            Assert.Equal(0, game.score);
+            Turn(Card("card2", 0));
+            Turn(Card("card2", 1));
+            Assert.True(Run(() => Score == "10", 2));
+            Assert.DoesNotContain(All<sjjx_002.TurnAnim>(), c => c.name == "card2");
+            game.times = 3;
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 4));
+            Assert.Equal("10", game.userScoreText.text);
+        }
+
+        [Fact]
+        public void JigsawScoresAPlacedPiecePostsTheSolvedPictureAndEndsWhenTheTimeIsUp()
+        {
+            var level = Play<sjjx_003.NewLevelController_sjjx_003>("pintu");
+            Frames(0.1f);
+            var pieces = All<sjjx_003.Picture_sjjx_003>().OrderBy(p => p.id).ToArray();
+            Drag(pieces[0].transform.position, new Vector3(-1, 1, 0));
+            Assert.Equal(new Vector3(-3, 1, 0), pieces[0].transform.position);
+            Drag(pieces[0].transform.position, new Vector3(2.5f, 1.5f, 0));
+            Assert.Equal(10, level.score);
+            Drag(pieces[1].transform.position, new Vector3(2, -1, 0));
+            Assert.True(Run(() => records.Length == 1, 3));
+            Assert.Equal("20", (string)records[0]["score"]);
+            Assert.True(level.levelList[1].activeSelf);
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 181));
+            Assert.Equal("20", level.userScoreText.text);
+        }
+
+        [Fact]
+        public void ArithmeticCardsScoreTheRightResultAndEndOnceWhenTheTimeIsUp()
+        {
+            var game = Play<sjjx_004.GameController>("sjjx_004");
+            Frames(0.1f);
+            var answers = All<sjjx_004.Decides>();
+            var result = game.result;
+            Click(answers.First(a => a.t.text == result.ToString()).transform.position);
+            Assert.Equal("10", Score);
+            Assert.True(game.right.activeSelf);
+            Frames(1.6f);
+            Click(answers.First(a => a.t.text != game.result.ToString()).transform.position);
+            Assert.Equal("10", Score);
+            Assert.True(game.wrong.activeSelf);
+            game.timeNums = 2;
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 3));
+            Bar.CloseGameoverPanel();
+            Frames(1);
+            Assert.False(Bar.GameOverPanel.activeSelf);
+        }
+
+        [Fact]
+        public void RingTossScoresTheStickOfTheResultAndEndsAtAHundred()
+        {
+            var level = Play<sjjx_005.NewLevelController_sjjx_005>("sjjx_shuzitaoquan");
+            var controller = Object.FindObjectOfType<sjjx_005.NewGameController_sjjx_005>();
+            Frames(0.1f);
+            Transform Stick(bool right) => All<sjjx_005.Sticks_sjjx_005>().First(s => (int.Parse(s.transform.GetChild(0).GetComponent<TextMesh>().text) == controller.result) == right).transform;
+            Click(Stick(false).position);
+            Assert.Equal("0", Score);
+            Frames(2.1f);
+            for (int i = 1; i <= 10; i++)
+            {
+                Click(Stick(true).position);
+                Assert.Equal(10 * i, level.score);
+                Frames(2.1f);
+            }
+            Assert.True(Bar.GameOverPanel.activeSelf);
+            Assert.Equal(20, controller.level);
+        }
+
+        [Fact]
+        public void WhackAMoleCountsHitsAndMistakesAndEndsWhenTheTimeIsUp()
+        {
+            var manager = Play<Games_sjjx_007.Mole_Manager>("sjjx_007");
+            Games_sjjx_007.Mole Up(bool bed) => All<Games_sjjx_007.Mole>().FirstOrDefault(m => m.isUp && m.Bed == bed);
+            Assert.True(Run(() => Up(true) != null, 5));
+            Click(Up(true).transform.position);
+            Assert.True(manager.Play);
+            Frames(0.1f);
+            Assert.Equal("1", Score);
+            Assert.True(Run(() => Up(false) != null, 20));
+            Click(Up(false).transform.position);
+            Frames(0.1f);
+            Assert.Equal("0", Score);
+            Assert.True(manager.Red_Screen.GetComponent<UnityEngine.UI.Image>().color.a > 0);
+            manager.limitTime = 1;
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 2));
+            Assert.Equal("0", manager.Final_Score.text);
+        }
+
+        [Fact]
+        public void FishingScoresTheTargetFishAndTheFishStopWhenTheTimeIsUp()
+        {
+            var main = Play<sjjx_009.Main>("sjjx_009");
+            var hook = sjjx_009.FishgordTrigger.ins;
+            sjjx_009.Fish target = null;
+            for (int cast = 0; cast < 30 && hook.score == 0; cast++)
+            {
+                Assert.True(Run(() => (target = All<sjjx_009.Fish>().FirstOrDefault(f => f.FishType == main.answer.Fishanswer && f.isFishing
+                    && Mathf.Abs(f.transform.position.x - 960) < 500)) != null, 20));
+                float reach = (hook.transform.position.y - target.transform.position.y) / 300;
+                float x = target.transform.position.x - target.moveSpeed * reach;
+                UnityHost.MouseMove(x, 540);
+                Press(KeyCode.Mouse0);
+                Run(() => main.goPlayer.GetComponent<sjjx_009.Player>().isPlayerMove, 5);
+            }
+            Assert.Equal("1", hook.ScoreText.text);
+            main.GameTimer = 0;
+            Assert.True(Bar.GameOverPanel.activeSelf);
+            UnityHost.Step();
+            Assert.False(Run(() => All<sjjx_009.Fish>().Length > 0, 3));
+        }
+    }
+}
