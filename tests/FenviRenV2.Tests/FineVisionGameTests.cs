@@ -143,27 +143,81 @@ namespace FenviRenV2.Tests
             Assert.Equal("0", manager.Final_Score.text);
         }
 
+        /// <summary>Casts the hook (mouse x, click) where a fish of the wanted kind will be when the hook reaches it, until one is caught.</summary>
+        static void CatchTarget(sjjx_009.Main main)
+        {
+            var hook = sjjx_009.FishgordTrigger.ins;
+            int score = hook.score;
+            sjjx_009.Fish target = null;
+            for (int cast = 0; cast < 30 && hook.score == score; cast++)
+            {
+                Assert.True(Run(() => (target = All<sjjx_009.Fish>().FirstOrDefault(f => f.FishType == main.answer.Fishanswer && f.isFishing
+                    && Mathf.Abs(f.transform.position.x - 960) < 500)) != null, 120));
+                float reach = (hook.transform.position.y - target.transform.position.y) / 300;
+                UnityHost.MouseMove(target.transform.position.x - target.moveSpeed * reach, 540);
+                Press(KeyCode.Mouse0);
+                Run(() => main.goPlayer.GetComponent<sjjx_009.Player>().isPlayerMove || !main.isGameStart, 5);
+            }
+            Assert.Equal(score + 1, hook.score);
+        }
+
         [Fact]
         public void FishingScoresTheTargetFishAndTheFishStopWhenTheTimeIsUp()
         {
             var main = Play<sjjx_009.Main>("sjjx_009");
             var hook = sjjx_009.FishgordTrigger.ins;
-            sjjx_009.Fish target = null;
-            for (int cast = 0; cast < 30 && hook.score == 0; cast++)
-            {
-                Assert.True(Run(() => (target = All<sjjx_009.Fish>().FirstOrDefault(f => f.FishType == main.answer.Fishanswer && f.isFishing
-                    && Mathf.Abs(f.transform.position.x - 960) < 500)) != null, 20));
-                float reach = (hook.transform.position.y - target.transform.position.y) / 300;
-                float x = target.transform.position.x - target.moveSpeed * reach;
-                UnityHost.MouseMove(x, 540);
-                Press(KeyCode.Mouse0);
-                Run(() => main.goPlayer.GetComponent<sjjx_009.Player>().isPlayerMove, 5);
-            }
+            CatchTarget(main);
             Assert.Equal("1", hook.ScoreText.text);
             main.GameTimer = 0;
             Assert.True(Bar.GameOverPanel.activeSelf);
             UnityHost.Step();
             Assert.False(Run(() => All<sjjx_009.Fish>().Length > 0, 3));
+        }
+
+        /// <summary>sjjx_008's background takes its E size from the last visual check: both eyes at 0.5 (6.5 in the acuity table) give 20 / 6.5 × visionValue.</summary>
+        [Fact]
+        public void TheStimulationBackgroundShowsTheESizeOfTheLastVisualCheck()
+        {
+            var main = SignedIn();
+            Check(main, "visualchack", "", "左眼:0.5;右眼:0.5");
+            var bg = UnityHost.AddRoot<Sjjx_008_BgAction>();
+            UnityHost.Step();
+            float e = 20 / 6.5f * GameParam.visionValue;
+            Assert.Equal("E值是" + e, bg.tex.text);
+            Assert.Equal(e, bg.GetComponent<SpriteRenderer>().material.GetFloat("_E"), 3);
+        }
+
+        /// <summary>Six pairs (60 points) clear the first board of twelve cards and bring the second level's board of sixteen.</summary>
+        [Fact]
+        public void SixPairsBringTheSecondBoard()
+        {
+            var game = Play<sjjx_002.UIController>("sjjx_002");
+            for (int pair = 0; pair < 6; pair++)
+            {
+                Turn(Card("card" + pair, 0));
+                Turn(Card("card" + pair, 1));
+                Assert.True(Run(() => game.score == 10 * (pair + 1), 2));
+                Frames(0.1f);
+            }
+            Assert.True(Run(() => GameObject.Find("game2").transform.childCount == 1, 2));
+            Assert.Equal(2, game.lv);
+            Assert.Equal(16, All<sjjx_002.TurnAnim>().Length);
+            Assert.Equal(sjjx_002.UIController.TIME_SECONDS, game.times);
+        }
+
+        /// <summary>A round ends when its three target fish are caught; Next starts the next level's round, whose goal adds 3 + level more.</summary>
+        [Fact]
+        public void FishingRoundEndsWithItsTargetsAndNextSetsTheNextGoal()
+        {
+            var main = Play<sjjx_009.Main>("sjjx_009");
+            for (int i = 0; i < 3; i++) CatchTarget(main);
+            Assert.False(main.isGameStart);
+            Assert.True(main.goBtnNext.activeSelf);
+            Assert.False(Bar.GameOverPanel.activeSelf);
+            main.GetComponent<sjjx_009.Btn>().BtnNext();
+            Assert.True(main.isGameStart);
+            Assert.Equal(4, main.answer.sum);
+            Assert.Equal("7", sjjx_009.FishgordTrigger.ins.GoalText.text);
         }
     }
 }
