@@ -32,6 +32,13 @@ namespace Player
             ["sjjx_caibilainshuzi"] = TraceTheOutline,
             ["sjjx_016"] = WhichWay,
             ["sjjx_017"] = TrackTheE,
+            ["sjjx_dazhuankuai"] = BrickBreaker,
+            ["sjjx_002"] = FlipCards,
+            ["pintu"] = Jigsaw,
+            ["sjjx_004"] = ArithmeticCards,
+            ["sjjx_shuzitaoquan"] = RingToss,
+            ["sjjx_007"] = WhackAMole,
+            ["sjjx_009"] = Fishing,
         };
 
         /// <summary>The component prefabs that the games load, by path: the in-game bar and the rank panel.</summary>

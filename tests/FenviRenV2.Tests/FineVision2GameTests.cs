@@ -6,7 +6,7 @@ using Xunit;
 namespace FenviRenV2.Tests
 {
     /// <summary>The fine-vision games sjjx_010 – sjjx_017, each played through its input to a score and to its end.</summary>
-    public class FineVisionGameTests : GameScene
+    public class FineVision2GameTests : GameScene
     {
         /// <summary>The bar's replay posts the round's record with the score that the game shows.</summary>
         void ReplayPosts(string gameName, string score)
