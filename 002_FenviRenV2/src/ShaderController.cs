@@ -73,7 +73,7 @@ public class ShaderController : MonoBehaviour, IPointerClickHandler
             transform.Find("Image" + (i + 1).ToString()).gameObject.SetActive(true);
         }
 
-        float distanceFloat = TreatManager.PixToDegInStero(offset);
+        float distanceFloat = TreatManager.PixToDegInStero(offset + 16, 16);
         distance.text = TreatManager.DegToStringInStero(distanceFloat);
     }
 
@@ -162,7 +162,7 @@ public class ShaderController : MonoBehaviour, IPointerClickHandler
                 offset -= GameParam.stereopsis * 2;
             }
 
-            float distanceFloat = TreatManager.PixToDegInStero(offset);
+            float distanceFloat = TreatManager.PixToDegInStero(offset + 16, 16);
             distance.text = TreatManager.DegToStringInStero(distanceFloat);
         }
     }
@@ -174,7 +174,7 @@ public class ShaderController : MonoBehaviour, IPointerClickHandler
 
         Debug.Log("Wrong!!!");
 
-        float distanceFloat = TreatManager.PixToDegInStero(offset);
+        float distanceFloat = TreatManager.PixToDegInStero(offset + 16, 16);
         distance.text = TreatManager.DegToStringInStero(distanceFloat);
     }
 }
