@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Player
 {
-    public static class GameScenes
+    public static partial class GameScenes
     {
         /// <summary>The prefab of a game scene, by scene name; the root of the scene carries rootType.</summary>
         public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>
@@ -20,6 +20,9 @@ namespace Player
             ["tss_tetris"] = Tetris,
             ["tss_happyshooting"] = TargetShooting,
             ["tss_zhaopipei"] = PicturePairs,
+            ["lts_lianliankan"] = FruitLinkUp,
+            ["lts_zhaoyuanjin"] = DepthOrder,
+            ["lts_qingwaguohe"] = FrogCrossing,
         };
 
         /// <summary>The component prefabs that the games load, by path: the in-game bar and the rank panel.</summary>

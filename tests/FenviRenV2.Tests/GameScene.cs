@@ -19,6 +19,9 @@ namespace FenviRenV2.Tests
         /// <summary>The last simultaneous-vision check posted before the game: suppressed eye and contrast.</summary>
         protected string checkResult = "右眼被抑制", checkDetails = "对比度:0.5";
 
+        /// <summary>The check scene whose result is posted (the game's settings come from it).</summary>
+        protected string checkScene = "simultaneousvisioncheck";
+
         /// <summary>The game records that the server received (gameRecord2023), in order.</summary>
         protected JObject[] records => backend.Data["gameRecords"]?.Children<JObject>().ToArray() ?? new JObject[0];
 
@@ -32,7 +35,7 @@ namespace FenviRenV2.Tests
         protected T Play<T>(string scene) where T : Component
         {
             var main = SignedIn();
-            Check(main, "simultaneousvisioncheck", checkResult, checkDetails);
+            Check(main, checkScene, checkResult, checkDetails);
             Commands.LoadScene(scene, typeof(T).FullName);
             UnityHost.Step();
             return UnityEngine.Object.FindObjectOfType<T>();
