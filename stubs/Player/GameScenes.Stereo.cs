@@ -100,5 +100,91 @@ namespace Player
             win.point = point;
             return root;
         }
+    
+        /// <summary>A stereo view (RandomPoint_Dog) under the canvas: the background, the dog at screen pixel (960, 740) and the foods at (560, 340) and (1360, 340), 300 pixels wide.</summary>
+        static FenviRenV2.Bahaviour.RandomPoint_Dog DogView(string name, Transform canvas, int foods)
+        {
+            var view = Part(name, canvas, Vector3.zero);
+            Part("Image", view.transform, Vector3.zero, typeof(UnityEngine.UI.Image));
+            var dog = Filled<FenviRenV2.Bahaviour.RandomPoint_Dog>(view);
+            dog.randomImages = new[] { Vector2.zero, new Vector2(0, 200), new Vector2(-400, -200), new Vector2(400, -200) }.Take(2 + foods)
+                .Select(p => new FenviRenV2.Bahaviour.RandomImage { position = p, size = new Vector2(300, 300) }).ToList();
+            return dog;
+        }
+
+        /// <summary>rhs_weixiaogou: the fusion engine and the game's controllers on "Game", the automatic and manual views on "Canvas", the level controller beside them.</summary>
+        static GameObject SmilingDog()
+        {
+            var root = UnityHost.BlankPrefab("rhs_weixiaogou");
+            MainCamera(root.transform);
+            var game = Part("Game", root.transform, Vector3.zero, typeof(MoveManager), typeof(ShaderController_weixiaogou), typeof(GameController_weixiaogou));
+            Part("InValidClick", root.transform, Vector3.zero, typeof(InValidClick));
+            var canvas = Part("Canvas", root.transform, Vector3.zero, typeof(Canvas));
+            var shader = game.GetComponent<ShaderController_weixiaogou>();
+            shader.zidong = DogView("zidong", canvas.transform, 2);
+            shader.shoudong = DogView("shoudong", canvas.transform, 1);
+            shader.spriteArr = Sprites(3);
+            UnityHost.FillFields(shader);
+            UnityHost.FillFields(game.GetComponent<GameController_weixiaogou>());
+            Filled<dyd_003.NewLevelController_3dyd_003>(Part("LevelController", root.transform, Vector3.zero));
+            Filled<rhs_HelpCtrl>(Part("HelpBtn", root.transform, Vector3.zero));
+            return root;
+        }
+
+        /// <summary>rhs_zhaoxiangtong: the fusion engine and the game on "Game", six animals and their six buttons ("Btn0" … "Btn5"), the centre animal.</summary>
+        static GameObject MatchingPicture()
+        {
+            var root = UnityHost.BlankPrefab("rhs_zhaoxiangtong");
+            MainCamera(root.transform);
+            // the game's Start (which fills the picture sets) comes before the fusion controller's, which shows a set
+            var game = Part("Game", root.transform, Vector3.zero, typeof(MoveManager), typeof(GameController_zhaoxiangtong), typeof(ShaderControoler_zhaoxiangotong), typeof(AudioScoreCon_zhaoxiangtong));
+            Part("RawImage", root.transform, Vector3.zero, typeof(InValidClick));
+            Filled<ChoneBtn>(Part("Chone", root.transform, Vector3.zero));
+            Filled<ZXT_Streach>(Part("Stretch", root.transform, Vector3.zero));
+            Filled<rhs_HelpCtrl>(Part("HelpBtn", root.transform, Vector3.zero));
+            var controller = game.GetComponent<GameController_zhaoxiangtong>();
+            controller.spriteList1 = Sprites(6).ToList();
+            controller.spriteList2 = Sprites(6, 6).ToList();
+            controller.spriteList3 = Sprites(6, 12).ToList();
+            controller.spriteList4 = Sprites(6, 18).ToList();
+            controller.spriteList6 = Sprites(6, 24).ToList();
+            controller.animalObjList = Enumerable.Range(0, 6).Select(i => Part("Animal" + i, root.transform, Vector3.zero, typeof(SpriteRenderer), typeof(Animal_zhaoxiangtong))).ToList();
+            controller.btnList = Enumerable.Range(0, 6).Select(i => Part("Btn" + i, root.transform, Vector3.zero, typeof(UnityEngine.UI.Button), typeof(Btn_zhaoyuanjin))).ToList();
+            controller.centerAnimal = Part("CenterAnimal", root.transform, Vector3.zero, typeof(SpriteRenderer), typeof(CenterAnimal_zhaoxiangtong));
+            UnityHost.FillFields(controller);
+            UnityHost.FillFields(game.GetComponent<ShaderControoler_zhaoxiangotong>());
+            return root;
+        }
+    
+        /// <summary>
+        /// lts_bianshishibiao, lts_jianshuiguo, lts_tetris: the scene's component beside its stereo layers ("Canvas/RandomPoint",
+        /// 1920×1080): the background (layer 0) and the target (layer 1), whose offsets the scene's Lua logic (not here) sets.
+        /// </summary>
+        static GameObject StereoView<T>(string name) where T : Component
+        {
+            var root = UnityHost.BlankPrefab(name);
+            MainCamera(root.transform);
+            var canvas = Part("Canvas", root.transform, Vector3.zero, typeof(RectTransform), typeof(UnityEngine.UI.CanvasScaler));
+            ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
+            canvas.GetComponent<UnityEngine.UI.CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
+            var layers = Part("RandomPoint", canvas.transform, Vector3.zero, typeof(RectTransform));
+            Part("Image", layers.transform, Vector3.zero, typeof(UnityEngine.UI.Image));
+            Filled<FenviRenV2.Bahaviour.RandomPoint>(layers).randomImages = new List<FenviRenV2.Bahaviour.RandomImage>
+            {
+                new FenviRenV2.Bahaviour.RandomImage { size = new Vector2(1920, 1080) },
+                new FenviRenV2.Bahaviour.RandomImage { size = new Vector2(300, 300) },
+            };
+            Filled<T>(Part("Game", root.transform, Vector3.zero));
+            return root;
+        }
+
+        /// <summary>rhs_tetris: only the camera's helper is C#.</summary>
+        static GameObject FusionTetris()
+        {
+            var root = UnityHost.BlankPrefab("rhs_tetris");
+            MainCamera(root.transform);
+            root.transform.Find("Main Camera").gameObject.AddComponent<Camera_rhs_elus>();
+            return root;
+        }
     }
 }

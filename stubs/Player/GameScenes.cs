@@ -23,6 +23,12 @@ namespace Player
             ["lts_lianliankan"] = FruitLinkUp,
             ["lts_zhaoyuanjin"] = DepthOrder,
             ["lts_qingwaguohe"] = FrogCrossing,
+            ["rhs_weixiaogou"] = SmilingDog,
+            ["rhs_zhaoxiangtong"] = MatchingPicture,
+            ["lts_bianshishibiao"] = () => StereoView<lts_bianshishibiao>("lts_bianshishibiao"),
+            ["lts_jianshuiguo"] = () => StereoView<lts_jianshuiguo>("lts_jianshuiguo"),
+            ["lts_tetris"] = () => StereoView<lts_tetris>("lts_tetris"),
+            ["rhs_tetris"] = FusionTetris,
         };
 
         /// <summary>The component prefabs that the games load, by path: the in-game bar and the rank panel.</summary>

@@ -24,6 +24,8 @@ namespace FenviRenV2.Tests
             FenviRenV2.Engine.SceneManager.mainscene_loaded = false;
             FenviRenV2.Engine.TreatManager.IsLogin = false;
             MainScene._Instance = null;
+            // A new process reads the game settings from the last checks again.
+            GameParam.NeedUpdate_SimultaneousVision = GameParam.NeedUpdate_FusionVision = GameParam.NeedUpdate_Stereopsis = GameParam.NeedUpdate_Visual = true;
             // The settings cache belongs to the persistent folder it was read from, as in a new process.
             var app = typeof(FenviRenV2.Engine.ApplicationManager);
             app.GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Generic.Dictionary<string, string>());

@@ -111,5 +111,32 @@ namespace FenviRenV2.Tests
             Assert.Equal(linked, lts_001.JudgeManager.Instance.CheckMap(ends[0].x, ends[0].y, ends[1].x, ends[1].y));
             Assert.Equal(linked, lts_001.JudgeManager.Instance.CheckMap(-1, -1, -1, -1));
         }
+    
+        static float Disparity(UnityEngine.UI.Text tips) => float.Parse(tips.text.Split('：')[1].TrimEnd('″'));
+
+        /// <summary>The stereo scenes show the target's disparity over the background every two seconds, as their Lua logic moves the layers.</summary>
+        [Theory]
+        [InlineData("lts_bianshishibiao", typeof(lts_bianshishibiao))]
+        [InlineData("lts_jianshuiguo", typeof(lts_jianshuiguo))]
+        [InlineData("lts_tetris", typeof(lts_tetris))]
+        public void StereoSceneShowsTheTargetsDisparityEveryTwoSeconds(string scene, System.Type type)
+        {
+            SignedIn();
+            Player.Commands.LoadScene(scene, type.FullName);
+            UnityHost.Step();
+            var layers = Object.FindObjectOfType<FenviRenV2.Bahaviour.RandomPoint>();
+            var tips = GameObject.Find("Game").transform.Find("BottomTips").GetComponent<UnityEngine.UI.Text>();
+            Assert.Equal("", tips.text);
+            layers.SetOffset(1, 10);
+            Assert.True(Run(() => tips.text != "", 2.1f));
+            float near = Disparity(tips);
+            Assert.True(near > 0);
+            layers.SetOffset(1, 20);
+            Frames(1.5f);
+            Assert.Equal(near, Disparity(tips));
+            Assert.True(Run(() => Disparity(tips) > near, 0.6f));
+            layers.SetOffset(0, 20);
+            Assert.True(Run(() => Disparity(tips) == 0, 2.1f));
+        }
     }
 }
