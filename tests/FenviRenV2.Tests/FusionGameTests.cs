@@ -20,10 +20,13 @@ namespace FenviRenV2.Tests
         {
             var game = Play<GameController_weixiaogou>("rhs_weixiaogou");
             var shader = game.controller;
-            Assert.True(Run(() => shader.move.state == 0 && !shader.move.isMoving, 20));
-            // the food layer that took the full offset stands where the dog's movement ended
+            // the food layer that took the full offset stands where the dog's movement ends; a tap while it moves shakes
             var food = shader.zidong.randomImages[shader.OKLayer].position;
             UnityHost.MouseMove(960 + food.x, 540 + food.y);
+            Frames(0.5f);
+            Player.Commands.Click(shader.zidong.gameObject);
+            Assert.True(shader.zidong.inValidClick.isShake);
+            Assert.True(Run(() => shader.move.state == 0 && !shader.move.isMoving, 20));
             Player.Commands.Click(shader.zidong.gameObject);
             UnityHost.Step();
             Assert.Equal("5", Score);
