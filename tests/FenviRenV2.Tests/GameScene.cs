@@ -19,6 +19,9 @@ namespace FenviRenV2.Tests
         /// <summary>The last simultaneous-vision check posted before the game: suppressed eye and contrast.</summary>
         protected string checkScene = "simultaneousvisioncheck", checkResult = "右眼被抑制", checkDetails = "对比度:0.5";
 
+        /// <summary>The check scene whose result is posted (the game's settings come from it).</summary>
+        protected string checkScene = "simultaneousvisioncheck";
+
         /// <summary>The game records that the server received (gameRecord2023), in order.</summary>
         protected JObject[] records => backend.Data["gameRecords"]?.Children<JObject>().ToArray() ?? new JObject[0];
 
