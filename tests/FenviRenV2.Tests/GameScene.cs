@@ -16,11 +16,9 @@ namespace FenviRenV2.Tests
     /// </summary>
     public abstract class GameScene : WithServer
     {
-        /// <summary>The last simultaneous-vision check posted before the game: suppressed eye and contrast.</summary>
+        /// <summary>The last check posted before the game (its scene, result and details): by default a
+        /// simultaneous-vision check with a suppressed eye and its contrast.</summary>
         protected string checkScene = "simultaneousvisioncheck", checkResult = "右眼被抑制", checkDetails = "对比度:0.5";
-
-        /// <summary>The check scene whose result is posted (the game's settings come from it).</summary>
-        protected string checkScene = "simultaneousvisioncheck";
 
         /// <summary>The game records that the server received (gameRecord2023), in order.</summary>
         protected JObject[] records => backend.Data["gameRecords"]?.Children<JObject>().ToArray() ?? new JObject[0];
