@@ -9,14 +9,10 @@ namespace FenviRenV2.Tests
     public class FineVision2GameTests : GameScene
     {
         /// <summary>The bar's replay posts the round's record with the score that the game shows.</summary>
-        void ReplayPosts(string gameName, string score)
+        void ReplayPostsTheShownScore(string gameName, int score)
         {
-            Assert.True(Bar.GameOverPanel.activeSelf);
-            Assert.Equal(score, Score);
-            Bar.ReplayGame();
-            var record = Assert.Single(records);
-            Assert.Equal(gameName, (string)record["gameName"]);
-            Assert.Equal(score, (string)record["score"]);
+            Assert.Equal(score.ToString(), Score);
+            ReplayPosts(gameName, score);
         }
 
         static void PressEach(params KeyCode[] keys)
@@ -46,7 +42,7 @@ namespace FenviRenV2.Tests
             Drop(true);
             Assert.Equal("6", Score);
             for (int i = 0; i < 5; i++) Drop(false);
-            ReplayPosts("接鸡蛋", "1");
+            ReplayPostsTheShownScore("接鸡蛋", 1);
         }
 
         [Fact]
@@ -61,7 +57,7 @@ namespace FenviRenV2.Tests
             game.CheckAnswer(game.answer_number.First(t => t.text != count));
             Assert.Equal("9", Score);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 180));
-            ReplayPosts("数动物", "9");
+            ReplayPostsTheShownScore("数动物", 9);
         }
 
         [Fact]
@@ -115,7 +111,7 @@ namespace FenviRenV2.Tests
             Assert.Equal("1", Score);
             Assert.NotNull(game.gameObjects[2].GetComponent<sjjx_016.Input_manager>());
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 180));
-            ReplayPosts("方向识别", "1");
+            ReplayPostsTheShownScore("方向识别", 1);
         }
 
         [Fact]
@@ -129,7 +125,7 @@ namespace FenviRenV2.Tests
             Press(Key(e.arrow == sjjx_017.Arrow.Up ? sjjx_017.Arrow.Down : sjjx_017.Arrow.Up));
             Assert.Equal("4", Score);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 180));
-            ReplayPosts("追踪E字", "4");
+            ReplayPostsTheShownScore("追踪E字", 4);
         }
     }
 }

@@ -38,6 +38,16 @@ namespace FenviRenV2.Tests
             return UnityEngine.Object.FindObjectOfType<T>();
         }
 
+        /// <summary>Game over opens the bar's panel; its replay posts the finished round's record under the game's name.</summary>
+        protected void ReplayPosts(string gameName, int score)
+        {
+            Assert.True(Bar.GameOverPanel.activeSelf);
+            Bar.ReplayGame();
+            var record = Assert.Single(records);
+            Assert.Equal(gameName, (string)record["gameName"]);
+            Assert.Equal(score.ToString(), (string)record["score"]);
+        }
+
         /// <summary>Runs frames until the condition holds or the game time runs out; whether it held.</summary>
         protected static bool Run(Func<bool> until, float seconds)
         {

@@ -11,14 +11,21 @@ namespace FenviRenV2.Tests
     /// <summary>The main menu after sign-in: plan, level list, entering a training or a check, coming back.</summary>
     public class LobbyTests : WithServer
     {
-        [Fact]
-        public void ATileOfTheChosenTypeIsRefusedAtTheUsageDayCheck()
+        /// <summary>Signed in, the first treatment type chosen and its level list shown, as the user gets there.</summary>
+        MainScene AtTheLevelList()
         {
             var main = Boot();
             Assert.True(SignIn(main, "patient01", "secret1"));
             main.OnTrainTypeButtonClick(0);
             main.OnGoTrainClick();
             UnityHost.Step();
+            return main;
+        }
+
+        [Fact]
+        public void ATileOfTheChosenTypeIsRefusedAtTheUsageDayCheck()
+        {
+            var main = AtTheLevelList();
             Assert.True(main.lobby2.gameObject.activeInHierarchy);
             var tiles = main.lobby2.GetComponentsInChildren<GameUnit>().Where(t => t.gameObject.activeSelf).ToArray();
             Assert.Equal(SceneManager.sceneInfos.Values.Where(i => i.treatmentType == TreatmentType.SimultaneousVision).Select(i => i.sceneName).OrderBy(n => n),
@@ -35,11 +42,7 @@ namespace FenviRenV2.Tests
         [Fact]
         public void ATrainingLoadedFromTheLobbyReturnsToItWithThePlanUpdated()
         {
-            var main = Boot();
-            Assert.True(SignIn(main, "patient01", "secret1"));
-            main.OnTrainTypeButtonClick(0);
-            main.OnGoTrainClick();
-            UnityHost.Step();
+            var main = AtTheLevelList();
 
             Player.Commands.LoadScene("tss_dacaidan", "UnityEngine.RectTransform");
             Assert.False(main.gameObject.activeInHierarchy);

@@ -8,17 +8,13 @@ namespace FenviRenV2.Tests
     /// <summary>The simultaneous-vision games tss_001 – tss_006, each played to a score and to game over.</summary>
     public class SimultaneousVisionGameTests : GameScene
     {
-        /// <summary>Game over opens the bar's panel; its replay posts the round's record (from the round's start) and starts the game again.</summary>
+        /// <summary>Game over stops play; the replay's record spans the round, from its start.</summary>
         void ReplayPostsTheRecord(string gameName, int score)
         {
-            Assert.True(Bar.GameOverPanel.activeSelf);
             Assert.False(FilePath.IsPLAY);
             var start = TreatManager.lastTrainTime = System.DateTime.Now.AddMinutes(-3);
-            Bar.ReplayGame();
-            var record = Assert.Single(records);
-            Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), (string)record["loginTime"]);
-            Assert.Equal(gameName, (string)record["gameName"]);
-            Assert.Equal(score.ToString(), (string)record["score"]);
+            ReplayPosts(gameName, score);
+            Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), (string)records.Single()["loginTime"]);
         }
 
         [Fact]

@@ -9,16 +9,6 @@ namespace FenviRenV2.Tests
     /// <summary>The stimulation games (sjcj_*, Gold Miner, pinyin eggs, star detective, dragon and snake), each played to its result.</summary>
     public class StimulationGameTests : GameScene
     {
-        /// <summary>The bar's replay posts the finished round's record under the game's name.</summary>
-        void ReplayPosts(string gameName, int score)
-        {
-            Assert.True(Bar.GameOverPanel.activeSelf);
-            Bar.ReplayGame();
-            var record = Assert.Single(records);
-            Assert.Equal(gameName, (string)record["gameName"]);
-            Assert.Equal(score.ToString(), (string)record["score"]);
-        }
-
         [Fact]
         public void ShootingAPlaneScoresTwoAndTheRoundEndsWithTheTime()
         {
