@@ -10,13 +10,6 @@ namespace Player
 {
     public static partial class GameScenes
     {
-        static GameObject BarIn(Transform root)
-        {
-            var bar = Bar();
-            bar.transform.SetParent(root);
-            return bar;
-        }
-
         static Text Label(string name, Transform parent) => Part(name, parent, Vector3.zero, typeof(Text)).GetComponent<Text>();
 
         /// <summary>sjjx_010: the game on "EventSystem" (the eggs look it up there), three chickens at
@@ -25,7 +18,7 @@ namespace Player
         {
             var root = UnityHost.BlankPrefab("pickingeggs");
             var game = Part("EventSystem", root.transform, Vector3.zero).AddComponent<Sjjx_010_MainAction>();
-            game.ui = BarIn(root.transform).GetComponent<UIFrameEventAction>();
+            game.ui = SceneBar(root.transform);
             game.canvas = root.transform;
             game.chicken_objs = Enumerable.Range(0, 3).Select(i => Part("chicken" + i, root.transform, new Vector3(600 + 360 * i, 900, 0), typeof(Animator))).ToArray();
             var egg = UnityHost.MakePrefab("Sjjx_010_EggAction", "Egg");
@@ -48,7 +41,7 @@ namespace Player
             var root = UnityHost.BlankPrefab("countingtheanimals");
             MainCamera(root.transform);
             var game = Part("main", root.transform, Vector3.zero).AddComponent<Games_sjjx_011.MainAction>();
-            game.ui = BarIn(root.transform).GetComponent<UIFrameEventAction>();
+            game.ui = SceneBar(root.transform);
             var animal = UnityHost.BlankPrefab("Animal");
             animal.AddComponent<Image>();
             game.animal_prefab = animal;
@@ -104,7 +97,7 @@ namespace Player
             var root = UnityHost.BlankPrefab("sjjx_016");
             MainCamera(root.transform);
             var game = Part("GameController", root.transform, Vector3.zero).AddComponent<sjjx_016.GameController>();
-            game.uiFrame = BarIn(root.transform);
+            game.uiFrame = SceneBar(root.transform).gameObject;
             var pictures = Part("Pictures", root.transform, new Vector3(960, 540, 0));
             game.gameObjects = Enumerable.Range(0, 3).Select(i =>
             {
@@ -123,7 +116,7 @@ namespace Player
             var root = UnityHost.BlankPrefab("sjjx_017");
             MainCamera(root.transform);
             var game = Part("GameRoot", root.transform, new Vector3(960, 540, 0)).AddComponent<sjjx_017.GameRoot_017>();
-            game.ui = BarIn(root.transform).GetComponent<UIFrameEventAction>();
+            game.ui = SceneBar(root.transform);
             var e = Part("E", game.transform, game.transform.position, typeof(Image)).AddComponent<sjjx_017.E3_017>();
             e.bgTrans = Part("Ebg", root.transform, game.transform.position).transform;
             game.audio = new[] { new AudioClip(), new AudioClip() };

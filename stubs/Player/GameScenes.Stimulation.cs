@@ -8,15 +8,6 @@ namespace Player
 {
     public static partial class GameScenes
     {
-        /// <summary>The in-game bar as a part of the scene, in the game's `ui` field.</summary>
-        static UIFrameEventAction SceneBar(Transform root)
-        {
-            var bar = Bar();
-            bar.name = "UIFrame";
-            bar.transform.SetParent(root);
-            return bar.GetComponent<UIFrameEventAction>();
-        }
-
         /// <summary>sjcj_dadiji: balloons ("BallSprite") rise from the spawner's box around the screen's centre.</summary>
         static GameObject ShootThePlanes()
         {

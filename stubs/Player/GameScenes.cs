@@ -77,6 +77,14 @@ namespace Player
             return bar;
         }
 
+        /// <summary>The in-game bar as a part of the scene, for the games that hold it in a field (`ui`).</summary>
+        static UIFrameEventAction SceneBar(Transform root)
+        {
+            var bar = Bar();
+            bar.transform.SetParent(root);
+            return bar.GetComponent<UIFrameEventAction>();
+        }
+
         static GameObject Part(string name, Transform parent, Vector3 position, params Type[] types)
         {
             var go = UnityHost.Placeholder(name, parent);
