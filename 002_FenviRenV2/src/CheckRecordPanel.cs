@@ -374,7 +374,7 @@ public class CheckRecordPanel : MonoBehaviour
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
             // A zero convergence (c) or divergence (t) is shown as that term's name and "不存在".
-            if (c.Contains("集合度:0") || c.Contains("Convergence:0.00°"))
+            if (c.Contains("集合度:0.00°") || c.Contains("Convergence:0.00°"))
             {
                 sb.Append(TipsController.Text("集合度") + " " + TipsController.Text("不存在"));
             }
@@ -385,7 +385,7 @@ public class CheckRecordPanel : MonoBehaviour
 
             sb.Append(" ");
 
-            if (t.Contains("散开度:0") || t.Contains("Divergence:0.00°"))
+            if (t.Contains("散开度:0.00°") || t.Contains("Divergence:0.00°"))
             {
                 sb.Append(TipsController.Text("散开度") + " " + TipsController.Text("不存在"));
             }

@@ -138,6 +138,7 @@ public class Loading : MonoBehaviour
 		}
 
 		Setting.CurrentLang = Edata.GetData("lang", Setting.LangCN);
+		System.Enum.TryParse(Edata.GetData("AtlaType", "High"), out TreatManager.currentAtlas);
 
 		if(Loading.softWareType == 3)
         {

@@ -240,6 +240,7 @@ public class Simultaneousplayer : MonoBehaviour
       // Opens the absolute path or URL with auto-play set, and Play(true) then restarts it after a
       // short delay.
       this.player.OpenVideoFromFile(RenderHeads.Media.AVProVideo.MediaPlayer.FileLocation.AbsolutePathOrURL, this.videoPath, true);
+      MonoSingleton<EventCenter>.Instance.Broadcast(FenviRenV2.Engine.EventType.Vedio_Play_Success, new ErrorCode { msg = this.videoPath });
       this.Play(true);
     }
     // Keeps the menu visible for a full idle period after a new video is loaded.

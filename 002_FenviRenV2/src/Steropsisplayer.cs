@@ -1,10 +1,13 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using RenderHeads.Media.AVProVideo;
+using FenviRenV2;
 using FenviRenV2.Data;
 using FenviRenV2.Engine;
 using UnityEngine.Events;
+using ErrorCode = FenviRenV2.Data.ErrorCode;
 
 /// <summary>
 /// Stereopsis player. Each eye's image is shifted in opposite directions by the calibrated pixel
@@ -45,7 +48,19 @@ public class Steropsisplayer : MonoBehaviour
     float num = TreatManager.PixToDegInStero(offset * 2f, 16f);
     distance.text = TreatManager.DegToStringInStero(num);
 
+    // The picked path comes back through Get_Vidoe_Url to StartPlayVideo.
+    MonoSingleton<EventCenter>.Instance.AddListener(FenviRenV2.Engine.EventType.Get_Vidoe_Url, new Action<ErrorCode>(this.StartPlayVideo));
     GetVideoFile.getVideoFile.GetVideoUrl(0);
+  }
+
+  private void OnDestroy()
+  {
+    MonoSingleton<EventCenter>.Instance.RemoveListener(FenviRenV2.Engine.EventType.Get_Vidoe_Url, new Action<ErrorCode>(this.StartPlayVideo));
+  }
+
+  public void StartPlayVideo(ErrorCode code)
+  {
+    displayUGUI.CurrentMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, code.msg, true);
   }
 
   private void Update()

@@ -50,12 +50,23 @@ namespace Player
             ["rhs_tetris"] = FusionTetris,
         };
 
-        /// <summary>The component prefabs that the games load, by path: the in-game bar and the rank panel.</summary>
+        /// <summary>The component prefabs that the games load, by path: the in-game bar, the rank panel and the fusion monitor (its texts).</summary>
         public static readonly Dictionary<string, Func<GameObject>> Components = new Dictionary<string, Func<GameObject>>
         {
             ["Assets/Res/Prefabs/Components/UIFrame.prefab"] = Bar,
             ["Assets/Res/Prefabs/Components/rank.prefab"] = Rank,
+            ["Assets/Res/Prefabs/Components/FusionMonitor.prefab"] = FusionMonitor,
         };
+
+        /// <summary>The fusion monitor: its texts; the engine is handed to it when it is loaded.</summary>
+        static GameObject FusionMonitor()
+        {
+            var monitor = UnityHost.MakePrefab("FusionMonitor");
+            var c = monitor.GetComponent<global::FusionMonitor>();
+            UnityEngine.Object.DestroyImmediate(c.move.gameObject);
+            c.move = null;
+            return monitor;
+        }
 
         /// <summary>The ranking panel: Rank, and the Lua component whose script (not here) would fill it: an empty one.</summary>
         static GameObject Rank()

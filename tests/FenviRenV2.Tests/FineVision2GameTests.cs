@@ -70,6 +70,7 @@ namespace FenviRenV2.Tests
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 1));
             Assert.Equal(240 / 5 + (500 - 5) / 5, player.userScore);
             Assert.Equal(player.userScore.ToString(), player.userScoreTextWin.text);
+            Assert.Equal(player.userScore, Engine.TreatManager.LastGameScore);
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace FenviRenV2.Tests
         [Theory]
         [InlineData("simultaneousvisioncheck", "正常", "对比度:1", "Eso 1.00△,Hyper 0.50△", "正常 对比度:1.0 Eso 1.00△,Hyper 0.50△")]
         [InlineData("fusioncheck", "正常", "集合距离:4;散开距离:4;集合度:0.00°;散开度:1.50°", "", "集合度 不存在 散开度:1.50°")]
-        [InlineData("fusioncheck", "正常", "集合距离:4;散开距离:4;集合度:1.20°;散开度:0.00°", "", "集合度:1.20° 散开度 不存在")]
+        [InlineData("fusioncheck", "正常", "集合距离:4;散开距离:4;集合度:0.97°;散开度:0.00°", "", "集合度:0.97° 散开度 不存在")]
         [InlineData("stereopsischeck", "正常", "视差:0;视差:0", "", "视差 不存在")]
         [InlineData("visualchack", "正常", "左眼视力:0.8;右眼视力:1.0", "", "左眼视力:0.8;右眼视力:1.0")]
         [InlineData("eyepositioncheck", "正常", "", "Eso 2.00△", "Eso 2.00△")]

@@ -49,7 +49,11 @@ namespace FenviRenV2.Tests
             Assert.Equal(AtlasType.Low, TreatManager.currentAtlas);
             Assert.StartsWith("Wear", (string)TipsController.keyValuesTips["simultaneousvisioncheck"]["tips_word"]);
 
+            // a restart reads the stored settings again
             Edata.MainHash = null;
+            TreatManager.currentAtlas = AtlasType.High;
+            Boot();
+            Assert.Equal(AtlasType.Low, TreatManager.currentAtlas);
             var setting = OpenSettings();
             Assert.Equal(1, setting.dropdown_lang.value);
             Assert.Equal(1, setting.dropdown_DrawLevel.value);

@@ -83,6 +83,7 @@ namespace FenviRenV2.Tests
 
             var player = Scene<Simultaneousplayer>("simultaneousplayer");
             Assert.True(UnityHost.RunUntil(() => player.player.Control.IsPlaying()));
+            Assert.True(player.togglePlay.interactable);
             Assert.Equal(picked, FilePath.currentUrl);
             Assert.Equal(new[] { "a.mp4", "b.mp4" }, FilePath.videoPathList.Select(Path.GetFileName));
             Assert.Equal(2000f, player.player.Info.GetDurationMs());
@@ -154,10 +155,13 @@ namespace FenviRenV2.Tests
         }
 
         [Fact]
-        public void StereopsisVideoShiftsTheEyesByTheStoredDisparity()
+        public void StereopsisVideoPlaysThePickedVideoAndShiftsTheEyesByTheStoredDisparity()
         {
+            Video(Gallery("c.mp4"), 2000);
             StoredCheck(2, "", "视差:30.00 ;视差:0.00″");
             var player = Scene<Steropsisplayer>("stereopsisplayer");
+            Assert.True(UnityHost.RunUntil(() => player.displayUGUI.CurrentMediaPlayer.Control.IsPlaying()));
+            Assert.Equal(2000f, player.displayUGUI.CurrentMediaPlayer.Info.GetDurationMs());
             Assert.Equal(new Vector4(8, 0, 30, 0), player.displayUGUI.material.GetVector("_OffsetL"));
             Assert.Equal(new Vector4(-8, 0, -30, 0), player.displayUGUI.material.GetVector("_OffsetR"));
             Assert.Equal(TreatManager.DegToStringInStero(TreatManager.PixToDegInStero(60, 16)), player.distance.text);

@@ -98,6 +98,7 @@ namespace sjjx_013
                 // something restores it.
                 userScore = 10;
                 userScoreTextLose.text = userScore.ToString();
+                FenviRenV2.Engine.TreatManager.LastGameScore = userScore;
                 ui.OpenGameoverPanel();
                 isOver = true;
                 Time.timeScale = 0;
@@ -120,6 +121,7 @@ namespace sjjx_013
                     userScore = 20;
                 }
                 userScoreTextWin.text = userScore.ToString();
+                FenviRenV2.Engine.TreatManager.LastGameScore = userScore;
                 ui.OpenGameoverPanel();
                 isOver = true;
             }

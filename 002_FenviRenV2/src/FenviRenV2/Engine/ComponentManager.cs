@@ -129,6 +129,7 @@ namespace FenviRenV2.Engine
         {
             var com = LoadLuaComponent("timer");
             com.gameObject.SetActive(true);
+            com.Init(null);
         }
 
         public static void HideTimer()
