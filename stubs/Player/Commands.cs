@@ -33,8 +33,12 @@ namespace Player
                     UnityHost.MouseMove(float.Parse(parts[1]), float.Parse(parts[2]));
                     if (parts.Length > 3)
                     {
+                        // "down" holds the button (later moves drag), "up" lets it go; without either it clicks
                         var button = KeyCode.Mouse0 + int.Parse(parts[3]);
-                        UnityHost.KeyDown(button); UnityHost.Step(); UnityHost.KeyUp(button);
+                        var hold = parts.Length > 4 ? parts[4] : null;
+                        if (hold != "up") UnityHost.KeyDown(button);
+                        if (hold == null) UnityHost.Step();
+                        if (hold != "down") UnityHost.KeyUp(button);
                     }
                     UnityHost.Step();
                     break;
@@ -177,8 +181,14 @@ namespace Player
             var line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]");
             var types = go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name).ToArray();
             if (types.Length > 0) line += " {" + string.Join(", ", types) + "}";
-            var text = go.GetComponents<InputField>().FirstOrDefault()?.text ?? go.GetComponents<Text>().FirstOrDefault()?.text;
+            var text = go.GetComponents<InputField>().FirstOrDefault()?.text ?? go.GetComponents<Text>().FirstOrDefault()?.text ?? go.GetComponents<TextMesh>().FirstOrDefault()?.text;
             if (!string.IsNullOrEmpty(text)) line += " \"" + text.Replace("\n", "\\n") + "\"";
+            // what the screen shows of a sprite: where it is drawn (screen pixels) and turned
+            if (go.GetComponents<SpriteRenderer>().Length > 0 && Camera.main != null)
+            {
+                var at = Camera.main.WorldToScreenPoint(t.position);
+                line += $" @({at.x:F0}, {at.y:F0}) {t.eulerAngles.z:F0}°";
+            }
             output.WriteLine(line);
             foreach (Transform child in t) Dump(child, depth + 1, output);
         }
