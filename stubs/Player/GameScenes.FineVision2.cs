@@ -35,18 +35,26 @@ namespace Player
             return root;
         }
 
-        /// <summary>sjjx_011: the animals' group, five answer buttons (each a body with its number's Text as child 0).</summary>
+        /// <summary>sjjx_011: the background that reads the acuity check, the animals' group, five answer buttons (each a body with
+        /// its number's Text as child 0, its click checking that Text).</summary>
         static GameObject CountingAnimals()
         {
             var root = UnityHost.BlankPrefab("countingtheanimals");
             MainCamera(root.transform);
+            Filled<Games_sjjx_011.BgAction>(Part("Bg", root.transform, Vector3.zero, typeof(RawImage))).mat_group = new[] { new Material(Shader.Find("Standard")) };
             var game = Part("main", root.transform, Vector3.zero).AddComponent<Games_sjjx_011.MainAction>();
             game.ui = SceneBar(root.transform);
             var animal = UnityHost.BlankPrefab("Animal");
             animal.AddComponent<Image>();
             game.animal_prefab = animal;
             game.animal_sprites = Sprites(5);
-            game.answer_number = Enumerable.Range(0, 5).Select(i => Label("Text", Part("Answer" + i, root.transform, new Vector3(560 + 200 * i, 200, 0), typeof(Rigidbody2D)).transform)).ToArray();
+            game.answer_number = Enumerable.Range(0, 5).Select(i =>
+            {
+                var answer = Part("Answer" + i, root.transform, new Vector3(560 + 200 * i, 200, 0), typeof(Rigidbody2D), typeof(Button));
+                var text = Label("Text", answer.transform);
+                UnityHost.AddPersistentListener(answer.GetComponent<Button>().onClick, game.CheckAnswer, text);
+                return text;
+            }).ToArray();
             UnityHost.FillFields(game);
             return root;
         }

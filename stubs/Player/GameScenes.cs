@@ -205,18 +205,26 @@ namespace Player
             return root;
         }
 
-        /// <summary>tss_005: three still targets at x = -4, 0, 4 (screen x 528, 960, 1392; y 540), shown one at a time.</summary>
+        /// <summary>tss_005: three target boards at x = -4, 0, 4 (screen x 528, 960, 1392; y 540), shown one at a time; a board shown
+        /// spawns a target ("ObjMove") at its centre, which drifts up.</summary>
         static GameObject TargetShooting()
         {
             var root = UnityHost.MakePrefab("Games_tss_005.MainAction", "tss_happyshooting");
             MainCamera(root.transform);
             var game = root.GetComponent<Games_tss_005.MainAction>();
+            var target = UnityHost.MakePrefab("Games_tss_005.BallAction", "ObjMove");
+            target.AddComponent<SpriteRenderer>();
+            target.AddComponent<CircleCollider2D>();
+            target.AddComponent<Rigidbody2D>();
+            target.GetComponent<Games_tss_005.BallAction>().colorBall = Sprites(3);
             game.Bazi_objs = Enumerable.Range(0, 3).Select(i =>
             {
-                var target = Part("ObjMove" + i, root.transform, new Vector3(-4 + 4 * i, 0, 0), typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Rigidbody2D));
-                target.AddComponent<Games_tss_005.BallAction>().colorBall = Sprites(3);
-                target.SetActive(false);
-                return target;
+                var board = Part("Bazi" + i, root.transform, new Vector3(-4 + 4 * i, 0, 0), typeof(SpriteRenderer));
+                var spawner = Filled<Games_tss_005.CreatModel_A>(Part("CreatModel", board.transform, board.transform.position));
+                spawner.QiqiuPrefabs = new[] { target };
+                spawner.LimitBox.transform.localScale = Vector3.zero;
+                board.SetActive(false);
+                return board;
             }).ToArray();
             return root;
         }

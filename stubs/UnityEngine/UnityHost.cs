@@ -101,6 +101,10 @@ namespace UnityEngine
         }
         public static T AddRoot<T>(Transform parent = null) where T : Component => (T)AddRoot(typeof(T).FullName, parent);
 
+        /// <summary>A listener as a scene or prefab holds it on the event (a Button's onClick): call with argument; Instantiate keeps it, pointing at the copies.</summary>
+        public static void AddPersistentListener<T>(Events.UnityEvent e, Events.UnityAction<T> call, T argument) where T : Object =>
+            e.persistentCalls.Add(new Events.PersistentCall { target = (Object)call.Target, methodName = call.Method.Name, argument = argument });
+
         /// <summary>A blank lenient object under parent: a scene object holding whatever the code looks for.</summary>
         public static GameObject Placeholder(string name, Transform parent) => PlayerLoop.Blank(name, parent);
 

@@ -92,8 +92,9 @@ namespace FenviRenV2.Tests
         {
             var game = Play<Games_tss_005.MainAction>("tss_happyshooting");
             game.time_number = 3;
-            Assert.True(Run(() => game.Bazi_objs.Any(t => t.activeSelf), 4));
-            Click(game.Bazi_objs.First(t => t.activeSelf).transform.position);
+            Games_tss_005.BallAction target = null;
+            Assert.True(Run(() => (target = UnityEngine.Object.FindObjectOfType<Games_tss_005.BallAction>()) != null, 4));
+            Click(target.transform.position);
             Assert.Equal("5", Score);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 5));
             ReplayPostsTheRecord("快乐射击", 5);
