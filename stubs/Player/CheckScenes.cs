@@ -1,8 +1,11 @@
 // Stand-in for the eye checks' scene data (Unity prefabs, not here): each check scene's root
 // component, and what the check reads from its scene besides the filled fields: canvas sizes, the
-// two sounds of the mole game, its six holes and two templates, the stereo layers, the monitor panel.
+// two sounds of the mole game, its six holes and two templates, the stereo layers, the monitor panel,
+// the colour calibration's pictures; and the stripe background's materials wherever a scene holds it.
 using System.Collections.Generic;
+using System.Linq;
 using FenviRenV2.Bahaviour;
+using FenviRenV2.Engine;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,6 +20,13 @@ namespace Player
             { "simultaneousvisioncheck", "Simutaneousvisioncheck" }, { "eyepositioncheck", "Simutaneousvisioncheck" },
             { "fusioncheck", "FusionCheck" }, { "stereopsischeck", "StereopsisCheck" },
         };
+
+        /// <summary>
+        /// The colour calibration's scene (ColorCheckMain), which the program's scene list does not name (its
+        /// settings button only says "in development"): named as the checks are, neither a training nor a
+        /// check, so its return posts no record.
+        /// </summary>
+        public static readonly SceneInfo Calibration = new SceneInfo { sceneName = "colorcheck", prefabName = "colorcheck" };
 
         /// <summary>Puts every check scene's prefab where the program loads it from.</summary>
         public static void Register()
@@ -66,6 +76,12 @@ namespace Player
                         new RandomImage { size = new Vector2(1920, 1080) },
                         new RandomImage { size = new Vector2(400, 400) },
                     };
+                    break;
+                case ColorCheckMain calibration:
+                    calibration.sprites = GameScenes.Sprites(3);
+                    break;
+                case TiaoWenGe stripes:
+                    stripes.mat_group = new[] { "0", "1", "2" }.Select(n => new Material((Shader)null) { name = n }).ToArray();
                     break;
             }
         }

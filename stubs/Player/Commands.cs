@@ -124,7 +124,9 @@ namespace Player
             if (FenviRenV2.Engine.SceneManager.sceneInfos.Count == 0) BLL.updateSceneInfoList();
             RegisterScene(name, typeName, fields);
             foreach (var part in GameScenes.Components) UnityHost.RegisterPrefab(part.Key, part.Value());
-            FenviRenV2.Engine.SceneManager.LoadScene(name);
+            // the colour calibration, which the scene list does not name, is loaded as a listed scene is
+            if (name == CheckScenes.Calibration.sceneName) FenviRenV2.Engine.SceneManager.load_other(CheckScenes.Calibration);
+            else FenviRenV2.Engine.SceneManager.LoadScene(name);
         }
 
         /// <summary>Puts a scene's prefab (an object carrying Type, laid out as its scene holds it) where the program loads it from.</summary>

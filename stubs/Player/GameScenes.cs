@@ -111,7 +111,7 @@ namespace Player
             return c;
         }
 
-        static Sprite[] Sprites(int n, int first = 0) => Enumerable.Range(first, n).Select(i =>
+        internal static Sprite[] Sprites(int n, int first = 0) => Enumerable.Range(first, n).Select(i =>
         {
             var s = Sprite.Create(null, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
             s.name = i.ToString();
