@@ -158,7 +158,8 @@ namespace Player
     
         /// <summary>
         /// lts_bianshishibiao, lts_jianshuiguo, lts_tetris: the scene's component beside its stereo layers ("Canvas/RandomPoint",
-        /// 1920×1080): the background (layer 0) and the target (layer 1), whose offsets the scene's Lua logic (not here) sets.
+        /// 1920×1080): the background (layer 0) and the target (layer 1), whose offsets the scene's Lua logic (not here) sets;
+        /// its canvasScaler is the canvas's.
         /// </summary>
         static GameObject StereoView<T>(string name) where T : Component
         {
@@ -174,7 +175,9 @@ namespace Player
                 new FenviRenV2.Bahaviour.RandomImage { size = new Vector2(1920, 1080) },
                 new FenviRenV2.Bahaviour.RandomImage { size = new Vector2(300, 300) },
             };
-            Filled<T>(Part("Game", root.transform, Vector3.zero));
+            var game = Part("Game", root.transform, Vector3.zero, typeof(T));
+            typeof(T).GetField("canvasScaler").SetValue(game.GetComponent<T>(), canvas.GetComponent<UnityEngine.UI.CanvasScaler>());
+            Filled<T>(game);
             return root;
         }
 

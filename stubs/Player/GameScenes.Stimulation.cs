@@ -8,7 +8,7 @@ namespace Player
 {
     public static partial class GameScenes
     {
-        /// <summary>sjcj_dadiji: balloons ("BallSprite") rise from the spawner's box around the screen's centre.</summary>
+        /// <summary>sjcj_dadiji: the background's material, balloons ("BallSprite", three colours) rise from the spawner's box around the screen's centre.</summary>
         static GameObject ShootThePlanes()
         {
             var root = UnityHost.BlankPrefab("sjcj_dadiji");
@@ -16,11 +16,12 @@ namespace Player
             var game = Part("MainAction", root.transform, Vector3.zero).AddComponent<Games_sjcj_dadiji.MainAction>();
             game.ui = SceneBar(root.transform);
             UnityHost.FillFields(game);
-            Part("bg", root.transform, Vector3.zero, typeof(SpriteRenderer), typeof(Games_sjcj_dadiji.BgAction));
+            Filled<Games_sjcj_dadiji.BgAction>(Part("bg", root.transform, Vector3.zero, typeof(SpriteRenderer))).mat_group = new[] { new Material(Shader.Find("Standard")) };
             var spawner = Filled<Games_sjcj_dadiji.CreatQipao>(Part("CreatQipao", root.transform, Vector3.zero));
             spawner.LimitBox.transform.localScale = Vector3.zero;
             var balloon = UnityHost.MakePrefab("Games_sjcj_dadiji.BallAction", "BallSprite");
             balloon.AddComponent<SpriteRenderer>();
+            balloon.GetComponent<Games_sjcj_dadiji.BallAction>().colorBall = Sprites(3);
             balloon.AddComponent<Rigidbody2D>();
             balloon.AddComponent<CircleCollider2D>();
             spawner.QiqiuPrefabs = new[] { balloon };
@@ -44,7 +45,7 @@ namespace Player
             return root;
         }
 
-        /// <summary>sjcj_005: the craft at (-4, 0); walls come from x 8, a gap 8 high ("Door") between them; the sky's edge ("WallTop") at y 6.</summary>
+        /// <summary>sjcj_005: the craft at (-4, 0), falling (gravity scale 1, Unity's default); walls come from x 8, a gap 8 high ("Door") between them; the sky's edge ("WallTop") at y 6.</summary>
         static GameObject FlyTheHelicopter()
         {
             var root = UnityHost.BlankPrefab("sjcj_zhishengjifeiya");
@@ -52,6 +53,7 @@ namespace Player
             Part("bg", root.transform, Vector3.zero, typeof(Sjcj_005_bgRoll));
             Part("WallTop", root.transform, new Vector3(0, 6, 0), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().size = new Vector2(20, 1);
             var craft = Part("plane", root.transform, new Vector3(-4, 0, 0), typeof(Rigidbody2D));
+            craft.GetComponent<Rigidbody2D>().gravityScale = 1;
             craft.AddComponent<CircleCollider2D>().isTrigger = true;
             var game = craft.AddComponent<Sjcj_005_MainAction>();
             game.plane_born_point = Part("plane_born_point", root.transform, new Vector3(-4, 0, 0));

@@ -45,10 +45,15 @@ namespace FenviRenV2.Tests
         public void TheHelicopterScoresAGapAndCrashesIntoTheSky()
         {
             var game = Play<Sjcj_005_MainAction>("sjcj_zhishengjifeiya");
-            Assert.True(Run(() => Score == "50", 15));
             UnityHost.MouseMove(960, 540);
-            Press(KeyCode.Mouse0);
-            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 3));
+            // the craft falls: a tap whenever it has dropped a unit below the coming gap keeps it in the gap
+            Assert.True(Run(() =>
+            {
+                var gap = Object.FindObjectsOfType<Sjcj_005_MoveAction>().OrderBy(w => w.transform.position.x).FirstOrDefault();
+                if (gap != null && game.transform.position.y < gap.transform.position.y - 1) Press(KeyCode.Mouse0);
+                return Score == "50";
+            }, 15));
+            Assert.True(Run(() => { Press(KeyCode.Mouse0); return Bar.GameOverPanel.activeSelf; }, 3));
             Assert.Equal(0, Time.timeScale);
             ReplayPosts("直升机飞呀", 50);
         }
