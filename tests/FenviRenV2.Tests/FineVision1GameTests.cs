@@ -143,18 +143,21 @@ namespace FenviRenV2.Tests
             Assert.Equal("0", manager.Final_Score.text);
         }
 
-        /// <summary>Casts the hook (mouse x, click) where a fish of the wanted kind will be when the hook reaches it, until one is caught.</summary>
+        /// <summary>Casts the hook (mouse x, click) where a fish of the wanted kind will be when the hook reaches it, and no other fish
+        /// near it (the hook takes the first it touches), until one is caught.</summary>
         static void CatchTarget(sjjx_009.Main main)
         {
             var hook = sjjx_009.FishgordTrigger.ins;
             int score = hook.score;
             sjjx_009.Fish target = null;
+            // where a fish will be when the hook, sinking 300 a second, reaches its depth (it swims along its own right, turned by its spawn)
+            float At(sjjx_009.Fish f) => f.transform.position.x + (f.moveType == 0 ? 1 : -1) * f.transform.right.x * f.moveSpeed
+                * (hook.transform.position.y - f.transform.position.y) / 300;
             for (int cast = 0; cast < 30 && hook.score == score; cast++)
             {
                 Assert.True(Run(() => (target = All<sjjx_009.Fish>().FirstOrDefault(f => f.FishType == main.answer.Fishanswer && f.isFishing
-                    && Mathf.Abs(f.transform.position.x - 960) < 500)) != null, 120));
-                float reach = (hook.transform.position.y - target.transform.position.y) / 300;
-                UnityHost.MouseMove(target.transform.position.x - target.moveSpeed * reach, 540);
+                    && Mathf.Abs(At(f) - 960) < 500 && All<sjjx_009.Fish>().All(o => o == f || !o.isFishing || Mathf.Abs(At(o) - At(f)) > 100))) != null, 120));
+                UnityHost.MouseMove(At(target), 540);
                 Press(KeyCode.Mouse0);
                 Run(() => main.goPlayer.GetComponent<sjjx_009.Player>().isPlayerMove || !main.isGameStart, 5);
             }
