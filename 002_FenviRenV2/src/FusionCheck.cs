@@ -243,9 +243,9 @@ public class FusionCheck : MonoBehaviour
     {
         timeRemain = 5;
         // Results are shown negated, so the angles from PixToDegInFusion are displayed with the
-        // opposite sign.
-        string temp1 = string.Format("{0}：{1:F2}°", TipsController.Text("散开度"), -degSanKaiLast);
-        string temp2 = string.Format("{0}：{1:F2}°", TipsController.Text("集合度"), -degJiHeLast);
+        // opposite sign; 0 - x rather than -x, so that a zero result prints 0.00, not -0.00.
+        string temp1 = string.Format("{0}：{1:F2}°", TipsController.Text("散开度"), 0 - degSanKaiLast);
+        string temp2 = string.Format("{0}：{1:F2}°", TipsController.Text("集合度"), 0 - degJiHeLast);
 
         textResult.text = temp1 + "\n" + temp2;
 
@@ -256,9 +256,9 @@ public class FusionCheck : MonoBehaviour
         content.Append(";");
         content.Append(string.Format("散开距离:{0}", offsetSanKaiLast));
         content.Append(";");
-        content.Append(string.Format("{0}:{1:F2}°", TipsController.Text("集合度"), -degJiHeLast));
+        content.Append(string.Format("{0}:{1:F2}°", TipsController.Text("集合度"), 0 - degJiHeLast));
         content.Append(";");
-        content.Append(string.Format("{0}:{1:F2}°", TipsController.Text("散开度"), -degSanKaiLast));
+        content.Append(string.Format("{0}:{1:F2}°", TipsController.Text("散开度"), 0 - degSanKaiLast));
 
         TreatManager.SetChackResult("正常", content.ToString(), "");
         dialogFinish.SetActive(true);

@@ -2,6 +2,7 @@
 // each carrying its root component with its serialized fields filled, and the main scene's prefab.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -29,6 +30,15 @@ namespace Player
             var tiles = lobby2.Find("游戏列表/Viewport/Content");
             for (int i = 0; i < 45; i++)
                 UnityHost.AddRoot("GameUnit", tiles).gameObject.name = "GameUnit" + i;
+            // the top bar's settings dialog, inactive until its button opens it: the language and picture-quality
+            // choices, and the server list
+            var setting = main.GetComponent<MainScene>().top.GetComponent<Top>().setting;
+            var dialog = setting.AddComponent<Setting>();
+            UnityHost.FillFields(dialog);
+            dialog.dropdown_lang.options.AddRange(new[] { "中文", "English" }.Select(t => new UnityEngine.UI.Dropdown.OptionData { text = t }));
+            dialog.dropdown_DrawLevel.options.AddRange(new[] { "高", "低" }.Select(t => new UnityEngine.UI.Dropdown.OptionData { text = t }));
+            UnityHost.AddRoot("DropdownServer", setting.transform);
+            setting.SetActive(false);
             UnityHost.RegisterPrefab(FenviRenV2.Engine.SceneManager.get_scene_path("mainscene"), main);
 
             UnityHost.AddRoot("UnityEngine.Canvas").gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();

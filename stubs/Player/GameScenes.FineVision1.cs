@@ -97,8 +97,8 @@ namespace Player
             return root;
         }
 
-        /// <summary>pintu (sjjx_003): two level panels, each spawning a picture of two pieces (at x -3, y ±1) and their slots (x 2, y ±1);
-        /// solving the first shows the second.</summary>
+        /// <summary>pintu (sjjx_003): two level panels, each spawning a picture of two pieces (at x -3, y ±1.5) and their slots (x 2, y ±1.5,
+        /// further apart than the 2.1 units a drop may miss by); solving the first shows the second.</summary>
         static GameObject Jigsaw()
         {
             var root = UnityHost.BlankPrefab("pintu");
@@ -110,8 +110,8 @@ namespace Player
                 var slots = Part("points" + level, picture.transform, Vector3.zero);
                 for (int i = 0; i < 2; i++)
                 {
-                    Part("slot" + i, slots.transform, new Vector3(2, 1 - 2 * i, 0));
-                    With<sjjx_003.Picture_sjjx_003>(Part("piece" + i, picture.transform, new Vector3(-3, 1 - 2 * i, 0), typeof(BoxCollider)), p => p.id = i);
+                    Part("slot" + i, slots.transform, new Vector3(2, 1.5f - 3 * i, 0));
+                    With<sjjx_003.Picture_sjjx_003>(Part("piece" + i, picture.transform, new Vector3(-3, 1.5f - 3 * i, 0), typeof(BoxCollider)), p => p.id = i);
                 }
                 With<sjjx_003.GameController_sjjx_003>(picture, g => { g.pointName = "points" + level; g.levelNum = level; });
                 var panel = Part("level" + level, root.transform, Vector3.zero);

@@ -113,7 +113,7 @@ namespace FenviRenV2.Tests
             Assert.All(posts, p => Assert.StartsWith("/api/checkRecordAdmin ", p));
             Assert.Contains("\"checkResult\":\"正常\"", Posted("simultaneousvisioncheck"));
             Assert.Contains("\"userId\":\"admin1\"", Posted("fusioncheck"));
-            Assert.Contains("集合距离:4;散开距离:4", Posted("fusioncheck"));
+            Assert.Contains("集合距离:4;散开距离:4;集合度:0.00°;散开度:0.00°", Posted("fusioncheck"));
             Assert.Contains("\"details\":\"视差:0;视差:0\"", Posted("stereopsischeck"));
         }
 

@@ -70,11 +70,12 @@ namespace FenviRenV2.Tests
             var level = Play<sjjx_003.NewLevelController_sjjx_003>("pintu");
             Frames(0.1f);
             var pieces = All<sjjx_003.Picture_sjjx_003>().OrderBy(p => p.id).ToArray();
-            Drag(pieces[0].transform.position, new Vector3(-1, 1, 0));
-            Assert.Equal(new Vector3(-3, 1, 0), pieces[0].transform.position);
-            Drag(pieces[0].transform.position, new Vector3(2.5f, 1.5f, 0));
+            Drag(pieces[1].transform.position, new Vector3(2, 1.5f, 0));
+            Assert.Equal(new Vector3(-3, -1.5f, 0), pieces[1].transform.position);
+            Assert.Equal(0, level.score);
+            Drag(pieces[0].transform.position, new Vector3(2.5f, 2, 0));
             Assert.Equal(10, level.score);
-            Drag(pieces[1].transform.position, new Vector3(2, -1, 0));
+            Drag(pieces[1].transform.position, new Vector3(2, -1.5f, 0));
             Assert.True(Run(() => records.Length == 1, 3));
             Assert.Equal("20", (string)records[0]["score"]);
             Assert.True(level.levelList[1].activeSelf);

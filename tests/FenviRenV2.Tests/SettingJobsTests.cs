@@ -22,14 +22,14 @@ namespace FenviRenV2.Tests
             Main.QueueLog.Clear();
         }
 
-        /// <summary>Opens the settings dialog, its dropdowns holding the options of its prefab.</summary>
+        /// <summary>Signs in and opens the settings dialog with the top bar's button.</summary>
         static Setting OpenSettings()
         {
-            var setting = UnityHost.AddRoot<Setting>();
-            setting.dropdown_lang.options.AddRange(new[] { "中文", "English" }.Select(t => new Dropdown.OptionData { text = t }));
-            setting.dropdown_DrawLevel.options.AddRange(new[] { "高", "低" }.Select(t => new Dropdown.OptionData { text = t }));
+            Assert.True(SignIn(MainScene._Instance, "patient01", "secret1"));
+            var top = MainScene._Instance.top.GetComponent<Top>();
+            top.btnSetttingClick();
             UnityHost.Step();
-            return setting;
+            return top.setting.GetComponent<Setting>();
         }
 
         static void Choose(Setting setting, int lang, int quality)
@@ -58,8 +58,7 @@ namespace FenviRenV2.Tests
             Assert.Equal(1, setting.dropdown_lang.value);
             Assert.Equal(1, setting.dropdown_DrawLevel.value);
 
-            var servers = UnityHost.AddRoot<DropdownServer>();
-            UnityHost.Step();
+            var servers = setting.GetComponentInChildren<DropdownServer>();
             Assert.Equal("本地服务器", servers.GetComponent<Dropdown>().options.Single().text);
             servers.OnServerSettingChange();
             Assert.Equal("http://127.0.0.1:8080/api/", Setting.CurrentServerURL);
