@@ -33,8 +33,7 @@ namespace Player
             // the top bar's settings dialog, inactive until its button opens it: the language and picture-quality
             // choices, and the server list
             var setting = main.GetComponent<MainScene>().top.GetComponent<Top>().setting;
-            var dialog = setting.AddComponent<Setting>();
-            UnityHost.FillFields(dialog);
+            var dialog = setting.GetComponent<Setting>();
             dialog.dropdown_lang.options.AddRange(new[] { "中文", "English" }.Select(t => new UnityEngine.UI.Dropdown.OptionData { text = t }));
             dialog.dropdown_DrawLevel.options.AddRange(new[] { "高", "低" }.Select(t => new UnityEngine.UI.Dropdown.OptionData { text = t }));
             UnityHost.AddRoot("DropdownServer", setting.transform);
