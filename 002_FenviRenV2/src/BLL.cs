@@ -124,7 +124,7 @@ public class BLL
     /// </summary>
     public static IEnumerator BaseConfig()
     {
-        // State values: -1 not started, 1 in progress, 2 done; UserFace also uses 3 for failure.
+        // State values: -1 not started, 1 in progress, 2 done; UserFace and CaseInfo also use 3 for failure.
         State_BaseConfig = 1;
        
         // Types 2 and 3 read the config from the lp path; both fall back to the same default JSON.
@@ -187,7 +187,13 @@ public class BLL
         yield return HTTPAPI.GET("caseInfo?userId=" + AccountInfo.id, null);
         caseInfo = JSON.jsonDecode(HTTPAPI.RESULT) as Hashtable;
 
-        Hashtable ht = caseInfo["content"] as Hashtable;
+        Hashtable ht = caseInfo == null ? null : caseInfo["content"] as Hashtable;
+        // A failed request or a reply without a case object ends in 3, keeping the GameParam values.
+        if (ht == null)
+        {
+            State_CaseInfo = 3;
+            yield break;
+        }
         // Each ratio is overwritten only when the case carries it, so absent fields keep the
         // previous GameParam values.
         if (ht["ratio1"] != null)

@@ -156,6 +156,16 @@ namespace FenviRenV2.Tests
         }
 
         [Fact]
+        public void ACaseRequestThatFailsEnds()
+        {
+            var main = Boot();
+            Assert.True(SignIn(main, "patient01", "secret1"));
+            backend.Dispose();
+            Upload(main, BLL.CaseInfo());
+            Assert.Equal(3, BLL.State_CaseInfo);
+        }
+
+        [Fact]
         public void AboutShowsTheVersionNotesAndTheLicence()
         {
             Boot();
