@@ -60,6 +60,11 @@ function OnDestroy() add('destroy after ' .. frames) end");
             UnityHost.Step();
             FenviRenV2.Engine.SceneManager.LoadScene("mainscene");
             Assert.Equal("awake enable start destroy after 2", PlayerPrefs.GetString("lua"));
+
+            // a script at the top of the scene's folder, its path without a '/'
+            File.WriteAllText(dir + "/../top.lua", "function Awake() CS.UnityEngine.PlayerPrefs.SetString('top', 'awake') end");
+            Player.Commands.LoadScene("rhs_dongtaishicharonghe", "FenviRenV2.Bahaviour.LuaBehaviour", "scriptPath=top.lua");
+            Assert.Equal("awake", PlayerPrefs.GetString("top"));
         }
 
         [Theory]
@@ -92,9 +97,11 @@ function OnDestroy() add('destroy after ' .. frames) end");
             Assert.NotSame(ComponentManager.LoadComponent("rank"), ComponentManager.LoadComponent("rank"));
 
             ComponentManager.ShowTimer();
+            var timer = ComponentManager.timerOBJ;
+            ComponentManager.ShowTimer();
             Assert.True(ComponentManager.timerOBJ.activeSelf);
             ComponentManager.HideTimer();
-            Assert.False(ComponentManager.timerOBJ.activeSelf);
+            Assert.False(timer.activeSelf);
         }
 
         [Fact]
@@ -144,6 +151,16 @@ out:Add(M.GetRootPath() .. '/application.ver' == M.GetUpdateFilePath())");
             ApplicationManager.paltform = "windows";
             Assert.Equal(new object[] { "100", "30", 1L, 2L, true }, output);
             Assert.Contains("Sound_BG=30", File.ReadAllText(FenviRenV2.Engine.SceneManager.GetPersistentPath() + "/FenvirenSetting.txt"));
+        }
+
+        [Fact]
+        public void SettingOneKeyFirstKeepsTheStoredOthers()
+        {
+            string file = FenviRenV2.Engine.SceneManager.GetPersistentPath() + "/FenvirenSetting.txt";
+            File.WriteAllLines(file, new[] { "3DMode=x", "Sound_BG=50", "Sound_Sound=70" });
+            ApplicationManager.SetSetting("Sound_BG", "30");
+            Assert.Equal("70", ApplicationManager.GetSetting("Sound_Sound"));
+            Assert.Equal(new[] { "3DMode=x", "Sound_BG=30", "Sound_Sound=70" }, File.ReadAllLines(file));
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace FenviRenV2.Bahaviour
             {
                 var text = File.ReadAllText(SceneManager.GetCurrentSceneAssetsPath() + "/" + scriptPath);
                 // The chunk name keeps the leading '/'; a path with no '/' keeps the whole string.
-                var name = scriptPath.Substring(scriptPath.LastIndexOf('/'));
+                var name = scriptPath.Substring(Math.Max(0, scriptPath.LastIndexOf('/')));
                 luaEnv.DoString(text, name, scriptEnv);
             }
 

@@ -15,6 +15,18 @@ namespace FenviRenV2.Engine
         static bool readSetting = false;
         public static void SetSetting(string key,string value)
         {
+            // The stored settings (or the defaults, where there is no file yet) are read first, so
+            // that writing one key keeps the others; a new key is not among them yet.
+            if(!readSetting)
+            {
+                try
+                {
+                    GetSetting(key);
+                }
+                catch (KeyNotFoundException)
+                {
+                }
+            }
             if(settings.ContainsKey(key))
             {
                 settings[key] = value;

@@ -127,7 +127,8 @@ namespace FenviRenV2.Engine
 
         public static void ShowTimer()
         {
-            var com = LoadLuaComponent("timer");
+            // The timer already shown is shown again, so HideTimer hides the only one.
+            var com = timerOBJ != null ? timerOBJ.GetComponent<LuaCompontent>() : LoadLuaComponent("timer");
             com.gameObject.SetActive(true);
             com.Init(null);
         }
