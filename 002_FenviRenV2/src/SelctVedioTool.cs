@@ -5,7 +5,7 @@ public class SelctVedioTool
 {
   /// <summary>
   /// Returns at once while the picker is open, so repeated taps cannot stack pickers. The callback
-  /// broadcasts the chosen path and then collects the sibling videos.
+  /// broadcasts the chosen path and then collects the sibling videos; a cancel changes nothing.
   /// </summary>
   public static void PickVideo()
   {
@@ -15,6 +15,9 @@ public class SelctVedioTool
     {
       Debug.Log((object) "NativeGallery.GetVideoFromGallery");
       Debug.Log((object) ("Video path: " + Url));
+      // A cancelled pick gives no path and keeps the chosen video.
+      if (string.IsNullOrEmpty(Url))
+        return;
       FilePath.currentUrl = Url;
       FenviRenV2.MonoSingleton<FenviRenV2.Engine.EventCenter>.Instance.Broadcast(FenviRenV2.Engine.EventType.Get_Vidoe_Url, new FenviRenV2.Data.ErrorCode()
       {

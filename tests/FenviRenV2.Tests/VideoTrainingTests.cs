@@ -105,6 +105,12 @@ namespace FenviRenV2.Tests
             Assert.True(UnityHost.RunUntil(() => finished));
             Assert.False(player.player.Control.IsPlaying());
             Assert.Equal("00:00:01/00:00:02", player.textPlayTime.text);
+
+            // a cancelled pick (an empty gallery) keeps the video and its folder's list
+            Directory.Delete(Path.Combine(persistent, "Gallery"), true);
+            player.ChooseFile();
+            Assert.Equal(picked, FilePath.currentUrl);
+            Assert.Equal(2, FilePath.videoPathList.Count);
         }
 
         [Theory]
