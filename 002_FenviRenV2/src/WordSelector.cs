@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Translates a UI Text once per language the first time it is enabled. A zero font size or line
-/// spacing keeps the value set in the editor.
+/// Translates a UI Text from its first text when it is enabled in a language other than the one it
+/// shows. A zero font size or line spacing keeps the value set in the editor.
 /// </summary>
 public class WordSelector : MonoBehaviour {
 
@@ -16,18 +16,23 @@ public class WordSelector : MonoBehaviour {
     public bool loaded_cn = false;
     public bool loaded_en = false;
 
+    // The text as first shown, the lookup key for every language.
+    string source_text;
+
 	void Start () {
 
 	}
 
     void OnEnable(){
         Text txt = this.GetComponent<Text>();
+        if (this.source_text == null)
+        {
+            this.source_text = txt.text;
+        }
 
         if (TipsController.curr_words_key == "cn" && this.loaded_cn == false)
         {
-            // The text already shown is used as the lookup key, so it must stay in its source form
-            // until it is translated.
-            string text = TipsController.Text(txt.text);
+            string text = TipsController.Text(this.source_text);
             txt.text = text;
 
             if (this.font_size_cn != 0)
@@ -42,11 +47,12 @@ public class WordSelector : MonoBehaviour {
 
             // The loaded flag stops a second translation when the object is enabled again.
             this.loaded_cn = true;
+            this.loaded_en = false;
         }
 
         if (TipsController.curr_words_key == "en" && this.loaded_en == false)
         {
-            string text = TipsController.Text(txt.text);
+            string text = TipsController.Text(this.source_text);
             txt.text = text;
 
             if(this.font_size_en != 0)
@@ -60,6 +66,7 @@ public class WordSelector : MonoBehaviour {
             }
 
             this.loaded_en = true;
+            this.loaded_cn = false;
         }
     }
 

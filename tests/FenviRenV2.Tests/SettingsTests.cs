@@ -11,6 +11,25 @@ namespace FenviRenV2.Tests
         string ConfigFile => Path.Combine(persistent, "ConfigData.e");
 
         [Fact]
+        public void WordSelectorTranslatesItsFirstTextAfterALanguageChange()
+        {
+            TipsController.curr_words_key = "en";
+            TipsController.load_words();
+            var go = new GameObject("word");
+            go.SetActive(false);
+            var text = go.AddComponent<UnityEngine.UI.Text>();
+            text.text = "同时视0";
+            go.AddComponent<WordSelector>();
+            go.SetActive(true);
+            Assert.Equal("Simultaneous vision", text.text);
+            go.SetActive(false);
+            TipsController.curr_words_key = "cn";
+            TipsController.load_words();
+            go.SetActive(true);
+            Assert.Equal("同时视", text.text);
+        }
+
+        [Fact]
         public void MissingKeyIsStoredWithItsDefaultAndSetDataSurvivesAReload()
         {
             Assert.Equal("7", Edata.GetData("NotThereYet", "7"));
