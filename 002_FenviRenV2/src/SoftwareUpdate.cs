@@ -319,10 +319,11 @@ public class SoftwareUpdate : MonoBehaviour
         Process process = new Process();
         info = new ProcessStartInfo();
         info.FileName = exe_path;
-        info.RedirectStandardInput = true;
-        info.RedirectStandardOutput = true;
-        info.RedirectStandardError = true;
-        info.UseShellExecute = false;
+        // The runas verb needs the shell, and the shell cannot redirect the installer's streams.
+        info.RedirectStandardInput = false;
+        info.RedirectStandardOutput = false;
+        info.RedirectStandardError = false;
+        info.UseShellExecute = true;
         info.Verb = "runas";
         info.WorkingDirectory = UnityEngine.Application.persistentDataPath + "/downloads/";
 

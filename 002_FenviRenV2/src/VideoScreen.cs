@@ -61,6 +61,8 @@ public class VideoScreen : MonoBehaviour
         FilePath.IsPLAY = false;
         return s;
     }
+    // The plug-in keeps the delegates it is given, so they are held here and never collected.
+    static readonly UnityCallBack cbTest = CallBackTest, cbShow = CallBackShow, cbHide = CallBackHide;
     //3 End关闭按钮
     public static UnityCallBack CbSetParam = null;
     public static UnityCallBack CbExit = null;
@@ -151,9 +153,9 @@ public class VideoScreen : MonoBehaviour
     {
         GetHandle();
 
-        SetCallBack(C02_CbTest, new UnityCallBack(CallBackTest));
-        SetCallBack(C02_CbShow, new UnityCallBack(CallBackShow));
-        SetCallBack(C02_CbHide, new UnityCallBack(CallBackHide));
+        SetCallBack(C02_CbTest, cbTest);
+        SetCallBack(C02_CbShow, cbShow);
+        SetCallBack(C02_CbHide, cbHide);
         if (CbExit != null)
         {
             SetCallBack(C02_CbExit, CbExit);

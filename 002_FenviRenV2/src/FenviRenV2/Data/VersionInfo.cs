@@ -78,16 +78,20 @@ namespace FenviRenV2.Data
             return a.CompareTo(b) > 0;
         }
         /// <summary>
-        /// == and != call CompareTo, so comparing with null throws rather than returning false;
-        /// Equals and GetHashCode are not overridden.
+        /// == and != call CompareTo; a null is equal only to null. Equals and GetHashCode are not
+        /// overridden.
         /// </summary>
         public static bool operator ==(Version a, Version b)
         {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+            {
+                return ReferenceEquals(a, b);
+            }
             return a.CompareTo(b) == 0;
         }
         public static bool operator !=(Version a, Version b)
         {
-            return a.CompareTo(b) != 0;
+            return !(a == b);
         }
         public static bool operator <(Version a, Version b)
         {
