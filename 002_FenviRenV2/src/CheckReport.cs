@@ -200,8 +200,8 @@ public class CheckReport : MonoBehaviour {
         // return value.
         yield return HTTPAPI.POST("checkRecordReport", jsonData, null, true);
 
-        // If the reply deserialises to null, the next line throws and the fields are not filled.
-        CheckReportModel data = JsonConvert.DeserializeObject<CheckReportModel>(HTTPAPI.RESULT);
+        // A failed request or an empty reply gives an empty report, so every field is cleared.
+        CheckReportModel data = JsonConvert.DeserializeObject<CheckReportModel>(HTTPAPI.RESULT ?? "") ?? new CheckReportModel();
         hospital.text = data.hospital;
 
         // A report with no vision result hides the graph rather than showing old data.

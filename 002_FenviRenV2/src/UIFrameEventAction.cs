@@ -529,7 +529,7 @@ public class UIFrameEventAction : MonoBehaviour
     private void LinekJoyStickMap()
     {
         List<JoystickMapAction> joystickMaps = new List<JoystickMapAction>();
-        // Rank is added on EnableRankPanel alone, even when softWareType 2 has hidden that button.
+        // Rank is left out when softWareType 2 has hidden that button.
         if (EnableCloseBtn)
         {
             joystickMaps.Add(joystickMapActions[0]);
@@ -538,7 +538,7 @@ public class UIFrameEventAction : MonoBehaviour
         {
             joystickMaps.Add(joystickMapActions[1]);
         }
-        if (EnableRankPanel)
+        if (EnableRankPanel && Loading.softWareType != 2)
         {
             joystickMaps.Add(joystickMapActions[2]);
         }

@@ -10,11 +10,11 @@ namespace FenviRenV2.Engine
         public static List<Object> checkRecords = new List<Object>();
 
         public static string reg_phone = @"^(\d{3,4}-)?\d{6,8}$";
-        public static string reg_mobile = @"^[1]+[3,5,8]+\d{9}";        
+        public static string reg_mobile = @"^[1]+[358]+\d{9}$";        
         public static string reg_idcard = @"(^\d{18}$)|(^\d{15}$)";
         public static string reg_num = @"^[0-9]*$";
         public static string reg_postc = @"^\d{6}$";
-        public static string reg_email = @"\\w{1,}@\\w{1,}\\.\\w{1,}";
+        public static string reg_email = @"\w{1,}@\w{1,}\.\w{1,}";
         public static string reg_num6 = @"^\d{6}$";
 
 
