@@ -124,7 +124,8 @@ public class BLL
     /// </summary>
     public static IEnumerator BaseConfig()
     {
-        // State values: -1 not started, 1 in progress, 2 done; UserFace and CaseInfo also use 3 for failure.
+        // State values: -1 not started, 1 in progress, 2 done; UserFace, CaseInfo and TreatPlan also use 3 for
+        // failure.
         State_BaseConfig = 1;
        
         // Types 2 and 3 read the config from the lp path; both fall back to the same default JSON.
@@ -173,6 +174,12 @@ public class BLL
         {
             yield return HTTPAPI.GET("treatPlanByUser");
             treatPlan = JSON.jsonDecode(HTTPAPI.RESULT) as Hashtable;
+        }
+        // A failed request keeps the plan list and ends in 3.
+        if (treatPlan == null)
+        {
+            State_TreatPlan = 3;
+            yield break;
         }
         string msg = treatPlan["msg"].ToString();
         string code = treatPlan["code"].ToString();

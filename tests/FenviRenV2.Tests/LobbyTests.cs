@@ -156,6 +156,18 @@ namespace FenviRenV2.Tests
         }
 
         [Fact]
+        public void ReturningFromATrainingWithTheServerGoneClosesTheLoadingBox()
+        {
+            AtTheLevelList();
+            Player.Commands.LoadScene("tss_dacaidan", "UnityEngine.RectTransform");
+            backend.Dispose();
+            SceneManager.BackToMain();
+            Assert.True(UnityHost.RunUntil(() => BLL.State_TreatPlan == 3));
+            UnityHost.Step();
+            Assert.DoesNotContain("正在同步数据...", Messages());
+        }
+
+        [Fact]
         public void ACaseRequestThatFailsEnds()
         {
             var main = Boot();
