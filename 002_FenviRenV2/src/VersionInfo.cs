@@ -15,9 +15,12 @@ public class VersionInfo : MonoBehaviour
     private void Awake()
     {
         Hashtable UPVersion = HttpApi.GetclientVersion();
-        // Shows only the first version entry; an empty list or missing keys make this throw in
-        // Awake.
-        ArrayList array = (UPVersion["content"] as Hashtable)["data"] as ArrayList;
+        // Shows only the first version entry; no reply or an empty list leaves the texts as they are.
+        ArrayList array = (UPVersion?["content"] as Hashtable)?["data"] as ArrayList;
+        if (array == null || array.Count == 0)
+        {
+            return;
+        }
         Hashtable ary = array[0] as Hashtable;
         upContent.text = ary["content"].ToString() + "\n\n";
         versionLine.text = ary["version"].ToString();
