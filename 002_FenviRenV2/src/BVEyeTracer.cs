@@ -243,7 +243,8 @@ public class BVEyeTracer : MonoBehaviour
         // Nine here matches the nine entries in points2d and points_indeces.
         ASeeTracker._7i_start_calibration(9);
 
-        curr_indice = 0;
+        // ShowPoint steps curr_indice to the point it shows, 0 first.
+        curr_indice = -1;
         StartCoroutine(ShowPoint());
     }
 
@@ -363,6 +364,8 @@ public class BVEyeTracer : MonoBehaviour
     {
         HideAllPoints();
         ctx.percent = 0;
+        // Stepped here rather than after sampling starts, so Update spins the point being sampled.
+        curr_indice++;
         // Once all nine points are done (curr_indice reaches 9), the calibration is computed
         // instead of showing another point.
         if (curr_indice > 8)
@@ -377,7 +380,6 @@ public class BVEyeTracer : MonoBehaviour
         yield return new WaitForSeconds(3);
         // The native point number starts at 1, while curr_indice starts at 0.
         ASeeTracker._7i_start_calibration_point(curr_indice + 1, ref point, lpProcess, IntPtr.Zero, lpFinish, IntPtr.Zero);
-        curr_indice++;
     }
 
     void HideAllPoints()
@@ -398,9 +400,9 @@ public class BVEyeTracer : MonoBehaviour
         Calibration.SetActive(false);
         _7i_coefficient_t coef = new _7i_coefficient_t();
         int ret =ASeeTracker._7i_compute_calibration(ref coef);
-        // The coefficient file is written even when compute fails; isCalibrationSuccess records
-        // the result.
-        File.WriteAllBytes(coefficientPath, coef.buf);
+        // The coefficient file is written only when compute succeeds, so a failed run keeps the
+        // last good calibration; isCalibrationSuccess records the result.
+        if (0 == ret) File.WriteAllBytes(coefficientPath, coef.buf);
 
         ctx.isCalibrationSuccess = (0 == ret);
 

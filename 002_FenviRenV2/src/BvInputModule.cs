@@ -133,7 +133,9 @@ public class BvInputModule : StandaloneInputModule
                     break;
                 }
             }
-            if (false == find)
+            // A fired target is left out of targets; it comes back only once the gaze has left
+            // it for a frame (it is then missing from pointer_enter_prev_list).
+            if (false == find && false == pointer_enter_prev_list.Contains(it.gameObject))
             {
                 var e = new EyeTracerTarget();
                 e.gameObject = it.gameObject;
@@ -147,7 +149,7 @@ public class BvInputModule : StandaloneInputModule
         foreach (var it in targets)
         {
             // A target fires after t_click seconds of dwell. A fired or cancelled target is
-            // removed, so the next look starts over with a fresh down.
+            // removed, so the next look after the gaze has left it starts over with a fresh down.
             if (it.t_click >= t_click)
             {
                 targetsFire.Add(it);

@@ -55,9 +55,28 @@ namespace FenviRenV2.Tests
             BVEyeTracer._instance.OnBtnTraceClick();
             EyeTrackerDevice.Look(0.25f, 0.75f);
             for (int i = 0; i < 30; i++) UnityHost.Step();
-            Assert.True(BVEyeTracer._instance.Ring.activeSelf);
-            Assert.Equal(follow ? 0.25f * Screen.width : 0f, BVEyeTracer.tracerX, 1);
-            Assert.Equal(follow ? 0.25f * Screen.height : Screen.height, BVEyeTracer.tracerY, 1);
+            Assert.Equal(follow, BVEyeTracer._instance.Ring.activeSelf);
+            if (!follow)
+            {
+                Assert.Equal("请先进行校准", LastMessage());   // a failed calibration leaves no coefficient to track with
+                return;
+            }
+            Assert.Equal(0.25f * Screen.width, BVEyeTracer.tracerX, 1);
+            Assert.Equal(0.25f * Screen.height, BVEyeTracer.tracerY, 1);
+        }
+
+        [Fact]
+        public void AFailedCalibrationKeepsTheLastGoodOne()
+        {
+            Boot();
+            EyeTrackerDevice.Attach();
+            Calibrate(follow: true);
+            Calibrate(follow: false);
+            Assert.StartsWith("校准失败", LastMessage());
+            BVEyeTracer._instance.OnBtnTraceClick();
+            EyeTrackerDevice.Look(0.25f, 0.75f);
+            for (int i = 0; i < 30; i++) UnityHost.Step();
+            Assert.Equal(0.25f * Screen.width, BVEyeTracer.tracerX, 1);
         }
 
         [Fact]
@@ -93,6 +112,7 @@ namespace FenviRenV2.Tests
         [Theory]
         [InlineData(4, 0)]
         [InlineData(10, 1)]
+        [InlineData(40, 1)]   // a steady gaze clicks once; the next click needs a new look
         public void AGazeClickNeedsTheDwellTime(int frames, int clicks)
         {
             Boot();
