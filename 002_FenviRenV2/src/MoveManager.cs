@@ -451,6 +451,8 @@ public class MoveManager : MonoBehaviour
 	{
 		this.offset = 0f;
 		this.offsetBG = 0f;
+		// A finished run (continuation off) has emptied the queue; a new run needs a new one.
+		if (stateQueue.Count == 0) InitQueue();
 		this.state = 1;
 
 		this.isAuto = true;

@@ -75,5 +75,29 @@ namespace FenviRenV2.Tests
             for (int i = 0; i < 100; i++) move.Wrong();
             Assert.Equal(5, Limit());
         }
+
+        /// <summary>A layer added after the build stands in the same place among the cyan copies as among the red ones.</summary>
+        [Fact]
+        public void ALayerAddedToTheSmilingDogsViewKeepsTheLayerOrderForBothEyes()
+        {
+            var game = Play<GameController_weixiaogou>("rhs_weixiaogou");
+            var view = game.controller.zidong;
+            view.Add(new FenviRenV2.Bahaviour.RandomImage { size = new Vector2(300, 300) });
+            Assert.Single(view.randomImages.Select(layer => layer.rectTransformR.GetSiblingIndex() - layer.rectTransformL.GetSiblingIndex()).Distinct());
+        }
+
+        /// <summary>A run without continuation empties the engine's state queue; the auto button starts the next run.</summary>
+        [Fact]
+        public void TheAutoButtonRunsTheFusionEngineAgainAfterARunHasEnded()
+        {
+            var main = SignedIn();
+            Check(main, "fusioncheck", checkResult, checkDetails);
+            var move = UnityHost.AddRoot<MoveManager>();
+            for (int run = 0; run < 2; run++)
+            {
+                move.ButtonAuto();
+                Assert.True(Run(() => move.state == 7, 60));
+            }
+        }
     }
 }

@@ -240,7 +240,8 @@ namespace FenviRenV2.Bahaviour
             }
 
             var go2 = Instantiate(prefab, transform);
-            go2.transform.SetAsLastSibling();
+            // The cyan copies, last among the children, keep the layer order of the red copies.
+            go2.transform.SetSiblingIndex(transform.childCount - 1 - layer);
             go2.SetActive(randomImage.activeSelf);
             var rt2 = go2.GetComponent<RectTransform>();
             rt2.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
