@@ -35,6 +35,7 @@ public class Simutaneousvisioncheck : MonoBehaviour
     private float clickTime;
     private float backTime;
     private Coroutine generate;
+    private int generateRun;
     private AudioSource hit;
     private AudioSource loss;
 
@@ -385,6 +386,10 @@ public class Simutaneousvisioncheck : MonoBehaviour
         // by 1.75. The vertical axis on the next lines uses the same steps with the screen height.
         result = Mathf.Atan2(temp, dis) * Mathf.Rad2Deg * (1.35f + 0.4f);
         temp = Mathf.Abs(po2.y - po3.y) * (Screen.height / canvasRect.sizeDelta.y) / (Screen.dpi / 2.54f);
+        if (distance == -1)
+        {
+            temp = temp * 27.4545f;
+        }
         result2 = Mathf.Atan2(temp, dis) * Mathf.Rad2Deg * (1.35f + 0.4f);
 
         StringBuilder sb = new StringBuilder();
@@ -913,6 +918,8 @@ public class Simutaneousvisioncheck : MonoBehaviour
         FilePath.IsPLAY = true;
         Cursor.visible = false;
         gameRuning = true;
+        // A replay starts with the full idle time.
+        backTime = 20f;
         // Zero lets the first mouse press count at once.
         clickTime = 0;
         BVEyeTracer.IsShowRing = false;
@@ -921,7 +928,9 @@ public class Simutaneousvisioncheck : MonoBehaviour
 
     IEnumerator Generate()
     {
-        while (gameRuning)
+        // A replay started within the 5 s wait starts a new loop; the old one ends after its wait.
+        int run = ++generateRun;
+        while (gameRuning && run == generateRun)
         {
             // Children 6 and 7 of the panel are the templates (mouse or pig) and children 0–5 are
             // the holes; Range's upper bound is exclusive.

@@ -171,6 +171,53 @@ namespace FenviRenV2.Tests
         }
 
         [Fact]
+        public void AMoleRunEndedByIdlingCanBePlayedAgain()
+        {
+            Boot();
+            var check = Scene<Simutaneousvisioncheck>("simultaneousvisioncheck");
+            check.State1_2Click();
+            for (int i = 0; i < 20 * 60 + 2; i++) UnityHost.Step();   // 20 s without a hit end the run
+            Assert.Equal(3, check.state);
+            check.OnBackClick();
+            check.State1_2Click();
+            for (int i = 0; i < 60; i++) UnityHost.Step();
+            Assert.Equal(2, check.state);
+        }
+
+        [Fact]
+        public void AMoleRunRestartedWithinTheSpawnWaitHasOneSpawner()
+        {
+            Boot();
+            var check = Scene<Simutaneousvisioncheck>("simultaneousvisioncheck");
+            check.State1_2Click();
+            UnityHost.Step();
+            Commands.Run("mouse 10 10 0", TextWriter.Null);   // a miss ends the run
+            UnityHost.Step();
+            Assert.Equal(3, check.state);
+            check.OnBackClick();
+            check.State1_2Click();
+            for (int i = 0; i < 5 * 60 + 30; i++) UnityHost.Step();   // past the first run's wait
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<BoxCollider2D>());
+        }
+
+        [Fact]
+        public void AtTheFarScreenAnUpwardOffsetWeighsAsMuchAsASidewaysOne()
+        {
+            Boot();
+            Loading.name_version = "BV-2A";
+            var check = Scene<Simutaneousvisioncheck>("eyepositioncheck");
+            check.OnDialogChangeClick();
+            check.OnCrossPoinerDown();
+            Commands.Run("mouse 1214 794", TextWriter.Null);   // 254 units right of and above the circle
+            check.OnCrossPointerUp();
+            check.dropdown.value = 4;   // 远像屏
+            check.OnDropdownChange();
+            check.OnSureClick();
+            Assert.Matches(@"^Exo (\S+)△,Hyper \1△$", TreatManager.lastGaborCheckResult);
+            Leave();
+        }
+
+        [Fact]
         public void EyePositionTurnsTheCrossOffsetIntoPrismDioptresAtTheChosenDistance()
         {
             Boot();
@@ -271,6 +318,8 @@ namespace FenviRenV2.Tests
             Assert.Equal(0, TreatManager.PixToDegInStero(16, 16));
             Assert.Equal(TreatManager.PixToDegInStero(96, 32), TreatManager.UnitToDegInStero(-24, -8, canvas), 3);
             Assert.Equal(4342.70, TreatManager.PixToDegInStero(48, 16), 1);
+            // MathMiao's angles (0.5961 rad apart for an arrow at 24 and a background at 8 units) come out in arcseconds too
+            Assert.InRange(TreatManager.MathMiao(new TreatManager.MiaoInfo { pos = 24 }, new TreatManager.MiaoInfo { pos = 8 }), 122940, 122960);
         }
     }
 }

@@ -131,6 +131,17 @@ namespace FenviRenV2.Tests
         }
 
         [Fact]
+        public void LeftBlueGlassesPutCyanOnTheLeftEyeAfterANormalSimultaneousCheck()
+        {
+            var main = SignedIn();
+            Edata.SetData("3DMode", "红蓝眼镜（左蓝）");
+            Check(main, "simultaneousvisioncheck", "正常", "对比度:1");
+            var data = TreatManager.AdjustSetting("simultaneousvisioncheck");
+            Assert.Equal(Color.cyan, data.colorL);
+            Assert.Equal(Color.red, data.colorR);
+        }
+
+        [Fact]
         public void TheTopBarOpensItsPanelsAndGoesBackOrQuits()
         {
             var main = Boot();

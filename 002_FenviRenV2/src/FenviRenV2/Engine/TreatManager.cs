@@ -132,8 +132,8 @@ public class TreatManager : MonoBehaviour
         return pos * Screen.width / canvasScaler.referenceResolution.x;
     }
     /// <summary>
-    /// The atan terms are in radians. Their sum is doubled and multiplied by 3600 without a degree
-    /// conversion.
+    /// The atan terms are in radians. Their sum is doubled, turned into degrees and multiplied by
+    /// 3600, giving arcseconds.
     /// </summary>
     public static float LiTiShiMiao(float PD, float d, float D)
     {
@@ -141,7 +141,7 @@ public class TreatManager : MonoBehaviour
         float f = (Mathf.Atan((D * d) / (PD - d)));//zuo0
         float f1 = (Mathf.Atan(ER / D)); //zuo
         float f2 = (Mathf.Atan((PD - ER) / D)); //you
-        return 2 * (f1 + f2 - f) * 3600;//大于0 us
+        return 2 * (f1 + f2 - f) * Mathf.Rad2Deg * 3600;//大于0 us
     }
     /// <summary>
     /// Dropdown index 0 to 3 gives 60, 50, 40, 30. Any higher index gives 20. The parameter e is
@@ -855,7 +855,7 @@ public class TreatManager : MonoBehaviour
                 {
                     GameParam.data.mode = res.checkMode;
                     string[] afl = res.details.Split(':');
-                    GameParam.data.Alpha = float.Parse(afl[1] + 0);//像素
+                    GameParam.data.Alpha = float.Parse(afl[1]);//像素
                     GameParam.data.colorL = new Color(1, 0, 0, 1);//红
                     GameParam.data.colorR = new Color(0, 1, 1, 1);//cyan
                     GameParam.data.mainEye = res.result;//左
@@ -992,8 +992,8 @@ public class TreatManager : MonoBehaviour
             }
             if (data.mainEye == "正常" || data.mainEye == "斜视")
             {
-                data.colorL = new Color(1, 0, 0, 1);
-                data.colorR = new Color(0, 1, 1, 1);
+                data.colorL = new Color(0, 1, 1, 1);
+                data.colorR = new Color(1, 0, 0, 1);
                 data.Alpha = 1;
             }
         }
