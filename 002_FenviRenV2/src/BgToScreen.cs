@@ -8,13 +8,16 @@ public class BgToScreen : MonoBehaviour
   private float rateY;
 
   /// <summary>
-  /// Scales against a 1920x1080 reference. At 1280x720 both rates are 0.667. The scale is
-  /// multiplied again on every enable.
+  /// Scales against a 1920x1080 reference. At 1280x720 both rates are 0.667. The scale set in
+  /// the scene is kept from the first enable, so enabling again does not multiply it again.
   /// </summary>
   private void OnEnable()
   {
-    tran = transform;
-    value_v3 = tran.localScale;
+    if (tran == null)
+    {
+      tran = transform;
+      value_v3 = tran.localScale;
+    }
     rateX = (float) Screen.width / 1920f;
     rateY = (float) Screen.height / 1080f;
     tran.localScale = new Vector3(value_v3.x * rateX, value_v3.y * rateY, 1f);

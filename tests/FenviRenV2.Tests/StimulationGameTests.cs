@@ -10,6 +10,20 @@ namespace FenviRenV2.Tests
     public class StimulationGameTests : GameScene
     {
         [Fact]
+        public void ABackgroundShownAgainKeepsItsScreenScale()
+        {
+            UnityHost.SetScreen(1280, 720);
+            try
+            {
+                var bg = UnityHost.AddRoot<BgToScreen>();
+                bg.gameObject.SetActive(false);
+                bg.gameObject.SetActive(true);
+                Assert.Equal(1280 / 1920f, bg.transform.localScale.x, 3);
+            }
+            finally { UnityHost.SetScreen(1920, 1080); }
+        }
+
+        [Fact]
         public void ShootingAPlaneScoresTwoAndTheRoundEndsWithTheTime()
         {
             checkScene = "visualchack";
