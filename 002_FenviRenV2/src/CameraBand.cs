@@ -203,7 +203,7 @@ public class CameraBand : MonoBehaviour
             
             // Integer Random.Range excludes the upper bound, so this is 0 or 1.
             int Delta = Random.Range(0, 2);
-            materials[k].SetColor("_Color1", colors[Random.Range(0, 2)]);
+            materials[k].SetColor("_Color1", colors[Random.Range(0, colors.Count)]);
             materials[k].SetFloat("_Type", Delta);
 
 

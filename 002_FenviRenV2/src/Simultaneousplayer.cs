@@ -104,9 +104,8 @@ public class Simultaneousplayer : MonoBehaviour
     }
     else
     {
-      // Counts down with fixedDeltaTime inside Update, so the idle time does not follow real frame
-      // time.
-      this.idleTimeRemain -= Time.fixedDeltaTime;
+      // Counts down with the frame time, so the menu hides after 5 s whatever the frame rate.
+      this.idleTimeRemain -= Time.deltaTime;
       if ((double) this.idleTimeRemain < 0.0 && !this.isIdle)
       {
         // After 5 s without input the menu slides 100 units down over one second.

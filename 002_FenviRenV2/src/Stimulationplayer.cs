@@ -71,7 +71,8 @@ public class Stimulationplayer : MonoBehaviour
     // parse or is out of range becomes 0.4.
     string distance = Edata.GetData("CheckDistance", "2");
     int result = 2;
-    int.TryParse(distance, out result);
+    if (!int.TryParse(distance, out result))
+      result = 2;
     switch (result)
     {
       case 0:

@@ -78,9 +78,11 @@ namespace FenviRenV2.Bahaviour
 
             var tempData = Edata.GetData("CheckDistance", "2");
             int index = 2;
-            // If the stored value does not parse, TryParse sets index to 0, not 2, so the distance
-            // becomes 0.6.
-            int.TryParse(tempData, out index);
+            // A stored value that does not parse counts as 2, so the distance becomes 0.4.
+            if (!int.TryParse(tempData, out index))
+            {
+                index = 2;
+            }
             switch (index)
             {
                 case 0:
