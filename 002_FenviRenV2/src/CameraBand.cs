@@ -65,10 +65,10 @@ public class CameraBand : MonoBehaviour
         //远近训练
         
         var disStr = Edata.GetData("CheckDistance", "2");
-        // If parsing fails, TryParse writes 0 to disInt, so an unreadable setting gives 0.6, not
-        // the 0.4 that "2" gives.
+        // An unreadable setting counts as "2", so it gives 0.4.
         int disInt = 2;
-        int.TryParse(disStr, out disInt);
+        if (!int.TryParse(disStr, out disInt))
+            disInt = 2;
         // Setting 0..3 maps to 0.6..0.3 in steps of 0.1. Any other number maps to 0.4.
         switch (disInt)
         {
