@@ -137,6 +137,10 @@ namespace FenviRenV2.Tests
             Assert.True(Run(() => Disparity(tips) > near, 0.6f));
             layers.SetOffset(0, 20);
             Assert.True(Run(() => Disparity(tips) == 0, 2.1f));
+            // A layer added after the build (the scene's Lua builds it) stands in the same place among the cyan copies as among the red ones.
+            layers.Init();
+            layers.Add(new FenviRenV2.Bahaviour.RandomImage { size = new Vector2(300, 300) });
+            Assert.Single(layers.randomImages.Select(layer => layer.rectTransformR.GetSiblingIndex() - layer.rectTransformL.GetSiblingIndex()).Distinct());
         }
     }
 }

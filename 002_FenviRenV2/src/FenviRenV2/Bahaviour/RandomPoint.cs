@@ -117,8 +117,9 @@ namespace FenviRenV2.Bahaviour
             }
 
             GameObject right = Instantiate(prefab, transform);
-            // Every cyan copy goes last, so it draws above all red copies.
-            right.transform.SetAsLastSibling();
+            // The cyan copies follow all red copies, in their layer order: Init builds from the top
+            // layer down, so each goes last; a layer added after Init goes among them.
+            right.transform.SetSiblingIndex(transform.childCount - 1 - (Inited ? layer : 0));
             right.SetActive(randomImage.activeSelf);
             RectTransform rectTransformRight = right.GetComponent<RectTransform>();
             rectTransformRight.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
