@@ -23,9 +23,9 @@ public class Color_zpp : MonoBehaviour
     {
         // Each call keeps 70 percent of the alpha, rounded down: 255 becomes 178, then 124.
         colorA = (int)(colorA * 0.7f);
-        // The integer alpha is passed to Color without being scaled into the 0–1 range.
-        color_Red = new Color(255, 0, 0, colorA);
-        color_Blue = new Color(0, 0, 255, colorA);
+        // The 0–255 alpha is scaled into Color's 0–1 range.
+        color_Red = new Color(1, 0, 0, colorA / 255f);
+        color_Blue = new Color(0, 0, 1, colorA / 255f);
 
         Debug.Log("ColorA :" + colorA.ToString());
         Debug.Log(color_Red);

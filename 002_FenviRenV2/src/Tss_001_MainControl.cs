@@ -214,6 +214,12 @@ public class Tss_001_MainControl : MonoBehaviour
         // The flag is written before the 2 s wait, so the cannon stops firing immediately.
         PlayerPrefs.SetInt("tss_001_gameover", 0);
         yield return new WaitForSeconds(2);
+        // The last shot cleared the level, which refilled the shots: play goes on.
+        if (PaodanNumber > 0)
+        {
+            PlayerPrefs.SetInt("tss_001_gameover", 1);
+            yield break;
+        }
         ui.OpenGameoverPanel();
     }
 

@@ -30,6 +30,18 @@ namespace FenviRenV2.Tests
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 3));
             ReplayPostsTheRecord("打彩蛋", 5);
         }
+
+        [Fact]
+        public void EggShootingPlaysOnWhenTheLastShotClearsTheLevel()
+        {
+            var game = Play<Tss_001_MainControl>("tss_dacaidan");
+            for (int shot = 0; shot < 9; shot++) Click(new Vector3(-8, 4, 0));
+            Click(game.ballArray.Single(b => b.activeSelf).transform.position);
+            Assert.True(Run(() => game.guangakaNumber == 2, 4));
+            Assert.False(Bar.GameOverPanel.activeSelf);
+            Click(new Vector3(-8, 4, 0));
+            Assert.Equal(9, game.PaodanNumber);
+        }
     
 
         [Fact]
@@ -43,6 +55,37 @@ namespace FenviRenV2.Tests
             Assert.True(Run(() => Score == "2", 3));
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 180));
             ReplayPostsTheRecord("框套动物", 2);
+        }
+
+        [Fact]
+        public void FramingTheAnimalKeepsNoNegativeScoreForAMissAtZero()
+        {
+            Play<tss_002.ktdw>("tss_kuangtaodongwu");
+            Press(KeyCode.DownArrow);
+            Frames(2);
+            Assert.Equal(0, TreatManager.LastGameScore);
+        }
+
+        /// <summary>After a match the next pair is any of the scene's pairs, the last one too.</summary>
+        [Fact]
+        public void FramingTheAnimalSpawnsTheLastPairToo()
+        {
+            var game = Play<tss_002.ktdw>("tss_kuangtaodongwu");
+            var last = UnityHost.MakePrefab("tss_002.MoveController", "LastCoop");
+            last.AddComponent<SpriteRenderer>();
+            last.AddComponent<tss_002.TriggerDecide>();
+            last.AddComponent<BoxCollider>().isTrigger = true;
+            game.animalList.Add(game.animalList[0]);
+            game.coopList.Add(last);
+            for (int match = 0; match < 12 && GameObject.Find("LastCoop(Clone)") == null; match++)
+            {
+                UnityHost.KeyDown(KeyCode.RightArrow);
+                Assert.True(Run(() => game.isTrigger, 5));
+                UnityHost.KeyUp(KeyCode.RightArrow);
+                Press(KeyCode.DownArrow);
+                Frames(1.6f);
+            }
+            Assert.NotNull(GameObject.Find("LastCoop(Clone)"));
         }
 
         static Tss_003_BallAction Balloon() => UnityEngine.Object.FindObjectsOfType<Tss_003_BallAction>().FirstOrDefault();
@@ -87,6 +130,22 @@ namespace FenviRenV2.Tests
             Assert.True(Run(() => ctrl.view.gameOverUI.activeSelf, 200));
         }
 
+        /// <summary>Every arrow press moves the piece a column, also in a frame where the (centred) joystick is polled.</summary>
+        [Fact]
+        public void TetrisMovesThePieceOnEveryArrowPress()
+        {
+            var ctrl = Play<tss_004.Ctrl_>("tss_tetris");
+            ctrl.GetComponentInChildren<tss_004.MenuState_>().OnStartButtonClick();
+            var piece = NextPiece(new System.Collections.Generic.HashSet<tss_004.Shape_>());
+            float x = piece.transform.position.x;
+            for (int i = 0; i < 14; i++)
+            {
+                Press(i % 2 == 0 ? KeyCode.LeftArrow : KeyCode.RightArrow);
+                Assert.Equal(x - 1 + i % 2, piece.transform.position.x);
+                if (i % 3 == 0) UnityHost.Step();
+            }
+        }
+
         [Fact]
         public void TargetShootingScoresAHitAndEndsWhenTheTimeIsUp()
         {
@@ -100,6 +159,21 @@ namespace FenviRenV2.Tests
             ReplayPostsTheRecord("快乐射击", 5);
         }
 
+        [Fact]
+        public void TargetShootingByEyePopsNoTargetAfterTheTimeIsUp()
+        {
+            var game = Play<Games_tss_005.MainAction>("tss_happyshooting");
+            game.time_number = 1;
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 4));
+            // the tracker traces (as once calibrated) a gaze on the centre board
+            BVEyeTracer.ctx.isTrace = true;
+            BVEyeTracer.ctx.gaze_x = BVEyeTracer.ctx.gaze_y = 0.5f;
+            // a target comes up at the centre board, under the gaze
+            Assert.True(Run(() => Score != "0" || Object.FindObjectsOfType<Games_tss_005.BallAction>().Any(t => Mathf.Abs(t.transform.position.x) < 0.1f), 20));
+            Frames(0.2f);
+            Assert.Equal("0", Score);
+        }
+
         static tss_006.FruitController_tss_006 Picture(int id, int side) =>
             UnityEngine.Object.FindObjectsOfType<tss_006.FruitController_tss_006>().Single(p => p.Id == id && p.a == side);
 
@@ -111,10 +185,24 @@ namespace FenviRenV2.Tests
             Click(Picture(2, 1).transform.position);
             Click(Picture(3, 2).transform.position);
             Assert.Equal("0", Score);
+            Assert.Equal(0.3f, tss_006.Controller_tss_006.Instance.checkData.Alpha, 3);
             Click(Picture(3, 1).transform.position);
             Assert.Equal("1", Score);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 4));
             ReplayPostsTheRecord("找匹配", 1);
+        }
+
+        /// <summary>A won board fades the pair colours (alpha 255 to 178 of 255) and game over in the 2 s after it stays over.</summary>
+        [Fact]
+        public void PicturePairsWinFadesTheColoursAndKeepsGameOver()
+        {
+            var level = Play<tss_006.LevelController_tss_006>("tss_zhaopipei");
+            level.time = 1;
+            level.WinCallBack();
+            Assert.Equal(178 / 255f, Color_zpp.Instance.color_Red.a, 3);
+            Frames(4);
+            Assert.True(level.isOver);
+            Assert.Equal(0, level.time);
         }
 
         [Fact]

@@ -166,6 +166,11 @@ namespace Games_tss_005
 
         void HitByEyeTracer()
         {
+            if (!isGameOver)
+            {
+                return;
+            }
+
             // The eye tracker needs no button press. Any target under the crosshair is popped on
             // the frame it is reached.
             hit = Physics2D.Raycast(MiaoZhunQi.transform.position, Vector2.zero);

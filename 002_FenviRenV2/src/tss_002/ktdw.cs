@@ -73,7 +73,7 @@ namespace tss_002
             // Resets timeScale so the round runs even if an earlier screen left time stopped.
             Time.timeScale = 1;
 
-            InstantiateAnimalAndCoop(UnityEngine.Random.Range(0, animalList.Count - 1));   //生成动物与其随机色块
+            InstantiateAnimalAndCoop(UnityEngine.Random.Range(0, animalList.Count));   //生成动物与其随机色块
 
             Camera.main.GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_BG", "0"));
             TreatManager.LastGameScore = 0;
@@ -182,7 +182,6 @@ namespace tss_002
         private void Loser()
         {
             score--;
-            TreatManager.LastGameScore = score;
             AudioManager.Instance.PlayAudioClip(clip);
             loseImg.SetActive(false); //失败的图片失活
             animalGameObject.transform.position = transform.position;
@@ -190,11 +189,12 @@ namespace tss_002
             // units left.
             coopGameObject.transform.position = new Vector3(transform.position.x - 9, transform.position.y);
             isImg = false; //将判断胜利或失败的布尔值改为false
-            // Score is clamped to 0 after the decrement.
+            // Score is clamped to 0 after the decrement, before it is kept as the game's score.
             if (score <= 0)
             {
                 score = 0;
             }
+            TreatManager.LastGameScore = score;
         }
 
         private void Win()
@@ -206,7 +206,7 @@ namespace tss_002
             Destroy(coopGameObject);
             isTrigger = false;
             winImg.SetActive(false);
-            InstantiateAnimalAndCoop(UnityEngine.Random.Range(0, coopList.Count - 1));
+            InstantiateAnimalAndCoop(UnityEngine.Random.Range(0, coopList.Count));
             isImg = false;
         }
 

@@ -101,7 +101,11 @@ namespace tss_004
                 Fall();
             }
 
-
+            // A piece that has just landed takes no more input.
+            if (isPause)
+            {
+                return;
+            }
 
             InputControl();
         }
@@ -174,9 +178,8 @@ namespace tss_004
           
                 move_time_curr += Time.deltaTime;
            
-            // When the poll window elapses, the stick result replaces the key result, including 0
-            // when the stick is centred.
-            if(move_time_curr>=move_time)
+            // When the poll window elapses and no key was pressed, the stick result is used.
+            if(move_time_curr>=move_time && input_horizontal == 0)
             {
                 move_time_curr = 0;
                 if (JoystickWatcher.XValue < 0 || JoystickWatcher.HValue < 0)

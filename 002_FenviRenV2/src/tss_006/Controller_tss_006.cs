@@ -305,6 +305,10 @@ namespace tss_006
 
 
                 }
+                else
+                {
+                    Bad_Index_ColorCtrl();
+                }
             }
         }
         public FruitController_tss_006 curr;

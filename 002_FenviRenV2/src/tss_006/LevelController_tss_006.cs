@@ -83,7 +83,6 @@ namespace tss_006
         IEnumerator WinImgFalse()
         {
             yield return new WaitForSeconds(2);
-            isOver = false;
             winImg.SetActive(false);
         }
 
