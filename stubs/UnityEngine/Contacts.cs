@@ -33,11 +33,11 @@ namespace UnityEngine
             var flat = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
             for (int i = 0; i < flat.Length; i++)
                 for (int j = i + 1; j < flat.Length; j++)
-                    if ((flat[i].isTrigger || flat[j].isTrigger) && Box(flat[i]).Intersects(Box(flat[j]))) now.Add((flat[i], flat[j]));
+                    if ((flat[i].isTrigger || flat[j].isTrigger) && Box(flat[i]).Intersects(Box(flat[j]))) now.Add(Pair(flat[i], flat[j]));
             var solid = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
             for (int i = 0; i < solid.Length; i++)
                 for (int j = i + 1; j < solid.Length; j++)
-                    if ((solid[i].isTrigger || solid[j].isTrigger) && solid[i].bounds.Intersects(solid[j].bounds)) now.Add((solid[i], solid[j]));
+                    if ((solid[i].isTrigger || solid[j].isTrigger) && solid[i].bounds.Intersects(solid[j].bounds)) now.Add(Pair(solid[i], solid[j]));
 
             var hits = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < solid.Length; i++)
@@ -71,6 +71,9 @@ namespace UnityEngine
                 pressed = null;
             }
         }
+
+        /// <summary>Two touching colliders, in one order whatever order the hierarchy lists them in (a collider moved under another stays the same pair).</summary>
+        static (Component, Component) Pair(Component a, Component b) => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
 
         /// <summary>A 2D collider's box: its size or radius, scaled by its object.</summary>
         static Bounds Box(Collider2D c)
