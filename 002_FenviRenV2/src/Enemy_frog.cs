@@ -40,7 +40,7 @@ public class Enemy_frog : MonoBehaviour
     {
         this.transform.GetComponent<RectTransform>().eulerAngles = new Vector3(0, 180, 0);
         //先沿x轴移动  
-        this.transform.Translate(Vector3.left * Time.deltaTime * speed);
+        this.transform.Translate(Vector3.left * Time.deltaTime * speed, Space.World);
     }
     void MoveRight()
     {

@@ -42,6 +42,15 @@ namespace FenviRenV2.Tests
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 1));
             Assert.Equal((64 - lts_001.MapManager.Instance.Maps.transform.childCount) / 2 * 5, TreatManager.LastGameScore);
         }
+
+        [Fact]
+        public void LinkUpLoadedAgainCollectsOnlyItsNewBoard()
+        {
+            Play<lts_001.NewController_lts_001>("lts_lianliankan");
+            Player.Commands.LoadScene("lts_lianliankan", typeof(lts_001.NewController_lts_001).FullName);
+            UnityHost.Step();
+            Assert.Equal(64, lts_001.MapManager.MapCollect.Values.Sum(nodes => nodes.Count));
+        }
     
         [Fact]
         public void DepthOrderScoresTheNearestPictureAndEndsAfterThreeMinutes()
@@ -62,6 +71,19 @@ namespace FenviRenV2.Tests
             UnityHost.Step();
             Assert.Equal("1", Score);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 181));
+            Assert.True(level.isOver);
+        }
+
+        [Fact]
+        public void DepthOrderTilesStayOverAfterGameOver()
+        {
+            var level = Play<Lts_004.NewLevel_lts_004>("lts_zhaoyuanjin");
+            var tile = new GameObject("tile");
+            new GameObject("picture").transform.SetParent(tile.transform);
+            tile.AddComponent<Lts_004.NumId>().childList = new System.Collections.Generic.List<GameObject>();
+            level.timer = 0.5f;
+            Assert.True(Run(() => level.isOver, 1));
+            Frames(0.1f);
             Assert.True(level.isOver);
         }
 
@@ -87,6 +109,38 @@ namespace FenviRenV2.Tests
             Assert.True(river.isOver);
             Assert.True(Bar.GameOverPanel.activeSelf);
             Assert.Equal("10", Score);
+        }
+
+        [Fact]
+        public void FrogCarriedIntoTheWallOnItsLastLifeEndsTheGame()
+        {
+            var river = Play<lts_006.WaterCon>("lts_qingwaguohe");
+            // the frog as wide as its leaf, so that the wall meets both at once
+            river.player.GetComponent<BoxCollider>().size = Frog().GetComponent<BoxCollider>().size = Vector3.one;
+            for (int life = 10; life > 1; life--)
+            {
+                Assert.True(Run(() => !LeafAt(0, 1.2f) && Frog() != null, 5));
+                Press(KeyCode.UpArrow);
+                Frames(0.1f);
+            }
+            Assert.True(Run(() => LeafAt(0, 0.2f) && Frog() != null, 15));
+            Press(KeyCode.UpArrow);
+            Assert.NotNull(Frog().GetComponentInParent<lts_006.LotusInfo>());
+            Assert.True(Run(() => river.isOver, 12));
+            Assert.True(Bar.GameOverPanel.activeSelf);
+            Assert.Equal("0", Bar.GuanKaText.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        /// <summary>A frog swims the way it faces (turned about y when it goes left).</summary>
+        [Fact]
+        public void EnemyFrogsSwimTheWayTheyFace()
+        {
+            var frogs = Enumerable.Range(0, 16).Select(i => new GameObject("frog" + i, typeof(RectTransform)).AddComponent<Enemy_frog>()).ToArray();
+            UnityHost.Step();
+            var start = frogs.Select(f => f.transform.position.x).ToArray();
+            Frames(0.5f);
+            for (int i = 0; i < frogs.Length; i++)
+                Assert.Equal(frogs[i].transform.right.x < 0, frogs[i].transform.position.x < start[i]);
         }
     
         /// <summary>Rows of TestMap: '.' empty, '#' a fruit of its own value, the two cells asked about 'A'.</summary>

@@ -44,10 +44,15 @@ namespace Lts_004
         }
         public void InitGame()
         {
-            // Setting isRefresh makes every NumId rebuild its children on its next Update.
+            // Setting isRefresh makes every NumId rebuild its children on its next Update, once:
+            // LateUpdate clears it after that frame's Updates.
             NewLevel_lts_004.Instance.isOver = false;
             freshNum = 0;
             isRefresh = true;
+        }
+        void LateUpdate()
+        {
+            isRefresh = false;
         }
         /// <summary>
         /// Returns num distinct values from 0 to 5. num above 6 never ends, since only six distinct

@@ -177,7 +177,9 @@ namespace lts_001
         /// </summary>
         public void CreateMapLink()
         {
-            // Only interior cells are collected, and the -1 border is skipped.
+            // Only interior cells are collected, and the -1 border is skipped. The map of an
+            // earlier board is dropped first.
+            MapCollect.Clear();
             for (int i = 1; i < RowNum + 1; i++)
             {
                 for (int j = 1; j < ColumNum + 1; j++)

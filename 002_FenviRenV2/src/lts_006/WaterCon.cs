@@ -110,18 +110,9 @@ namespace lts_006
             if (col.gameObject.tag == "Player" && col.transform.parent == GameObject.Find("main").transform)
             {
                 Destroy(col.gameObject);
+                // At zero lives TimesSub ends the game, but the die sound still plays and a new
+                // player is spawned.
                 TimesSub();
-                ui.SetGuanKaText(times.ToString(), TipsController.Text("生命") + "：");
-                // At zero lives the game ends, but the die sound still plays and a new player is
-                // spawned.
-                if (times <= 0)
-                {
-                    userName = "userName";
-                    userScore = score;
-                    ui.OpenGameoverPanel();
-                    PlayAudio(loseClip);
-                    isOver = true;
-                }
                 PlayAudio(dieClip);
                 GameObject playerClone = (GameObject)Instantiate(player, point.position, Quaternion.identity);
                 playerClone.transform.SetParent(GameObject.Find("main").transform);
@@ -134,7 +125,7 @@ namespace lts_006
         }
         /// <summary>
         /// Losing a life also breaks the success streak and widens disparity by one step, making
-        /// depth easier to see.
+        /// depth easier to see. The last life ends the game, whether drowned or carried into a wall.
         /// </summary>
         public void TimesSub()
         {
@@ -145,6 +136,15 @@ namespace lts_006
 
             float deg = TreatManager.PixToDegInStero(offset*2, 16);
             distance.text = TreatManager.DegToStringInStero(deg);
+            ui.SetGuanKaText(times.ToString(), TipsController.Text("生命") + "：");
+            if (times <= 0)
+            {
+                userName = "userName";
+                userScore = score;
+                ui.OpenGameoverPanel();
+                PlayAudio(loseClip);
+                isOver = true;
+            }
         }
         public void ScoreSum()
         {
