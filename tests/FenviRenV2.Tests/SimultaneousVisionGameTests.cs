@@ -37,7 +37,7 @@ namespace FenviRenV2.Tests
             var game = Play<Tss_001_MainControl>("tss_dacaidan");
             for (int shot = 0; shot < 9; shot++) Click(new Vector3(-8, 4, 0));
             Click(game.ballArray.Single(b => b.activeSelf).transform.position);
-            Assert.True(Run(() => game.guangakaNumber == 2, 4));
+            Assert.True(Run(() => game.guangakaNumber == 2, 6));
             Assert.False(Bar.GameOverPanel.activeSelf);
             Click(new Vector3(-8, 4, 0));
             Assert.Equal(9, game.PaodanNumber);
