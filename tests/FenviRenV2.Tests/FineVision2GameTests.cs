@@ -60,6 +60,18 @@ namespace FenviRenV2.Tests
             ReplayPostsTheShownScore("数动物", 9);
         }
 
+        /// <summary>Counting the animals' background runs without errors when there is no check data to read.</summary>
+        [Fact]
+        public void CountingTheAnimalsBackgroundRunsWithoutCheckData()
+        {
+            var bg = UnityHost.AddRoot<Games_sjjx_011.BgAction>();
+            bg.mat_group = new Material[0];
+            int errors = 0;
+            Application.logMessageReceived += (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
+            Frames(0.1f);
+            Assert.Equal(0, errors);
+        }
+
         [Fact]
         public void TheMazeScoresTheStepsAndTimeLeftWhenThePlayerReachesTheEnd()
         {
@@ -73,19 +85,51 @@ namespace FenviRenV2.Tests
             Assert.Equal(player.userScore, Engine.TreatManager.LastGameScore);
         }
 
+        /// <summary>After a timeout (which stops time), choosing a level again runs the countdown.</summary>
         [Fact]
-        public void TracingTheOutlineWinsAndTheSavedPictureIsAPngOfTheScreen()
+        public void TheMazesNextLevelAfterATimeoutCountsDown()
         {
-            var game = Play<sjjx_014.GameController>("sjjx_caibilainshuzi");
-            UnityHost.MouseMove(600, 540);
+            var levels = Play<sjjx_013.LevelController>("maze");
+            levels.LevelChose(0);
+            var player = sjjx_013.PlayerController.instance;
+            player.remainingTime = 0;
+            Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 1));
+            levels.LevelChose(0);
+            Frames(1.1f);
+            Assert.Equal(239, player.remainingTime);
+        }
+
+        /// <summary>Draws a stroke with the mouse along y from x0 to x1.</summary>
+        static void Stroke(int x0, int x1, int y)
+        {
+            UnityHost.MouseMove(x0, y);
             UnityHost.KeyDown(KeyCode.Mouse0);
-            for (int x = 600; x <= 1320; x += 40)
+            for (int x = x0; x <= x1; x += 40)
             {
-                UnityHost.MouseMove(x, 540);
+                UnityHost.MouseMove(x, y);
                 UnityHost.Step();
             }
             UnityHost.KeyUp(KeyCode.Mouse0);
             UnityHost.Step();
+        }
+
+        /// <summary>A stroke along the outline after one beside it is judged on its own and wins.</summary>
+        [Fact]
+        public void TracingJudgesEachStrokeOnItsOwn()
+        {
+            var game = Play<sjjx_014.GameController>("sjjx_caibilainshuzi");
+            Stroke(600, 1320, 100);
+            Assert.True(game.loseImg.activeSelf);
+            Assert.False(game.winImg.activeSelf);
+            Stroke(600, 1320, 540);
+            Assert.True(game.winImg.activeSelf);
+        }
+
+        [Fact]
+        public void TracingTheOutlineWinsAndTheSavedPictureIsAPngOfTheScreen()
+        {
+            var game = Play<sjjx_014.GameController>("sjjx_caibilainshuzi");
+            Stroke(600, 1320, 540);
             Assert.True(game.winImg.activeSelf);
             Assert.False(game.loseImg.activeSelf);
 
@@ -127,6 +171,21 @@ namespace FenviRenV2.Tests
             Assert.Equal("4", Score);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 180));
             ReplayPostsTheShownScore("追踪E字", 4);
+        }
+
+        /// <summary>After game over the keys score nothing; Next shows the E's background again.</summary>
+        [Fact]
+        public void TheTumblingEsNextRoundAfterGameOverShowsTheEAndItsBackground()
+        {
+            var game = Play<sjjx_017.GameRoot_017>("sjjx_017");
+            var e = game.GetComponentInChildren<sjjx_017.E3_017>();
+            KeyCode Key(sjjx_017.Arrow a) => new[] { KeyCode.None, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow }[(int)a];
+            Press(Key(e.arrow));
+            game.GameOver();
+            Press(Key(e.arrow));
+            Assert.Equal("5", Score);
+            game.SendMessage("OnClickBtnNext");
+            Assert.True(e.bgTrans.gameObject.activeSelf);
         }
     }
 }

@@ -34,22 +34,21 @@ namespace Games_sjjx_011
         void Update()
         {
 
-            tex.text = "E值是" + checkData.E.ToString();
             if (checkData != null)
             {
+                tex.text = "E值是" + checkData.E.ToString();
                 render.material.SetFloat("_E", checkData.E);
             }
         }
 
         public IEnumerator ChangeMat()
         {
-            // On wrap-around only the index resets; the material stays the same for one more
-            // 15-second period.
+            // On wrap-around the index resets and the first material comes back.
             if (k >= mat_group.Length)
             {
                 k = 0;
             }
-            else
+            if (k < mat_group.Length)
             {
                 GetComponent<RawImage>().material = mat_group[k];
                 k++;

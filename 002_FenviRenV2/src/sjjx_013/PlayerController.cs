@@ -239,6 +239,8 @@ namespace sjjx_013
         }
         public void ChoseNext()
         {
+            // A timeout froze time; the new round runs again.
+            Time.timeScale = 1;
             isOver = false;
             transform.position = new Vector3(0, 0, 0);
             remainingTime = 240;

@@ -47,6 +47,9 @@ namespace sjjx_014
             {
                 lastMousePosition = Input.mousePosition;
                 isStart = true;
+                // Each stroke is judged on its own.
+                mouseDistance = 0;
+                outMouseDistance = 0;
             }
             if (isStart)
             {
@@ -75,8 +78,6 @@ namespace sjjx_014
                 else//反馈
                 {
                     loseImg.SetActive(true);
-                    // mouseDistance and outMouseDistance are never reset, so they build up over
-                    // successive strokes.
                     AudioSource.PlayClipAtPoint(resetClip, Camera.main.transform.position, float.Parse(Edata.GetData("Sound_Sound", "0")));//重来
                 }
                 isStart = false;

@@ -90,9 +90,11 @@ namespace sjjx_016
             {
                 timer = 0;
 
-                // Once time is up this runs every frame, so the game-over panel is opened
-                // repeatedly.
-                ui.OpenGameoverPanel();
+                // Once time is up this runs every frame; the game-over panel opens on the first.
+                if (is_kai)
+                {
+                    ui.OpenGameoverPanel();
+                }
                 is_kai = false;
 
 

@@ -62,7 +62,7 @@ namespace sjjx_017
                     FontSize(0.8f);
                 }
 
-                // Keeps the E's scale between 0.01 and 3.
+                // Keeps the E's scale between 0.01 and 3; the background takes the same scale.
                 if (imgE.transform.localScale.x <= 0.01f)
                 {
                     imgE.transform.localScale = new Vector2(0.01f, 0.01f);
@@ -71,6 +71,7 @@ namespace sjjx_017
                 {
                     imgE.transform.localScale = new Vector2(3, 3);
                 }
+                bgTrans.localScale = imgE.transform.localScale;
 
                 three = value;
             }

@@ -88,7 +88,10 @@ namespace sjjx_017
                     GameOver();
                 }
             }
-            GetArrowE3();
+            if (isGameStart)
+            {
+                GetArrowE3();
+            }
 
         }
         private void GetArrow()
@@ -253,7 +256,8 @@ namespace sjjx_017
             gameTimer = 120;
             e3.gameObject.SetActive(true);
             e3.Level++;
-            GameObject.Find("Ebg").SetActive(true);
+            // GameOver deactivated the background, which Find cannot see; the E holds it.
+            e3.bgTrans.gameObject.SetActive(true);
         }
         void OnClickBtnStart()
         {
