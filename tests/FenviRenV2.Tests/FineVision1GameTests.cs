@@ -39,6 +39,20 @@ namespace FenviRenV2.Tests
             Assert.Equal("11", game.userScoreLoseText.text);
         }
 
+        /// <summary>On a 4:3 screen (2048×1536) the brick breaker's camera shows more (size 28.5).</summary>
+        [Fact]
+        public void BrickBreakerWidensTheCameraOnA4To3Screen()
+        {
+            UnityHost.SetScreen(2048, 1536);
+            try
+            {
+                Play<sjjx_001.NewController_sjjx_001>("sjjx_dazhuankuai");
+                Frames(0.1f);
+                Assert.Equal(28.5f, Camera.main.orthographicSize);
+            }
+            finally { UnityHost.SetScreen(1920, 1080); }
+        }
+
         static sjjx_002.TurnAnim Card(string name, int nth = 0) => All<sjjx_002.TurnAnim>().Where(c => c.name == name).OrderBy(c => c.transform.position.y).ElementAt(nth);
 
         static void Turn(sjjx_002.TurnAnim card)
@@ -81,6 +95,21 @@ namespace FenviRenV2.Tests
             Assert.True(level.levelList[1].activeSelf);
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 181));
             Assert.Equal("20", level.userScoreText.text);
+        }
+
+        /// <summary>A placed piece that brings the score to 231 or more wins the game.</summary>
+        [Fact]
+        public void JigsawIsWonWhenThePiecesBringTheScoreTo231()
+        {
+            var level = Play<sjjx_003.NewLevelController_sjjx_003>("pintu");
+            Frames(0.1f);
+            level.score = 230;
+            var piece = All<sjjx_003.Picture_sjjx_003>().First(p => p.id == 0);
+            Drag(piece.transform.position, new Vector3(2, 1.5f, 0));
+            Frames(0.1f);
+            Assert.True(Bar.GameOverPanel.activeSelf);
+            Assert.Equal("240", level.userScoreText.text);
+            Assert.Equal(0, Time.timeScale);
         }
 
         [Fact]
@@ -144,6 +173,18 @@ namespace FenviRenV2.Tests
             Assert.Equal("0", manager.Final_Score.text);
         }
 
+        /// <summary>The moles' background runs without errors when there is no check data to read.</summary>
+        [Fact]
+        public void WhackAMolesBackgroundRunsWithoutCheckData()
+        {
+            var bg = UnityHost.AddRoot<Games_sjjx_007.BgAction>();
+            bg.mat_group = new Material[0];
+            int errors = 0;
+            Application.logMessageReceived += (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
+            Frames(0.1f);
+            Assert.Equal(0, errors);
+        }
+
         /// <summary>Casts the hook (mouse x, click) where a fish of the wanted kind will be when the hook reaches it, and no other fish
         /// near it (the hook takes the first it touches), until one is caught.</summary>
         static void CatchTarget(sjjx_009.Main main)
@@ -176,6 +217,42 @@ namespace FenviRenV2.Tests
             Assert.True(Bar.GameOverPanel.activeSelf);
             UnityHost.Step();
             Assert.False(Run(() => All<sjjx_009.Fish>().Length > 0, 3));
+        }
+
+        /// <summary>A fish still hanging on the hook when the time runs out goes with the round.</summary>
+        [Fact]
+        public void FishingRemovesTheFishOnTheHookWhenTheTimeIsUp()
+        {
+            var main = Play<sjjx_009.Main>("sjjx_009");
+            var hook = sjjx_009.FishgordTrigger.ins;
+            var player = main.goPlayer.GetComponent<sjjx_009.Player>();
+            bool Hooked() => hook.GetComponentsInChildren<Transform>(true).Any(f => f.tag == "gofishing_fish");
+            Assert.True(Run(() =>
+            {
+                var fish = All<sjjx_009.Fish>().FirstOrDefault(f => f.isFishing && Mathf.Abs(f.transform.position.x - 960) < 300);
+                if (fish != null && player.isPlayerMove)
+                {
+                    UnityHost.MouseMove(fish.transform.position.x, 540);
+                    Press(KeyCode.Mouse0);
+                }
+                return Hooked();
+            }, 90));
+            main.GameTimer = 0;
+            UnityHost.Step();
+            Assert.False(Hooked());
+        }
+
+        /// <summary>The start button, shown again after a won round, starts a round that runs its full time and one spawner.</summary>
+        [Fact]
+        public void FishingStartedAgainAfterAWonRoundRunsItsFullTime()
+        {
+            var main = Play<sjjx_009.Main>("sjjx_009");
+            for (int i = 0; i < 3; i++) CatchTarget(main);
+            Assert.True(main.goStart.activeSelf);
+            float started = Time.time;
+            main.GetComponent<sjjx_009.Btn>().OnClickBtnStart();
+            Frames(sjjx_009.Constans.GameTimerStart - started + 1);
+            Assert.True(main.isGameStart);
         }
 
         /// <summary>sjjx_008's background takes its E size from the last visual check: both eyes at 0.5 (6.5 in the acuity table) give 20 / 6.5 × visionValue.</summary>

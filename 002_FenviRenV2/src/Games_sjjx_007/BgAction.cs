@@ -28,22 +28,21 @@ namespace Games_sjjx_007
         }
         void Update()
         {
-            tex.text = "E值是" + checkData.E;
             if (checkData != null)
             {
+                tex.text = "E值是" + checkData.E;
                 render.material.SetFloat("_E", checkData.E);
             }
         }
         public IEnumerator ChangeMat()
 
         {
-            // Wrapping only resets k and applies no material, so the last material stays for an
-            // extra 15 s. With 3 materials, the 4th round just waits.
+            // Wrapping resets k and applies the first material again.
             if (k >= mat_group.Length)
             {
                 k = 0;
             }
-            else
+            if (k < mat_group.Length)
             {
                 GetComponent<SpriteRenderer>().material = mat_group[k];
                 int a = Random.Range(0, 2);

@@ -223,7 +223,7 @@ namespace Games_sjjx_007
         public void HideMouse()
         {
 			Cursor.visible = true;
-			cuizi_obj.gameObject.SetActive(true);
+			cuizi_obj.gameObject.SetActive(false);
 		}
     }
 }

@@ -15,11 +15,11 @@ namespace sjjx_001 {
         public GameObject reward4;
         void Start() {
             // The texture index range 0 to 4 needs at least 5 entries in list_Texts. SetTexture is
-            // applied to the shared red1 material asset, not a per-brick instance.
+            // applied to this brick's own instance of red1.
             gc = GameObject.Find("controller").GetComponent<NewController_sjjx_001>();
             int r = Random.Range(0, 5);
+            gameObject.GetComponent<MeshRenderer>().material = red1;
             mat = gameObject.GetComponent<MeshRenderer>().material;
-            mat = red1;
             mat.SetTexture("_MainTex", NewLevelController_sjjx_001.instance.list_Texts[r]);
         }
         private void InitGo(GameObject _go) {

@@ -9,12 +9,12 @@ namespace sjjx_001 {
         private void Start() {
             gc = GameObject.Find("controller").GetComponent<NewController_sjjx_001>();
             // The aspect ratio is compared against 16:9 (1.78) and 4:3 (1.33). The camera size is
-            // only changed for the listed near-16:9 resolutions.
+            // only changed for the listed 4:3 and portrait resolutions.
             float r = (float)Screen.width / Screen.height;
             float hengban = 1.78f - r;
             float shuban = r - 1.33f;
-            if (hengban > shuban) {
-                Debug.Log("4/3");
+            if (hengban < shuban) {
+                Debug.Log("16/9");
             }
             else {
                 if (Screen.width == 2048 && Screen.height == 1536 || Screen.width == 2160 && Screen.height == 1620) {

@@ -5,7 +5,7 @@ namespace sjjx_003
 {
     /// <summary>
     /// Shows one level panel at a time and runs a 180-second countdown. The game ends on timeout or
-    /// at a score of exactly 231.
+    /// at a score of 231 or more.
     /// </summary>
     public class NewLevelController_sjjx_003 : MonoBehaviour
     {
@@ -126,9 +126,9 @@ namespace sjjx_003
             if (isOver == true) { return; }
             ui.SetScoreText(score.ToString());
 
-            // Reaching exactly 231 ends the game and sets timeScale to 0. That halts FixedUpdate
+            // Reaching 231 ends the game and sets timeScale to 0. That halts FixedUpdate
             // and every WaitForSeconds timer.
-            if (score == 231)
+            if (score >= 231)
             {
                 isWin = true;
                 isOver = true;

@@ -9,6 +9,9 @@ namespace sjjx_009
         public FishgordTrigger fishgordTrigger;
         public void OnClickBtnStart()
         {
+            // Clears a won round's spawner and timer so they do not stack up.
+            CancelInvoke();
+            StopAllCoroutines();
             Main.ins.StartGame();
             FishgordTrigger.ins.score = 0;
             FishgordTrigger.ins.ScoreText.text = "0";

@@ -94,8 +94,8 @@ namespace sjjx_009
             goPlayer.transform.localPosition = defultPos;
             foreach (Fish item in goPlayer.GetComponent<Player>().fishgord.GetComponentsInChildren<Fish>())
             {
-                // This destroys the Fish components only, not their GameObjects.
-                Destroy(item);
+                // Removes a caught fish still hanging on the hook.
+                Destroy(item.gameObject);
             }
             goPlayer.SetActive(isActive);
 
