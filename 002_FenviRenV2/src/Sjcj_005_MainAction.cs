@@ -97,7 +97,7 @@ public class Sjcj_005_MainAction : MonoBehaviour
         StartCoroutine(CreatWall());
         StartCoroutine(CreatCloud());
         gameObject.GetComponent<Rigidbody2D>().simulated = true;
-        bg.GetComponent<Sjcj_005_bgRoll>().enabled = false;
+        bg.GetComponent<Sjcj_005_bgRoll>().enabled = true;
         //倒计时
         daojishi_time_txt.gameObject.SetActive(false);
 
@@ -201,12 +201,13 @@ public class Sjcj_005_MainAction : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawn coroutines and walls already on screen carry on. Only the score, position and panels
-    /// are reset here.
+    /// Spawn coroutines and walls already on screen carry on. Only the score, position, panels and
+    /// jumping are reset here.
     /// </summary>
     public void Restart()
     {
         Time.timeScale = 1;
+        isJump = true;
         scoreNumber = 0;
         ui.SetScoreText(scoreNumber.ToString());
         transform.position = plane_born_point.transform.position;

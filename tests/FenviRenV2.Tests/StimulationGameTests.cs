@@ -53,9 +53,24 @@ namespace FenviRenV2.Tests
                 if (gap != null && game.transform.position.y < gap.transform.position.y - 1) Press(KeyCode.Mouse0);
                 return Score == "50";
             }, 15));
+            Assert.True(game.bg.GetComponent<Sjcj_005_bgRoll>().enabled);
             Assert.True(Run(() => { Press(KeyCode.Mouse0); return Bar.GameOverPanel.activeSelf; }, 3));
             Assert.Equal(0, Time.timeScale);
             ReplayPosts("直升机飞呀", 50);
+        }
+
+        /// <summary>After a crash, the restarted craft jumps at a tap again.</summary>
+        [Fact]
+        public void TheHelicopterJumpsAgainAfterARestart()
+        {
+            var game = Play<Sjcj_005_MainAction>("sjcj_zhishengjifeiya");
+            UnityHost.MouseMove(960, 540);
+            Frames(5.1f);
+            game.GameOver();
+            game.Restart();
+            Frames(2.1f);
+            Press(KeyCode.Mouse0);
+            Assert.True(game.GetComponent<Rigidbody2D>().velocity.y > 0);
         }
 
         [Fact]
@@ -77,6 +92,19 @@ namespace FenviRenV2.Tests
             }
             Assert.True(Bar.GameOverPanel.activeSelf);
             ReplayPosts("拼音彩蛋", 0);
+        }
+
+        /// <summary>The last pinyin of the queue is shown with no next one beside it.</summary>
+        [Fact]
+        public void PinyinEggsShowsTheLastPinyinOfTheQueue()
+        {
+            var cannon = Play<PinyinEggs.RotateBattery>("sjcj_pinyincaidan");
+            var tips = PinyinEggs.GameRoot.ins.transform.Find("imgTipsPinyin");
+            cannon.quePinyin.Clear();
+            cannon.quePinyin.Enqueue("zhe");
+            cannon.UpdateTipsPinyin();
+            Assert.Equal("zhe", cannon.answer);
+            Assert.Equal(new[] { "zhe", "" }, new[] { "txtLeft", "txtRight" }.Select(t => tips.Find(t).GetComponent<Text>().text));
         }
 
         [Fact]
@@ -111,6 +139,16 @@ namespace FenviRenV2.Tests
             Assert.Equal(0, Time.timeScale);
             rules.BtnCloseGuize();
             Assert.Equal(1, Time.timeScale);
+        }
+
+        /// <summary>With no check data to read, the background still sets its strength (_I).</summary>
+        [Fact]
+        public void TheStimulationBackgroundWithoutCheckDataStillSetsItsStrength()
+        {
+            var bg = UnityHost.AddRoot<sjcj_006.BGController>();
+            bg.ShaderValue = 0.5f;
+            UnityHost.Step();
+            Assert.Equal(0.5f, bg.GetComponent<RawImage>().material.GetFloat("_I"));
         }
 
         [Fact]

@@ -88,7 +88,7 @@ namespace PinyinEggs
 
         private void Update()
         {
-            bt.text = bulletNum.ToString();
+            UpdateBullet();
             RotateBatteryF();
             // The cannon follows the pointer every frame, even before start and after game over.
             // Only the countdown and firing wait for isStart.
@@ -255,10 +255,10 @@ namespace PinyinEggs
             if (quePinyin.Count != 0)
             {
                 // answer takes the head of the queue, and the right-hand text previews the next
-                // item without removing it.
+                // item without removing it (empty after the last one).
                 answer = (quePinyin.Dequeue()).ToString();
                 txtTipsLeft.text = answer;
-                txtTipsRight.text = quePinyin.Peek().ToString();
+                txtTipsRight.text = quePinyin.Count != 0 ? quePinyin.Peek().ToString() : "";
             }
         }
         /// <summary>

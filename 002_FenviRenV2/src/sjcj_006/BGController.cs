@@ -33,13 +33,11 @@ namespace sjcj_006
         // Update is called once per frame
         private void Update()
         {
-            // checkData is read here before the null check below, so a null result throws at this
-            // line.
-            tex.text = "E值是" + checkData.E.ToString();
             GetComponent<RawImage>().material.SetFloat("_I", ShaderValue);
 
             if (checkData != null)
             {
+                tex.text = "E值是" + checkData.E.ToString();
                 render.material.SetFloat("_E", checkData.E);
             }
         }
@@ -47,13 +45,12 @@ namespace sjcj_006
         // 改变材质
         public IEnumerator ChangeMat()
         {
-            // After the last material, this tick only resets k, so the background holds for one
-            // extra 15 s cycle before the first material comes back.
+            // After the last material, k wraps and the first material comes back on this tick.
             if (k >= mat_group.Length)
             {
                 k = 0;
             }
-            else
+            if (k < mat_group.Length)
             {
                 GetComponent<RawImage>().material = mat_group[k];
                 k++;
