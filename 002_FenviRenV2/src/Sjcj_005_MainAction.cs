@@ -201,13 +201,14 @@ public class Sjcj_005_MainAction : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawn coroutines and walls already on screen carry on. Only the score, position, panels and
-    /// jumping are reset here.
+    /// Spawn coroutines and walls already on screen carry on. Only the score, position, panels,
+    /// jumping and the music are reset here.
     /// </summary>
     public void Restart()
     {
         Time.timeScale = 1;
         isJump = true;
+        Camera.main.GetComponent<AudioSource>().enabled = true;
         scoreNumber = 0;
         ui.SetScoreText(scoreNumber.ToString());
         transform.position = plane_born_point.transform.position;

@@ -59,15 +59,16 @@ namespace FenviRenV2.Tests
             ReplayPosts("直升机飞呀", 50);
         }
 
-        /// <summary>After a crash, the restarted craft jumps at a tap again.</summary>
+        /// <summary>After a crash, the restarted game plays its music and the craft jumps at a tap again.</summary>
         [Fact]
-        public void TheHelicopterJumpsAgainAfterARestart()
+        public void TheHelicopterJumpsAndPlaysItsMusicAgainAfterARestart()
         {
             var game = Play<Sjcj_005_MainAction>("sjcj_zhishengjifeiya");
             UnityHost.MouseMove(960, 540);
             Frames(5.1f);
             game.GameOver();
             game.Restart();
+            Assert.True(Camera.main.GetComponent<AudioSource>().enabled);
             Frames(2.1f);
             Press(KeyCode.Mouse0);
             Assert.True(game.GetComponent<Rigidbody2D>().velocity.y > 0);
