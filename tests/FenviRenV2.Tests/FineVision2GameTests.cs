@@ -85,7 +85,7 @@ namespace FenviRenV2.Tests
             Assert.Equal(player.userScore, Engine.TreatManager.LastGameScore);
         }
 
-        /// <summary>After a timeout (which stops time), choosing a level again runs the countdown.</summary>
+        /// <summary>After a timeout (which stops time), choosing a level again or going back to the start runs the countdown.</summary>
         [Fact]
         public void TheMazesNextLevelAfterATimeoutCountsDown()
         {
@@ -95,6 +95,12 @@ namespace FenviRenV2.Tests
             player.remainingTime = 0;
             Assert.True(Run(() => Bar.GameOverPanel.activeSelf, 1));
             levels.LevelChose(0);
+            Frames(1.1f);
+            Assert.Equal(239, player.remainingTime);
+            // So does going back to the start after another timeout.
+            player.remainingTime = 0;
+            Frames(0.1f);
+            player.GoBack();
             Frames(1.1f);
             Assert.Equal(239, player.remainingTime);
         }

@@ -229,6 +229,8 @@ namespace sjjx_013
         }
         public void GoBack()
         {
+            // A timeout froze time; the round run again needs it.
+            Time.timeScale = 1;
             isOver = false;
             AudioManager.Instance.PlayAudioEffect(UIClip);
             // Back to the origin with a full 240 s and zero steps.

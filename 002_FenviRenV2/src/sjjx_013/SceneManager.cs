@@ -7,7 +7,9 @@ namespace sjjx_013
     {
         public void GoScene(string s)
         {
-            // The name must match a scene included in the build.
+            // The name must match a scene included in the build. A timeout froze time, which the
+            // next scene needs running.
+            Time.timeScale = 1;
             SceneManager.LoadScene(s);
         }
         public void ExitGames()
