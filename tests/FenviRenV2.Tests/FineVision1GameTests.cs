@@ -173,12 +173,12 @@ namespace FenviRenV2.Tests
             Assert.Equal("0", manager.Final_Score.text);
         }
 
-        /// <summary>The moles' background runs without errors when there is no check data to read.</summary>
+        /// <summary>The moles' and counting the animals' backgrounds run without errors when there is no check data to read.</summary>
         [Fact]
-        public void WhackAMolesBackgroundRunsWithoutCheckData()
+        public void TheAcuityBackgroundsRunWithoutCheckData()
         {
-            var bg = UnityHost.AddRoot<Games_sjjx_007.BgAction>();
-            bg.mat_group = new Material[0];
+            UnityHost.AddRoot<Games_sjjx_007.BgAction>().mat_group = new Material[0];
+            UnityHost.AddRoot<Games_sjjx_011.BgAction>().mat_group = new Material[0];
             int errors = 0;
             Application.logMessageReceived += (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
             Frames(0.1f);

@@ -60,18 +60,6 @@ namespace FenviRenV2.Tests
             ReplayPostsTheShownScore("数动物", 9);
         }
 
-        /// <summary>Counting the animals' background runs without errors when there is no check data to read.</summary>
-        [Fact]
-        public void CountingTheAnimalsBackgroundRunsWithoutCheckData()
-        {
-            var bg = UnityHost.AddRoot<Games_sjjx_011.BgAction>();
-            bg.mat_group = new Material[0];
-            int errors = 0;
-            Application.logMessageReceived += (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
-            Frames(0.1f);
-            Assert.Equal(0, errors);
-        }
-
         [Fact]
         public void TheMazeScoresTheStepsAndTimeLeftWhenThePlayerReachesTheEnd()
         {

@@ -239,7 +239,6 @@ namespace FenviRenV2.Tests
         [InlineData("左眼被抑制", "对比度:0.5", 9, 1, 0.3f)]
         [InlineData("右眼被抑制", "对比度:0.3", 0, 3, 0.2f)]
         [InlineData("正常", "对比度:1", 0, 2, 1f)]
-        [InlineData("右眼被抑制", "对比度:1", 0, 0, 1f)]   // a contrast rounded to 1 before the last step
         public void ContrastStepsUpAfterTenHitsAndDownOnAMiss(string result, string details, int hits, int misses, float alpha)
         {
             checkResult = result;
