@@ -58,19 +58,19 @@ public class Lobby2 : MonoBehaviour
         // frame and then roughly cancel out.
         if (isScrollLeft || JoystickWatcher.XValue < 0)
         {
-            Vector2 vector2 = ScrollRect.content.anchoredPosition;
+            Vector2 position = ScrollRect.content.anchoredPosition;
             // Content x is clamped to [-5000, 0]; 0 is the left end. Example: at 500 px/s and 0.02
             // s per frame, one step is 10 px.
-            vector2.x = Mathf.Min(vector2.x + moveSpeed * Time.deltaTime, 0);
-            ScrollRect.content.anchoredPosition = vector2;
+            position.x = Mathf.Min(position.x + moveSpeed * Time.deltaTime, 0);
+            ScrollRect.content.anchoredPosition = position;
         }
         if (isScrollRight || JoystickWatcher.XValue > 0)
         {
-            Vector2 vector2 = ScrollRect.content.anchoredPosition;
+            Vector2 position = ScrollRect.content.anchoredPosition;
             // The -5000 lower bound is fixed and does not follow the content width, so a longer
             // list cannot scroll past it.
-            vector2.x = Mathf.Max(vector2.x - moveSpeed * Time.deltaTime, -5000);
-            ScrollRect.content.anchoredPosition = vector2;
+            position.x = Mathf.Max(position.x - moveSpeed * Time.deltaTime, -5000);
+            ScrollRect.content.anchoredPosition = position;
         }
     }
 
@@ -245,12 +245,12 @@ public class Lobby2 : MonoBehaviour
                 // badge already made is left as it was.
                 if (JoystickWatcher.IsUseJoySticks)
                 {
-                    var btnGestureGuide = scb.transform.Find("SupportJoySticks");
+                    var joystickBadge = scb.transform.Find("SupportJoySticks");
                     if (sceneInfo.IsSupportJoySticks)
                     {
                         // The badge is made once per slot and reused on later refreshes, so slots
                         // do not pile up duplicates.
-                        if (btnGestureGuide == null)
+                        if (joystickBadge == null)
                         {
                             GameObject CreateImage = new GameObject() { name = "SupportJoySticks" };  //Create the GameObject
                             CreateImage.transform.SetParent(scb.transform);    //Setting the parent of Image -- Canvas and this script in same object
@@ -270,15 +270,15 @@ public class Lobby2 : MonoBehaviour
                         }
                         else
                         {
-                            btnGestureGuide.gameObject.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(btnBlueRec.anchoredPosition3D.x, btnBlueRec.anchoredPosition3D.y - 70, 0);
+                            joystickBadge.gameObject.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(btnBlueRec.anchoredPosition3D.x, btnBlueRec.anchoredPosition3D.y - 70, 0);
 
-                            btnGestureGuide.gameObject.SetActive(true);
+                            joystickBadge.gameObject.SetActive(true);
                         }
                     }
                     else
                     {
-                        if (btnGestureGuide != null)
-                            btnGestureGuide.gameObject.SetActive(false);
+                        if (joystickBadge != null)
+                            joystickBadge.gameObject.SetActive(false);
                     }
                 }
             }
