@@ -78,13 +78,13 @@ public class MoveManager : MonoBehaviour
 
 	public bool pause = false;
 
-	private string str01;
-	private string str02;
-	private string str03;
-	private string str04;
-	private string str05;
-	private string str06;
-	private string str07;
+	private string textSpread;
+	private string textGather;
+	private string textSpreadOrGather;
+	private string textManualMode;
+	private string textAutoMode;
+	private string textNearing;
+	private string textParting;
 	private string str08;
 	private string str09;
 
@@ -134,13 +134,13 @@ public class MoveManager : MonoBehaviour
 
 	void Start()
 	{
-		str01 = TipsController.Text("散开");
-		str02 = TipsController.Text("集合");
-		str03 = TipsController.Text("散开/集合");
-		str04 = TipsController.Text("当前:手动模式");
-		str05 = TipsController.Text("当前:自动模式");
-		str06 = TipsController.Text("正在靠近");
-		str07 = TipsController.Text("正在分开");
+		textSpread = TipsController.Text("散开");
+		textGather = TipsController.Text("集合");
+		textSpreadOrGather = TipsController.Text("散开/集合");
+		textManualMode = TipsController.Text("当前:手动模式");
+		textAutoMode = TipsController.Text("当前:自动模式");
+		textNearing = TipsController.Text("正在靠近");
+		textParting = TipsController.Text("正在分开");
 
 		enableDynamicSpeed = true;
 
@@ -681,69 +681,69 @@ public class MoveManager : MonoBehaviour
 
 		if (this.isAuto)
 		{
-			str.Append(str05);
+			str.Append(textAutoMode);
 
 			str.Append(",");
 
 			if (this.offset >= 0)
 			{
-				str.Append(str01);
+				str.Append(textSpread);
 			}
 			else
 			{
-				str.Append(str02);
+				str.Append(textGather);
 			}
 
 			if (this.state == 1 || state == 2)
             {
 				str.Append(",");
-				str.Append(str07);
+				str.Append(textParting);
 			}
 
 			if (this.state == 5 || state == 6)
 			{
 				str.Append(",");
-				str.Append(str06);
+				str.Append(textNearing);
 			}
 
 		}
 		else
 		{
-			str.Append(str04);
+			str.Append(textManualMode);
 
 			if (this.offset > 0)
 			{
 				str.Append(",");
-				str.Append(str01);
+				str.Append(textSpread);
 
 				if (this.isHandingSanKai)
 				{
 					str.Append(",");
-					str.Append(str07);
+					str.Append(textParting);
 				}
 
 				if (this.isHandingJiHe)
 				{
 					str.Append(",");
-					str.Append(str06);
+					str.Append(textNearing);
 				}
 			}
 
 			if (this.offset < 0)
 			{
 				str.Append(",");
-				str.Append(str02);
+				str.Append(textGather);
 
 				if (this.isHandingSanKai)
 				{
 					str.Append(",");
-					str.Append(str06);
+					str.Append(textNearing);
 				}
 
 				if (this.isHandingJiHe)
 				{
 					str.Append(",");
-					str.Append(str07);
+					str.Append(textParting);
 				}
 			}
 		}
