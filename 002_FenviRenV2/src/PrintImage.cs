@@ -113,7 +113,7 @@ public class PrintImage : MonoBehaviour
             return false;
         }
         // 分配缓冲区
-        System.IntPtr pAddr = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)pcbNeeded);
+        System.IntPtr pAddr = System.Runtime.InteropServices.Marshal.AllocHGlobal(pcbNeeded);
         // 获得打印机信息
         GetPrinterDriver(hprinter, null, 1, pAddr, pcbNeeded, out pcbNeeded);
         // The buffer is read as PRINTER_INFO_1 and only its first field is taken as the printer
@@ -164,11 +164,11 @@ public class PrintImage : MonoBehaviour
             {
                 OpenPrinter(printerName, out hPrinter, IntPtr.Zero);
 
-                PRINTER_DEFAULTS Valu = new PRINTER_DEFAULTS();
+                PRINTER_DEFAULTS printerDefaults = new PRINTER_DEFAULTS();
                 // RAW tells the spooler to pass the bytes through without driver conversion, so
                 // the printer itself must accept JPEG data.
-                Valu.pDatatype = Marshal.StringToHGlobalAnsi("RAW");
-                ResetPrinter(hPrinter, ref Valu);
+                printerDefaults.pDatatype = Marshal.StringToHGlobalAnsi("RAW");
+                ResetPrinter(hPrinter, ref printerDefaults);
 
 
                 di.pDataType = "RAW";
