@@ -11,10 +11,10 @@ public class SelctVedioTool
   {
     if (NativeGallery.IsMediaPickerBusy())
       return;
-    NativeGallery.Permission videoFromGallery = NativeGallery.GetVideoFromGallery((NativeGallery.MediaPickCallback) (Url =>
+    NativeGallery.Permission permission = NativeGallery.GetVideoFromGallery(Url =>
     {
-      Debug.Log((object) "NativeGallery.GetVideoFromGallery");
-      Debug.Log((object) ("Video path: " + Url));
+      Debug.Log("NativeGallery.GetVideoFromGallery");
+      Debug.Log("Video path: " + Url);
       // A cancelled pick gives no path and keeps the chosen video.
       if (string.IsNullOrEmpty(Url))
         return;
@@ -24,7 +24,7 @@ public class SelctVedioTool
         msg = Url
       });
       FilePath.GetAllVideoPathToList(Url);
-    }), "Select a video", "video/*");
-    Debug.Log((object) ("Permission result: " + videoFromGallery.ToString()));
+    }, "Select a video", "video/*");
+    Debug.Log("Permission result: " + permission.ToString());
   }
 }
