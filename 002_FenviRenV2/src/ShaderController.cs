@@ -92,11 +92,11 @@ public class ShaderController : MonoBehaviour, IPointerClickHandler
         float x = (m_Position.x * scaler.referenceResolution.x / Screen.width);
         float y = (m_Position.y * scaler.referenceResolution.y / Screen.height);
 
-        var temp = new Vector2(x, y);
+        var clickPoint = new Vector2(x, y);
 
         for (int i = 0; i < positions.Count; i++)
         {
-            if (Vector2.Distance(temp, positions[i]) <= 200)
+            if (Vector2.Distance(clickPoint, positions[i]) <= 200)
             {
                 int rightOrder = rightQueue.Peek();
                 if (i == rightOrder)
