@@ -22,12 +22,12 @@ public class ShowInfo : MonoBehaviour
       u_info.deviceUniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
       u_info.systemMemorySize = SystemInfo.systemMemorySize.ToString();
       u_info.operatingSystem = SystemInfo.operatingSystem;
-      return JsonConvert.SerializeObject((object) u_info, Formatting.Indented);
+      return JsonConvert.SerializeObject(u_info, Formatting.Indented);
     }
     catch (Exception ex)
     {
-      Debug.LogError((object) ex.Message);
-      Debug.LogError((object) ex.StackTrace);
+      Debug.LogError(ex.Message);
+      Debug.LogError(ex.StackTrace);
     }
     return "{}";
   }
