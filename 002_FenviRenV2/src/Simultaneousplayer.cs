@@ -86,9 +86,9 @@ public class Simultaneousplayer : MonoBehaviour
     {
       currentTime = player.Control.GetCurrentTimeMs();
       allTime = player.Info.GetDurationMs();
-      TimeSpan timeSpan1 = TimeSpan.FromMilliseconds(currentTime);
-      TimeSpan timeSpan2 = TimeSpan.FromMilliseconds(allTime);
-      textPlayTime.text = string.Format("{0:D2}:{1:D2}:{2:D2}/{3:D2}:{4:D2}:{5:D2}", timeSpan1.Hours, timeSpan1.Minutes, timeSpan1.Seconds, timeSpan2.Hours, timeSpan2.Minutes, timeSpan2.Seconds);
+      TimeSpan playedSpan = TimeSpan.FromMilliseconds(currentTime);
+      TimeSpan durationSpan = TimeSpan.FromMilliseconds(allTime);
+      textPlayTime.text = string.Format("{0:D2}:{1:D2}:{2:D2}/{3:D2}:{4:D2}:{5:D2}", playedSpan.Hours, playedSpan.Minutes, playedSpan.Seconds, durationSpan.Hours, durationSpan.Minutes, durationSpan.Seconds);
     }
 
     // Any key, click or mouse movement over 0.05 resets the 5 s idle timer and slides the menu
@@ -106,7 +106,7 @@ public class Simultaneousplayer : MonoBehaviour
     {
       // Counts down with the frame time, so the menu hides after 5 s whatever the frame rate.
       this.idleTimeRemain -= Time.deltaTime;
-      if ((double) this.idleTimeRemain < 0.0 && !this.isIdle)
+      if (this.idleTimeRemain < 0f && !this.isIdle)
       {
         // After 5 s without input the menu slides 100 units down over one second.
         this.menu.GetComponent<RectTransform>().DOAnchorPosY(-100f, 1f);
@@ -128,7 +128,7 @@ public class Simultaneousplayer : MonoBehaviour
     // Each step is 2 percent. SetColor rebuilds both eye colours from Alpha, and they are then
     // pushed to the material.
     this.alpha += 0.02f;
-    if ((double) this.alpha > 1.0)
+    if (this.alpha > 1f)
       this.alpha = 1f;
     this.adjuectData.Alpha = this.alpha;
     TreatManager.SetColor(ref this.adjuectData);
@@ -140,7 +140,7 @@ public class Simultaneousplayer : MonoBehaviour
   public void OnBtnMinusClick()
   {
     this.alpha -= 0.02f;
-    if ((double) this.alpha < 0.200000002980232)
+    if (this.alpha < 0.2f)
       this.alpha = 0.2f;
     this.adjuectData.Alpha = this.alpha;
     TreatManager.SetColor(ref this.adjuectData);
@@ -149,14 +149,14 @@ public class Simultaneousplayer : MonoBehaviour
     this.textAlpha.text = TipsController.Text("对比度") + "：" + (Mathf.RoundToInt(this.alpha * 100f)).ToString() + "%";
   }
 
-  public void OnSliderProgressValueChanged(float val)
+  public void OnSliderProgressValueChanged(float progress)
   {
     // Seeks only on the frame the mouse is pressed. Changes made from code or by dragging are
     // ignored, so progress updates cannot cause a seek.
     if (!Input.GetMouseButtonDown(0))
       return;
-    // val is a 0 to 1 fraction. For example 0.5 of a 120000 ms video seeks to 60000 ms.
-    this.player.Control.Seek(val * this.player.Info.GetDurationMs());
+    // progress is a 0 to 1 fraction. For example 0.5 of a 120000 ms video seeks to 60000 ms.
+    this.player.Control.Seek(progress * this.player.Info.GetDurationMs());
   }
 
   public void OnTogglePlayChanged()
@@ -235,7 +235,7 @@ public class Simultaneousplayer : MonoBehaviour
     this.Play(false);
     if (!string.IsNullOrEmpty(this.videoPath))
     {
-      Debug.LogError((object) ("VideoPath : " + this.videoPath));
+      Debug.LogError("VideoPath : " + this.videoPath);
       // Opens the absolute path or URL with auto-play set, and Play(true) then restarts it after a
       // short delay.
       this.player.OpenVideoFromFile(RenderHeads.Media.AVProVideo.MediaPlayer.FileLocation.AbsolutePathOrURL, this.videoPath, true);
