@@ -54,7 +54,7 @@ namespace Games_sjcj_dadiji
                         // other collider is ignored.
                         if (hit.collider.gameObject.name.Contains("BallSprite"))
                         {
-                            GameObject new_exploder = Instantiate(exploder_prefab) as GameObject;
+                            GameObject new_exploder = Instantiate(exploder_prefab);
                             // The explosion is parented to the ball's parent, so it stays in place
                             // after the ball itself is destroyed.
                             new_exploder.transform.parent = hit.collider.gameObject.transform.parent;

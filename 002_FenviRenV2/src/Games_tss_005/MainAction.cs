@@ -185,7 +185,7 @@ namespace Games_tss_005
                 // Instantiated clones keep the base name, so they still match.
                 if (hit.collider.gameObject.name.Contains("ObjMove") == true)
                 {
-                    GameObject exploder = (GameObject)Instantiate(exploder_prefab);
+                    GameObject exploder = Instantiate(exploder_prefab);
                     // The explosion is parented to the target's parent so it survives the target's
                     // destruction. It is raised 0.5 units above the target.
                     exploder.transform.parent = hit.collider.gameObject.transform.parent;

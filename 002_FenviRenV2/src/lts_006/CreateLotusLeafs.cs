@@ -40,7 +40,7 @@ namespace lts_006
                 index = Random.Range(0, 2);
                 if (index % 2 == 0)
                 {
-                    GameObject lotesLeafsClone = (GameObject)Instantiate(lotusLeafs, transform.position, Quaternion.identity);
+                    GameObject lotesLeafsClone = Instantiate(lotusLeafs, transform.position, Quaternion.identity);
                     lotesLeafsClone.transform.SetParent(GameObject.Find("main").transform);
                     LotusInfo li = lotesLeafsClone.GetComponent<LotusInfo>();
                     // Leaf speed is fixed at spawn time, so later changes to WaterCon.speed only
@@ -50,7 +50,7 @@ namespace lts_006
                 }
                 else
                 {
-                    GameObject lotesLeafs2Clone = (GameObject)Instantiate(lotesLeafs2, transform.position, Quaternion.identity);
+                    GameObject lotesLeafs2Clone = Instantiate(lotesLeafs2, transform.position, Quaternion.identity);
                     lotesLeafs2Clone.transform.SetParent(GameObject.Find("main").transform);
                     LotusInfo li2 = lotesLeafs2Clone.GetComponent<LotusInfo>();
                     lotusSpeed = WaterCon.instance.speed * speedVec;

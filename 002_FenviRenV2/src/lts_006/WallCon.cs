@@ -20,7 +20,7 @@ namespace lts_006
             if (other.gameObject.tag == "Player")
             {
                 Destroy(other.gameObject);
-                GameObject playerClone = (GameObject)Instantiate(player, point.position, Quaternion.identity);
+                GameObject playerClone = Instantiate(player, point.position, Quaternion.identity);
                 playerClone.transform.SetParent(GameObject.Find("main").transform);
                 // wc is assigned but every call goes through WaterCon.instance.
                 wc = GameObject.Find("GameController").GetComponent<WaterCon>();

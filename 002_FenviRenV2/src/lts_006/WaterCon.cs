@@ -56,7 +56,7 @@ namespace lts_006
         {
             speed = 2.2f;
             isOver = false;
-            GameObject playerClone = (GameObject)Instantiate(player, point.position, Quaternion.identity);
+            GameObject playerClone = Instantiate(player, point.position, Quaternion.identity);
             playerClone.transform.SetParent(GameObject.Find("main").transform);
             Camera.main.GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_BG", "0"));
             TreatManager.LastGameScore = 0;
@@ -114,7 +114,7 @@ namespace lts_006
                 // player is spawned.
                 TimesSub();
                 PlayAudio(dieClip);
-                GameObject playerClone = (GameObject)Instantiate(player, point.position, Quaternion.identity);
+                GameObject playerClone = Instantiate(player, point.position, Quaternion.identity);
                 playerClone.transform.SetParent(GameObject.Find("main").transform);
             }
         }

@@ -16,7 +16,7 @@ namespace lts_006
             {
                 WaterCon.instance.ScoreSum();
                 Destroy(col.gameObject);
-                GameObject playerClone = (GameObject)Instantiate(player, point.position, Quaternion.identity);
+                GameObject playerClone = Instantiate(player, point.position, Quaternion.identity);
                 playerClone.transform.SetParent(GameObject.Find("main").transform);
             }
             // Any other object entering is also destroyed; a scoring player is destroyed twice,
