@@ -64,7 +64,7 @@ namespace Lts_004
             int index = 0;
             while (index < num)
             {
-                int n = (int)Random.Range(0, 6);
+                int n = Random.Range(0, 6);
                 if (!numList.Contains(n))
                 {
                     numList.Add(n);
