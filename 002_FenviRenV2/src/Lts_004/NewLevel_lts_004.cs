@@ -199,9 +199,9 @@ namespace Lts_004
         /// <summary>
         /// Also records the score in TreatManager.LastGameScore so it survives after this scene.
         /// </summary>
-        public void ScoreAdd(int i = 0)
+        public void ScoreAdd(int points = 0)
         {
-            score += i;
+            score += points;
             TreatManager.LastGameScore = score;
             ui.SetScoreText(score.ToString());
         }
@@ -339,9 +339,9 @@ namespace Lts_004
         /// True shrinks every material's disparity by 5%, false grows it by the same ratio, so one
         /// of each cancels out.
         /// </summary>
-        public void ShaderUp(bool b = true)
+        public void ShaderUp(bool shrink = true)
         {
-            if (b)
+            if (shrink)
             {
                 for (int i = 0; i < shaderList.Count; i++)
                 {
