@@ -81,9 +81,9 @@ namespace Games_sjcj_dadiji
         /// </summary>
         public void FollowMouseMove()
         {
-            Vector2 tag = Vector2.one;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.mousePosition, canvas.worldCamera, out tag);
-            miaozhunjing_obj.anchoredPosition = tag;
+            Vector2 localPos = Vector2.one;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.mousePosition, canvas.worldCamera, out localPos);
+            miaozhunjing_obj.anchoredPosition = localPos;
         }
 
 
