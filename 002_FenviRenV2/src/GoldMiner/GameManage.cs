@@ -216,41 +216,41 @@ namespace GoldMiner
         /// "Gold", so they must be tested before the plain "Gold" case. "boom" scores 0 but adds a
         /// bomb.
         /// </summary>
-        int GetGrade(string tag)
+        int GetGrade(string itemName)
         {
-            int a = 0;
-            if (tag.Contains("Rock"))
+            int points = 0;
+            if (itemName.Contains("Rock"))
             {
-                a = 5;
+                points = 5;
             }
-            else if (tag.Contains("SmallGold"))
+            else if (itemName.Contains("SmallGold"))
             {
-                a = 20;
+                points = 20;
             }
-            else if (tag.Contains("BigGold"))
+            else if (itemName.Contains("BigGold"))
             {
-                a = 80;
+                points = 80;
             }
-            else if (tag.Contains("Gold"))
+            else if (itemName.Contains("Gold"))
             {
-                a = 40;
+                points = 40;
             }
-            else if (tag.Contains("Mouse"))
+            else if (itemName.Contains("Mouse"))
             {
-                a = -1000;
+                points = -1000;
             }
-            else if (tag.Contains("Diamond"))
+            else if (itemName.Contains("Diamond"))
             {
-                a = 200;
+                points = 200;
             }
-            else if (tag.Contains("boom"))
+            else if (itemName.Contains("boom"))
             {
-                a = 0;
+                points = 0;
                 boomNum++;
                 txtBoomNum.text = boomNum.ToString();
 
             }
-            return a;
+            return points;
         }
 
         /// <summary>
