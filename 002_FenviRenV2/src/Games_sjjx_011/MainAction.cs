@@ -212,8 +212,7 @@ namespace Games_sjjx_011
                     
                 }
             }
-            ArrayList arrNew = new ArrayList(newArr);
-            return arrNew;
+            return new ArrayList(newArr);
         }
     }
 }
