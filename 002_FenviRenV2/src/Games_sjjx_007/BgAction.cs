@@ -45,8 +45,8 @@ namespace Games_sjjx_007
             if (k < mat_group.Length)
             {
                 GetComponent<SpriteRenderer>().material = mat_group[k];
-                int a = Random.Range(0, 2);
-                render.material.SetFloat("_Type", a);
+                int type = Random.Range(0, 2);
+                render.material.SetFloat("_Type", type);
                 k++;
 
             }
