@@ -16,8 +16,8 @@ public class Assist
     }
     catch (Exception ex)
     {
-      Debug.LogError((object) ex);
+      Debug.LogError(ex);
     }
-    return (string[]) null;
+    return null;
   }
 }
