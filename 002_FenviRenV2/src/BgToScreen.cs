@@ -3,7 +3,7 @@ using UnityEngine;
 public class BgToScreen : MonoBehaviour
 {
   private Transform tran;
-  private Vector3 value_v3;
+  private Vector3 sceneScale;
   private float rateX;
   private float rateY;
 
@@ -16,10 +16,10 @@ public class BgToScreen : MonoBehaviour
     if (tran == null)
     {
       tran = transform;
-      value_v3 = tran.localScale;
+      sceneScale = tran.localScale;
     }
-    rateX = (float) Screen.width / 1920f;
-    rateY = (float) Screen.height / 1080f;
-    tran.localScale = new Vector3(value_v3.x * rateX, value_v3.y * rateY, 1f);
+    rateX = Screen.width / 1920f;
+    rateY = Screen.height / 1080f;
+    tran.localScale = new Vector3(sceneScale.x * rateX, sceneScale.y * rateY, 1f);
   }
 }
