@@ -16,10 +16,10 @@ public class CaSize : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        float bs = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         // Checks whether the aspect is nearer 4:3 (1.33) than 16:9 (1.78). Example: 1024x768 gives
         // 1.33, so the camera is left unchanged.
-        if ((1.78f - bs) > (bs - 1.33f))
+        if ((1.78f - aspect) > (aspect - 1.33f))
         {
             Debug.Log("4/3");
             return;
