@@ -105,17 +105,17 @@ public class CheckRecordPanel : MonoBehaviour
 
         // Translated labels are read once here; a language switch after Awake is not picked up by
         // these fields.
-        en1 = TipsController.Text("视差");
-        en2 = TipsController.Text("左眼视力");
-        en3 = TipsController.Text("右眼视力");
+        parallaxLabel = TipsController.Text("视差");
+        leftEyeLabel = TipsController.Text("左眼视力");
+        rightEyeLabel = TipsController.Text("右眼视力");
 
-        en4 = TipsController.Text("集合度");
-        en5 = TipsController.Text("散开度");
-        en6 = TipsController.Text("对比度");
+        convergenceLabel = TipsController.Text("集合度");
+        divergenceLabel = TipsController.Text("散开度");
+        contrastLabel = TipsController.Text("对比度");
 
-        en7 = TipsController.Text("正常");
-        en8 = TipsController.Text("斜视");
-        en9 = TipsController.Text("不存在");
+        normalLabel = TipsController.Text("正常");
+        strabismusLabel = TipsController.Text("斜视");
+        absentLabel = TipsController.Text("不存在");
     }
 
 
@@ -351,7 +351,7 @@ public class CheckRecordPanel : MonoBehaviour
         }
         if (TipsController.curr_words_key == "en")
         {
-            d = d.Replace("对比度", en6);
+            d = d.Replace("对比度", contrastLabel);
         }
 
         return TipsController.Text(r) + " " + d + " " + gabor;
@@ -430,9 +430,9 @@ public class CheckRecordPanel : MonoBehaviour
 
     }
 
-    private string en1;
-    private string en2;
-    private string en3;
+    private string parallaxLabel;
+    private string leftEyeLabel;
+    private string rightEyeLabel;
     private string AdaptResult_VIS(string d)
     {
         if (string.IsNullOrEmpty(d)) return string.Empty;
@@ -441,26 +441,26 @@ public class CheckRecordPanel : MonoBehaviour
         // is.
         if (TipsController.curr_words_key == "en")
         {
-            return d.Replace("左眼视力", en2).Replace("右眼视力", en3);
+            return d.Replace("左眼视力", leftEyeLabel).Replace("右眼视力", rightEyeLabel);
         }
 
         return d;
     }
 
-    private string en4;
-    private string en5;
-    private string en6;
-    private string en7;
-    private string en8;
-    private string en9;
+    private string convergenceLabel;
+    private string divergenceLabel;
+    private string contrastLabel;
+    private string normalLabel;
+    private string strabismusLabel;
+    private string absentLabel;
 
-    public static void ClearAll(Transform _transform)
+    public static void ClearAll(Transform parent)
     {
         // Destroy is deferred to the end of the frame, so changing the children while iterating is
         // safe here.
-        foreach (Transform tran in _transform)
+        foreach (Transform child in parent)
         {
-            Destroy(tran.gameObject);
+            Destroy(child.gameObject);
         }
     }
     public static void Destroy(GameObject game)
