@@ -6,10 +6,10 @@ public class ClearObject : MonoBehaviour
   /// <summary>
   /// Destroy takes effect at the end of the frame, so the children still count until then.
   /// </summary>
-  public static void ClearAll(Transform _transform)
+  public static void ClearAll(Transform parent)
   {
-    foreach (Transform transform in _transform)
-      UnityEngine.Object.Destroy(transform.gameObject);
+    foreach (Transform child in parent)
+      UnityEngine.Object.Destroy(child.gameObject);
   }
 
   public static void Destroy(GameObject game)
