@@ -20,7 +20,7 @@ public class DownLoading : MonoBehaviour
     {
         // Alpha runs from 0 to 0.6 with a period of about 3.14 seconds, since |sin| repeats every
         // pi.
-        float f = Mathf.Abs(Mathf.Sin(Time.time)) * 0.6f;
+        float alpha = Mathf.Abs(Mathf.Sin(Time.time)) * 0.6f;
         if (SoftwareUpdate.dl_state == 0)
         {
             // A fully transparent colour hides the indicator while dl_state is 0.
@@ -28,27 +28,27 @@ public class DownLoading : MonoBehaviour
         }
         else if (SoftwareUpdate.dl_state == 1)
         {
-            image.color = new Color(0, 1, 0,f);
+            image.color = new Color(0, 1, 0, alpha);
         }
 
         else if (SoftwareUpdate.dl_state == 2)
         {
-            image.color = new Color(0, 0, 1, f);
+            image.color = new Color(0, 0, 1, alpha);
         }
 
         else if (SoftwareUpdate.dl_state == 3)
         {
-            image.color = new Color(1, 0, 0, f);
+            image.color = new Color(1, 0, 0, alpha);
         }
 
         else if (SoftwareUpdate.dl_state == 4)
         {
-            image.color = new Color(1, 0, 1, f);
+            image.color = new Color(1, 0, 1, alpha);
         }
 
         else if (SoftwareUpdate.dl_state == 5)
         {
-            image.color = new Color(1,1,0,f);
+            image.color = new Color(1,1,0, alpha);
         }
         else
         {
