@@ -41,11 +41,11 @@ public class DropdownServer : MonoBehaviour
 
         // The saved index is used without range checks; a stored value past the list length
         // throws, and a non-number fails in int.Parse.
-        string temp = Edata.GetData("ServerIndex", "0");
+        string serverIndex = Edata.GetData("ServerIndex", "0");
 
-        Setting.CurrentServerURL = Setting.Servers[int.Parse(temp)];
+        Setting.CurrentServerURL = Setting.Servers[int.Parse(serverIndex)];
 
-        dropdownServer.value = int.Parse(temp);
+        dropdownServer.value = int.Parse(serverIndex);
     }
 
     public void OnServerSettingChange()
