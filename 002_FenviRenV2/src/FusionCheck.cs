@@ -244,10 +244,10 @@ public class FusionCheck : MonoBehaviour
         timeRemain = 5;
         // Results are shown negated, so the angles from PixToDegInFusion are displayed with the
         // opposite sign; 0 - x rather than -x, so that a zero result prints 0.00, not -0.00.
-        string temp1 = string.Format("{0}：{1:F2}°", TipsController.Text("散开度"), 0 - degSanKaiLast);
-        string temp2 = string.Format("{0}：{1:F2}°", TipsController.Text("集合度"), 0 - degJiHeLast);
+        string divergenceText = string.Format("{0}：{1:F2}°", TipsController.Text("散开度"), 0 - degSanKaiLast);
+        string convergenceText = string.Format("{0}：{1:F2}°", TipsController.Text("集合度"), 0 - degJiHeLast);
 
-        textResult.text = temp1 + "\n" + temp2;
+        textResult.text = divergenceText + "\n" + convergenceText;
 
         System.Text.StringBuilder content = new System.Text.StringBuilder();
         // Saved as "key:value" pairs separated by ";". The distance entries are raw offsets, and
@@ -605,7 +605,7 @@ public class FusionCheck : MonoBehaviour
         float checkDistance;
 
         // int.Parse throws if the stored text is not a number. The default "2" means 40 cm.
-        int value = int.Parse(Edata.GetData("CheckDistance", ((int)2).ToString()));
+        int value = int.Parse(Edata.GetData("CheckDistance", 2.ToString()));
         if (value > dropdown.options.Count - 1)
         {
             dropdown.value = 2;
