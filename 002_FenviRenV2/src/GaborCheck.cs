@@ -103,7 +103,7 @@ public class GaborCheck : MonoBehaviour
         {
             // Cycles per patch = cpd × degrees per patch. Lambda is the inverse, the wavelength as
             // a fraction of the patch.
-            float cpd = item * (float)cpdConvertFactorHz;
+            float cpd = item * cpdConvertFactorHz;
             float wavelen = 1 / cpd;
             LambdaList.Add(wavelen);
         }
