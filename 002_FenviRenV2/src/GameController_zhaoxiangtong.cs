@@ -119,30 +119,30 @@ public class GameController_zhaoxiangtong : MonoBehaviour
 
     public void RefreshAnimal()
     {
-        int rRnd = UnityEngine.Random.Range(0, spriteDic.Count);
+        int setIndex = UnityEngine.Random.Range(0, spriteDic.Count);
         animalList = new List<Sprite>();
-        animalList = spriteDic[rRnd];
+        animalList = spriteDic[setIndex];
 
         // The random permutation has six entries, so each sprite set needs at least six sprites
         // and there must be six animal objects and buttons.
-        List<int> ysHideList = CreateRandomList(6);
+        List<int> order = CreateRandomList(6);
 
         for (int i = 0; i < animalList.Count; i++)
         {
-            animalObjList[i].GetComponent<SpriteRenderer>().sprite = animalList[ysHideList[i]];
-            animalObjList[i].GetComponent<Animal_zhaoxiangtong>().index = ysHideList[i];
+            animalObjList[i].GetComponent<SpriteRenderer>().sprite = animalList[order[i]];
+            animalObjList[i].GetComponent<Animal_zhaoxiangtong>().index = order[i];
 
             //btn的赋值
-            btnList[i].GetComponent<Btn_zhaoyuanjin>().index = ysHideList[i];
+            btnList[i].GetComponent<Btn_zhaoyuanjin>().index = order[i];
         }
 
 
         // The centre is one of the six shown sprites, so exactly one button always matches it.
-        int rNormal = UnityEngine.Random.Range(0, 6);
-        int normal = ysHideList[rNormal];
+        int centerSlot = UnityEngine.Random.Range(0, 6);
+        int centerIndex = order[centerSlot];
 
-        centerAnimal.GetComponent<SpriteRenderer>().sprite = animalList[normal];
-        centerAnimal.GetComponent<CenterAnimal_zhaoxiangtong>().index = normal;
+        centerAnimal.GetComponent<SpriteRenderer>().sprite = animalList[centerIndex];
+        centerAnimal.GetComponent<CenterAnimal_zhaoxiangtong>().index = centerIndex;
 
 
         isClick = false;
@@ -150,18 +150,18 @@ public class GameController_zhaoxiangtong : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns 0 to _Num-1 in random order by retrying duplicates. For example, 6 gives something
+    /// Returns 0 to count-1 in random order by retrying duplicates. For example, 6 gives something
     /// like 3,0,5,1,4,2.
     /// </summary>
-    private List<int> CreateRandomList(int _Num)
+    private List<int> CreateRandomList(int count)
     {
         List<int> list = new List<int>();
 
-        for (int i = 0; i < _Num; i++)
+        for (int i = 0; i < count; i++)
         {
-            int rRnd = UnityEngine.Random.Range(0, _Num);
-            if (!list.Contains(rRnd))
-                list.Add(rRnd);
+            int value = UnityEngine.Random.Range(0, count);
+            if (!list.Contains(value))
+                list.Add(value);
             else
                 i--;
         }
@@ -197,11 +197,11 @@ public class GameController_zhaoxiangtong : MonoBehaviour
         RefreshAnimal();
     }
 
-    public IEnumerator WinOrWrong(GameObject ui)
+    public IEnumerator WinOrWrong(GameObject image)
     {
-        ui.SetActive(true);
+        image.SetActive(true);
         yield return new WaitForSeconds(2f);
-        ui.SetActive(false);
+        image.SetActive(false);
 
     }
 
