@@ -43,14 +43,11 @@ public class GetUserImage : MonoBehaviour
                         yield break;
                     }
                     Image image = this.GetComponent<Image>();
-                    int w = 400;
-                    int h = 400;
                     // LoadImage resizes the texture to the decoded image, so 400x400 is only where
                     // it starts.
-                    Texture2D texture = new Texture2D(w, h);
+                    Texture2D texture = new Texture2D(400, 400);
                     texture.LoadImage(BLL.userface);
-                    Sprite s = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-                    image.sprite = s;
+                    image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                     UserMInImage.sprite = image.sprite;
                     isLoaed = true;
                 }
