@@ -57,9 +57,9 @@ public class InValidClick : MonoBehaviour
         while (shake_sec > 0)
         {
             shake_sec -= Time.deltaTime;
-            float a = Random.Range(-shake_distance, shake_distance);
-            float b = Random.Range(-shake_distance, shake_distance);
-            transform.position = position_raw + new Vector3(a, b, 0);
+            float dx = Random.Range(-shake_distance, shake_distance);
+            float dy = Random.Range(-shake_distance, shake_distance);
+            transform.position = position_raw + new Vector3(dx, dy, 0);
             yield return null;
         }
         shake_sec = 0;
