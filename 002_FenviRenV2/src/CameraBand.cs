@@ -14,7 +14,7 @@ public class CameraBand : MonoBehaviour
     /// is seen by all.
     /// </summary>
     public static List<Material> materials;
-    int k = 0;
+    int bandIndex = 0;
     float E = 50;
     bool isChange = true;
     FenviRenV2.Engine.TreatManager.AdjuectData checkData;
@@ -149,11 +149,11 @@ public class CameraBand : MonoBehaviour
         else
         {
             // 计算相关数值
-            float mm = eyeValue.w_mm / 10f;
+            float cm = eyeValue.w_mm / 10f;
             // Example: w_mm 50 gives 5, then 1.9685 inch, then about 189 px at 96 dpi. E is 189 /
             // 5 × visionValue, about 37.8 at visionValue 1. Screen.dpi is 0 when Unity cannot read
             // it, which makes E 0.
-            float inch = mm * 0.3937f;
+            float inch = cm * 0.3937f;
             float pixel = inch * Screen.dpi;
             E = pixel / 5 * GameParam.visionValue;
         }
@@ -185,45 +185,45 @@ public class CameraBand : MonoBehaviour
     }
 
     /// <summary>
-    /// k stays within 0..materials.Count-1 because ChangeMat wraps it.
+    /// bandIndex stays within 0..materials.Count-1 because ChangeMat wraps it.
     /// </summary>
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        Graphics.Blit(source, destination, materials[k]);
+        Graphics.Blit(source, destination, materials[bandIndex]);
     }
    /// <summary>
    /// Each pass sets the current material's properties, then shows it for 15 seconds. After the
-   /// wait, k moves on and the next material gets its values in the same resume.
+   /// wait, bandIndex moves on and the next material gets its values in the same resume.
    /// </summary>
    public IEnumerator ChangeMat()
     {
         while (true)
         {
-            Debug.Log("k:" + k);
+            Debug.Log("k:" + bandIndex);
             
             // Integer Random.Range excludes the upper bound, so this is 0 or 1.
-            int Delta = Random.Range(0, 2);
-            materials[k].SetColor("_Color1", colors[Random.Range(0, colors.Count)]);
-            materials[k].SetFloat("_Type", Delta);
+            int bandType = Random.Range(0, 2);
+            materials[bandIndex].SetColor("_Color1", colors[Random.Range(0, colors.Count)]);
+            materials[bandIndex].SetFloat("_Type", bandType);
 
 
             //根据视力修改
             
-            materials[k].SetFloat("_E", E);
+            materials[bandIndex].SetFloat("_E", E);
 
             //图像深度
-            materials[k].SetFloat("_BandAlpha", GameParam.colorIntensity);
+            materials[bandIndex].SetFloat("_BandAlpha", GameParam.colorIntensity);
 
             yield return new WaitForSeconds(15);
 
             // Wraps to the first material after the last one.
-            if (k + 1 == materials.Count)
+            if (bandIndex + 1 == materials.Count)
             {
-                k = 0;
+                bandIndex = 0;
             }
             else
             {
-                k++;
+                bandIndex++;
             }
         }
     }
