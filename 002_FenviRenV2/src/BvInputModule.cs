@@ -137,12 +137,12 @@ public class BvInputModule : StandaloneInputModule
             // it for a frame (it is then missing from pointer_enter_prev_list).
             if (false == find && false == pointer_enter_prev_list.Contains(it.gameObject))
             {
-                var e = new EyeTracerTarget();
-                e.gameObject = it.gameObject;
-                e.t_click = 0;
+                var target = new EyeTracerTarget();
+                target.gameObject = it.gameObject;
+                target.t_click = 0;
                 // A new target starts at zero and receives pointer down this frame.
-                targets.Add(e);
-                targetsDown.Add(e);
+                targets.Add(target);
+                targetsDown.Add(target);
             }
         }
 
@@ -189,16 +189,16 @@ public class BvInputModule : StandaloneInputModule
 
         // Only Button targets drive the ring fill; the highest dwell among them sets the progress,
         // from 0 to 1.
-        Func<EyeTracerTarget, bool> pred = t => null != t.gameObject && null != t.gameObject.GetComponent<Button>();
-        var q0 = targetsFire.Where(pred);
-        var q1 = targets.Where(pred);
-        if (q0.Count() > 0)
+        Func<EyeTracerTarget, bool> isButton = t => null != t.gameObject && null != t.gameObject.GetComponent<Button>();
+        var firedButtons = targetsFire.Where(isButton);
+        var trackedButtons = targets.Where(isButton);
+        if (firedButtons.Count() > 0)
         {
             clickRingProcess = 1f;
         }
-        else if (q1.Count() > 0)
+        else if (trackedButtons.Count() > 0)
         {
-            clickRingProcess = q1.Select(t => t.t_click).Max() / t_click;
+            clickRingProcess = trackedButtons.Select(t => t.t_click).Max() / t_click;
         }
         else
         {
