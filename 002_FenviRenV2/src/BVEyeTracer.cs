@@ -99,7 +99,7 @@ public class BVEyeTracer : MonoBehaviour
     IntPtr         lpGaze;
 
     int            curr_indice;
-    float          rotate_flag;
+    float          rotate_angle;
     float          t_dur_curr;
     Vector2         pos_prev;
     Vector2         pos_curr;
@@ -153,8 +153,8 @@ public class BVEyeTracer : MonoBehaviour
             {
                 var i = points_indeces[curr_indice];
                 // Spins the active calibration point clockwise at 270 degrees per second.
-                rotate_flag += Time.deltaTime * rotate_speed * -1;
-                points[i].transform.eulerAngles = new Vector3(0, 0, rotate_flag);
+                rotate_angle += Time.deltaTime * rotate_speed * -1;
+                points[i].transform.eulerAngles = new Vector3(0, 0, rotate_angle);
             }
             Ring.SetActive(false);
 
@@ -330,8 +330,7 @@ public class BVEyeTracer : MonoBehaviour
     //进行眼动校准时，某一个点的校准进度
     public static void CBProcess(int index, int percent, IntPtr context)
     {
-        string msg = string.Format("CBProcess index:{0},percent:{1}", index, percent);
-        ctx.message = msg;
+        ctx.message = string.Format("CBProcess index:{0},percent:{1}", index, percent);
         ctx.index = index;
         ctx.percent = percent;
     }
@@ -339,8 +338,7 @@ public class BVEyeTracer : MonoBehaviour
     //进行眼动校准时，某一个点校准完毕
     public static void CBFinish(int index, int error, IntPtr context)
     {
-        string msg = string.Format("CBFinish index:{0} finish", index);
-        ctx.message = msg;
+        ctx.message = string.Format("CBFinish index:{0} finish", index);
         // Makes Update show the next point on the main thread.
         ctx.isNextPoint = true;
     }
@@ -409,9 +407,8 @@ public class BVEyeTracer : MonoBehaviour
         ret = ASeeTracker._7i_complete_calibration();
         float score = 0.0f, r_score = 0.0f;
         ASeeTracker._7i_get_calibration_score(ref score, ref r_score);
-        string msg = string.Format("校准{0},左眼得分{1:F2},右眼得分{2:F2}",
+        ctx.message = string.Format("校准{0},左眼得分{1:F2},右眼得分{2:F2}",
             ctx.isCalibrationSuccess ? "成功" : "失败", score, r_score);
-        ctx.message = msg;
 
         MessageBox.ShowMessageBox(ctx.message, null, null, MessageBox.Style.OK, MessageBox.MessageLavel.None);
     }
