@@ -267,9 +267,7 @@ public class BLL
             }
         }
 
-        String s = JSON.jsonEncode(ht);
-
-        yield return HTTPAPI.POST("newUpdateTreatInfo", s);
+        yield return HTTPAPI.POST("newUpdateTreatInfo", JSON.jsonEncode(ht));
     }
 
     /// <summary>
@@ -486,18 +484,18 @@ public class BLL
         // an entry missing sceneName, sceneType, treatmentType or Rank throws and leaves the
         // dictionary partly filled.
         SceneManager.sceneInfos.Clear();
-        ArrayList array;
+        ArrayList sceneList;
         // Type 3 uses the check-only scene list; every other type uses the full list.
         if (Loading.softWareType == 3)
         {
-            array = ApiDefaultJson.scene["sceneCheck"] as ArrayList;
+            sceneList = ApiDefaultJson.scene["sceneCheck"] as ArrayList;
         }
         else
         {
-            array = ApiDefaultJson.scene["scene"] as ArrayList;
+            sceneList = ApiDefaultJson.scene["scene"] as ArrayList;
         }
         List<SceneInfo> lists = new List<SceneInfo>();
-        foreach (var item in array)
+        foreach (var item in sceneList)
         {
             Hashtable ht = item as Hashtable;
             SceneInfo sceneInfo = new SceneInfo();
@@ -598,11 +596,11 @@ public class BLL
         }
     }
 
-    public static void updateTreatPlanList(ArrayList array)
+    public static void updateTreatPlanList(ArrayList planList)
     {
         // A null content array leaves the current plan list untouched; only a present array (even
         // an empty one) clears it.
-        if (array != null)
+        if (planList != null)
         {
             TreatManager.treatPlanLists.Clear();
         }
@@ -614,7 +612,7 @@ public class BLL
         // IndexOutOfRangeException and aborts the whole rebuild after the list was already
         // cleared.
         TreatManager.TreatPlan[] treatPlans_temp = new TreatManager.TreatPlan[5];
-        foreach (var item in array)
+        foreach (var item in planList)
         {
             TreatManager.TreatPlan treatPlan = new TreatManager.TreatPlan();
             Hashtable ht = item as Hashtable;
