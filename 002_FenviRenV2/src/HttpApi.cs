@@ -101,13 +101,11 @@ public class HttpApi:HttpRequest
 
     public static string MD5Encrypt32(string password)
     {
-        string cl = password;
         string pwd = "";
-        byte[] s;
-        s = System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(cl));
-        for (int i = 0; i < s.Length; i++)
+        byte[] hash = System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(password));
+        for (int i = 0; i < hash.Length; i++)
         {
-            pwd = pwd + s[i].ToString("x2");
+            pwd = pwd + hash[i].ToString("x2");
         }
         return pwd;
     }
@@ -324,10 +322,10 @@ public class HttpApi:HttpRequest
     {
 
         var retmsg = HttpPostUpFile(new List<string> { FilePath }, "uploadPicture", null);
-        var has = retmsg.ToHashtble();
-        if (has["code"].ToString() == "10000")
+        var reply = retmsg.ToHashtble();
+        if (reply["code"].ToString() == "10000")
         {
-            UpdateImageAct(has["imgPath"].ToString());
+            UpdateImageAct(reply["imgPath"].ToString());
             Debug.Log("上传图片成功:" + retmsg);
         }
         return retmsg;
@@ -410,12 +408,12 @@ public class HttpApi:HttpRequest
     /// <param name="num">Number.</param>
     public static System.Collections.Hashtable mobileValidCode(string phone, int num, string account)
     {
-        var req_urlk = "code/mobileValidCode/" + phone + "/" + num.ToString();
+        var requestUrl = "code/mobileValidCode/" + phone + "/" + num.ToString();
         return (JSON.jsonDecode(HttpGet(new System.Collections.Hashtable
         {
             {"account",account.Trim()}
 
-        }, req_urlk))) as System.Collections.Hashtable;
+        }, requestUrl))) as System.Collections.Hashtable;
     }
     #endregion
 
