@@ -367,9 +367,9 @@ public class CheckRecordPanel : MonoBehaviour
         // error, return an empty string.
         try
         {
-            string[] ary = d.Split(';');
-            string c = ary[2];
-            string t = ary[3];
+            string[] fields = d.Split(';');
+            string c = fields[2];
+            string t = fields[3];
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
