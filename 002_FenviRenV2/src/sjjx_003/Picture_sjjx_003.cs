@@ -43,22 +43,22 @@ namespace sjjx_003
 
             if (isClick == true) { return; }
 
-            Vector3 v1 = Camera.main.WorldToScreenPoint(transform.position);
+            Vector3 piecePos = Camera.main.WorldToScreenPoint(transform.position);
 
-            Vector3 v2 = Input.mousePosition;
+            Vector3 mousePos = Input.mousePosition;
 
             // The piece moves by the screen-space mouse movement since the last event, not to the
             // cursor, so the grab offset is kept.
-            Vector3 v3 = v2 - last;
+            Vector3 mouseDelta = mousePos - last;
 
             // A zero z keeps the piece's camera depth when converting back to world space.
-            v3.z = 0;
+            mouseDelta.z = 0;
 
-            v1 = Camera.main.ScreenToWorldPoint(v1 + v3);
+            piecePos = Camera.main.ScreenToWorldPoint(piecePos + mouseDelta);
 
-            transform.position = v1;
+            transform.position = piecePos;
 
-            last = v2;
+            last = mousePos;
         }
 
         private void OnMouseEnter()
