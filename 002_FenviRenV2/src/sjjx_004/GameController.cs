@@ -125,9 +125,9 @@ namespace sjjx_004
 
             // Each child of anList is an answer Text. At least four are needed, one for each
             // candidate.
-            foreach (Transform num in GameObject.Find("anList").transform)
+            foreach (Transform answer in GameObject.Find("anList").transform)
             {
-                anList.Add(num.gameObject);
+                anList.Add(answer.gameObject);
             }
         }
 
@@ -138,13 +138,13 @@ namespace sjjx_004
             ui.SetTimeText(timeNums.ToString());
             // These are filled in Start, after Awake. Each needs ten cards, because indices go up
             // to 9.
-            foreach (Transform num1 in GameObject.Find("Num1Img").transform)
+            foreach (Transform card in GameObject.Find("Num1Img").transform)
             {
-                num1GameList.Add(num1.gameObject);
+                num1GameList.Add(card.gameObject);
             }
-            foreach (Transform num2 in GameObject.Find("Num2Img").transform)
+            foreach (Transform card in GameObject.Find("Num2Img").transform)
             {
-                num2GameList.Add(num2.gameObject);
+                num2GameList.Add(card.gameObject);
             }
             // The first reset hides the cards at index 0, since numRandom1 and numRandom2 start at
             // zero.
