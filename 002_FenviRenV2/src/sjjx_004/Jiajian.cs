@@ -30,9 +30,9 @@ namespace sjjx_004
         public void ChongZhiJiaJian()
         {
             // Random.Range(0, 2) returns 0 or 1, so each sign is equally likely.
-            int num = Random.Range(0, 2);
+            int sign = Random.Range(0, 2);
 
-            if (num == 0)
+            if (sign == 0)
             {
 
                 sumImg.SetActive(true);
@@ -41,7 +41,7 @@ namespace sjjx_004
 
                 s = "+";
             }
-            else if (num == 1)
+            else if (sign == 1)
             {
 
                 subImg.SetActive(true);
