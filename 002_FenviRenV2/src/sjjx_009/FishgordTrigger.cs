@@ -12,7 +12,7 @@ namespace sjjx_009
         /// <summary>
         /// Catch counter per fish type, indexed by FishType 0 to 4.
         /// </summary>
-        private int[] num = new int[5];
+        private int[] catchCounts = new int[5];
         public UnityEngine.UI.Text[] txtFishScore;
         private Player player;
         public UnityEngine.UI.Text ScoreText;
@@ -206,8 +206,8 @@ namespace sjjx_009
         /// </summary>
         private void AddFishNum(int id, int score)
         {
-            num[id]++;
-            txtFishScore[id].text = "= " + score + " X " + num[id];
+            catchCounts[id]++;
+            txtFishScore[id].text = "= " + score + " X " + catchCounts[id];
         }
     }
 }
