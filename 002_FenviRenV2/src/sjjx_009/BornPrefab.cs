@@ -42,19 +42,19 @@ namespace sjjx_009
             switch (fish.FishType)
             {
                 case 0:
-                    fish.score = 5;
+                    fish.score = Constans.FishScore0;
                     break;
                 case 1:
-                    fish.score = 10;
+                    fish.score = Constans.FishScore1;
                     break;
                 case 2:
-                    fish.score = 20;
+                    fish.score = Constans.FishScore2;
                     break;
                 case 3:
-                    fish.score = 50;
+                    fish.score = Constans.FishScore3;
                     break;
                 case 4:
-                    fish.score = 100;
+                    fish.score = Constans.FishScore4;
                     // Type 4 gets an extra flip, presumably because its art faces the other way.
                     goFish.transform.Rotate(0, 180, 0);
                     break;

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace sjjx_009
 {
     /// <summary>
-    /// Fish scores by type index 0 to 4; BornPrefab writes the same numbers out as literals.
+    /// Fish scores by type index 0 to 4, which BornPrefab gives each fish it spawns.
     /// </summary>
     public class Constans
     {
