@@ -26,7 +26,7 @@ namespace sjjx_009
         /// A positive value moves the hook down in FishGordMove, and a negative one reels it back
         /// up.
         /// </summary>
-        public float MoveSpeed { get; set; } = 300;
+        public float MoveSpeed { get; set; } = Constans.FishGordMoveSpeed;
 
         public void Awake()
         {
@@ -66,7 +66,7 @@ namespace sjjx_009
             {
                 Debug.Log("FishgordTrigger !!! gofishing_fish ");
                 // Reverses the hook so it reels up with the fish attached.
-                MoveSpeed = -300;
+                MoveSpeed = -Constans.FishGordMoveSpeed;
                 Fish fish = other.GetComponent<Fish>();
                 // Disabling both colliders stops more triggers firing while this catch is carried.
                 gameObject.GetComponent<BoxCollider>().enabled = false;
@@ -104,7 +104,7 @@ namespace sjjx_009
                         Main.ins.goBtnNext.SetActive(true);
                         Main.ins.ui.CloseGameoverPanel();
                         transform.localPosition = defultFishgroPos;
-                        MoveSpeed = 300;
+                        MoveSpeed = Constans.FishGordMoveSpeed;
                         player.isPlayerMove = false;
                         transform.GetComponent<BoxCollider>().enabled = true;
                         Destroy(other.gameObject);
@@ -181,7 +181,7 @@ namespace sjjx_009
             {
                 player.isPlayerMove = true;
                 transform.localPosition = defultFishgroPos;
-                MoveSpeed = 300;
+                MoveSpeed = Constans.FishGordMoveSpeed;
                 // The collider stays off until the next cast turns it on in Player.Attack.
                 transform.GetComponent<BoxCollider>().enabled = false;
                 if (goFish != null)
