@@ -8,7 +8,7 @@ namespace sjjx_009
     {
         #region 
 
-        private float gameTimer = 180;
+        private float gameTimer = Constans.GameTimerStart;
         private Vector3 defultPos;
 
         #endregion
@@ -112,8 +112,7 @@ namespace sjjx_009
             }
             goanswerParent.SetActive(isActive);
 
-            // Uses a literal 180 in place of Constans.GameTimerStart.
-            GameTimer = 180;
+            GameTimer = Constans.GameTimerStart;
             isGameStart = isActive;
             answer.Fishanswer = UnityEngine.Random.Range(0, 5); // 初始化问题鱼
             // The Next button shows only while the round is stopped.
