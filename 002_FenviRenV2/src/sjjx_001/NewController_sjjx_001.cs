@@ -43,7 +43,7 @@ namespace sjjx_001 {
             isOver = false;
             score = 0;
             FenviRenV2.Engine.TreatManager.LastGameScore = 0;
-            str0 = TipsController.Text("剩余砖块");
+            bricksLeftLabel = TipsController.Text("剩余砖块");
         }
         // Use this for initialization
         void Start() {
@@ -53,10 +53,10 @@ namespace sjjx_001 {
         }
         private int bollNum = 10;
         // Update is called once per frame
-        private string str0;
+        private string bricksLeftLabel;
         void Update() {
             bloodText.text = "X " + bollNum.ToString();
-            brickText.text = str0 + ":" + brickNum.ToString();
+            brickText.text = bricksLeftLabel + ":" + brickNum.ToString();
             ui.SetScoreText(score.ToString());
             // b is set once a respawn has happened. From then on v follows the current ball for
             // power-up spawns.
