@@ -53,11 +53,11 @@ namespace sjjx_005
             for (int i = 0; i <= 10; i++)
             {
                 //产生一个数字
-                int num1 = random.Next(0, num+1);
+                int candidate = random.Next(0, num+1);
                 //如果当前没有这个数字，那么就加入到当前集合中
-                if (FindNumInList(list1, num1))
+                if (FindNumInList(list1, candidate))
                 {
-                    list1.Add(num1);
+                    list1.Add(candidate);
                 }
                 else { i--;  }
             }
