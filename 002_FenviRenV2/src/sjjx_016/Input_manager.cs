@@ -95,7 +95,7 @@ namespace sjjx_016
             {
 
 
-                GameObject right = new GameObject()
+                GameObject wrong = new GameObject()
                 {
                     transform =
                 {
@@ -103,9 +103,9 @@ namespace sjjx_016
                     localPosition =new Vector3(0,0,0)
                 }
                 };
-                var _Image = right.AddComponent<Image>();
+                var _Image = wrong.AddComponent<Image>();
                 _Image.sprite = GameController.instans.image2;
-                right.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
+                wrong.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
 
                 //根据ui作答的声音
                 GameController.instans.AudioPlayer.clip = GameController.instans.audio[1];
