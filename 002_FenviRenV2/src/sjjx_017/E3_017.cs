@@ -117,8 +117,8 @@ namespace sjjx_017
         {
             // The integer Range excludes 6, giving 0 to 5. Cases 0 and 1 both give black, so black
             // comes up 2 times in 6.
-            int a = Random.Range(0, 6);
-            switch (a)
+            int colorIndex = Random.Range(0, 6);
+            switch (colorIndex)
             {
                 case 0:
                     imgE.color = Color.black;
