@@ -32,11 +32,11 @@ namespace tss_002
         }
 
         /// <summary>
-        /// Turning points in world x. num holds the direction sign and flips at either bound.
+        /// Turning points in world x. direction holds the travel sign and flips at either bound.
         /// </summary>
         private float xMin = -960;
         private float xMax = -954;
-        private float num = 1;
+        private float direction = 1;
 
         /// <summary>
         /// Per-child values for ColorBlueAndRed. Index i matches child i, so both lists need six
@@ -76,14 +76,14 @@ namespace tss_002
         {
             if (transform.position.x <= xMin)
             {
-                num = 1;
+                direction = 1;
             }
             if (transform.position.x >= xMax)
             {
-                num = -1;
+                direction = -1;
             }
             // Speed is read from ktdw.Instance, so the speed-ups there also speed up the animal.
-            transform.Translate(new Vector3(num, 0f, 0f) * Time.deltaTime * ktdw.Instance.speed);
+            transform.Translate(new Vector3(direction, 0f, 0f) * Time.deltaTime * ktdw.Instance.speed);
         }
 
         private void InitColor()
