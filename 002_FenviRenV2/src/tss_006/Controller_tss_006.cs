@@ -33,7 +33,7 @@ namespace tss_006
         //线
         LineRenderer line;
 
-        int num;
+        int matchedPairs;
         public bool isClick;
         public TreatManager.AdjuectData checkData;
         public Text alText;
@@ -282,7 +282,7 @@ namespace tss_006
                     if (clickList[clickList.Count - 1].GetComponent<FruitController_tss_006>().a
                         != clickList[clickList.Count - 2].GetComponent<FruitController_tss_006>().a)
                     {
-                        num++;
+                        matchedPairs++;
                         LevelController_tss_006.instance.AddScore();
                         Good_Index_ColorCtrl();
                         SetLine(clickList[clickList.Count - 1], clickList[clickList.Count - 2], line);
@@ -292,8 +292,8 @@ namespace tss_006
 
                         StartCoroutine(DestoryLine());
                         mouseIndex = 0;
-                        // num is never reset, so a win fires at 24, 48, 72 matches and so on.
-                        if (num % 24 == 0 && num != 0)
+                        // matchedPairs is never reset, so a win fires at 24, 48, 72 matches and so on.
+                        if (matchedPairs % 24 == 0 && matchedPairs != 0)
                         {
 
                             LevelController_tss_006.instance.PlayAudio(LevelController_tss_006.instance.winClip);
