@@ -25,17 +25,17 @@ namespace sjjx_004
         public int Operation(int num1, int num2, string s)
         {
             // Any operator other than "+" or "-" gives 0.
-            int id = 0;
+            int result = 0;
             switch (s)
             {
                 case "+":
-                    id = num1 + num2;
+                    result = num1 + num2;
                     break;
                 case "-":
-                    id = num1 - num2;
+                    result = num1 - num2;
                     break;
             }
-            return id;
+            return result;
         }
 
         /// <summary>
