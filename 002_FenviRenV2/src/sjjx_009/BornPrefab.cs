@@ -60,8 +60,7 @@ namespace sjjx_009
                     break;
             }
             // Each fish swims at a random speed from 100 to 200 units per second.
-            float moveSpeed = Random.Range(100f, 200f);
-            fish.moveSpeed = moveSpeed;
+            fish.moveSpeed = Random.Range(100f, 200f);
 
             fish.isFishing = true;
         }
