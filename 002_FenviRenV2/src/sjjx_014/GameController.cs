@@ -117,8 +117,7 @@ namespace sjjx_014
             List<float> distanceList = new List<float>();
             for (int i = 0; i < gameList.Count; i++)
             {
-                float calculate = Vector3.Distance(gameList[i].transform.position, mousePos);
-                distanceList.Add(calculate);
+                distanceList.Add(Vector3.Distance(gameList[i].transform.position, mousePos));
             }
             return distanceList;
         }
