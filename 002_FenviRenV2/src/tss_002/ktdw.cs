@@ -174,8 +174,8 @@ namespace tss_002
             // The slot starts left of the animal by 5 × aspect. For example, 1920×1080 gives about
             // 8.89 units.
             float screenAspect = (float)Screen.width / (float)Screen.height;
-            float cameraHeight = 5 * screenAspect;
-            coopGameObject = Instantiate(coopList[index], new Vector3(transform.position.x - cameraHeight, transform.position.y), Quaternion.identity);
+            float slotOffset = 5 * screenAspect;
+            coopGameObject = Instantiate(coopList[index], new Vector3(transform.position.x - slotOffset, transform.position.y), Quaternion.identity);
             coopGameObject.transform.SetParent(GameObject.Find("main").transform);
         }
 
