@@ -250,9 +250,9 @@ namespace tss_006
                 go2.transform.SetParent(GameObject.Find("main").transform);
                 go2.transform.SetParent(GameObject.Find("object").transform);
                 go2.AddComponent<ColorBlueAndRed>();
-                ColorBlueAndRed b = go2.GetComponent<ColorBlueAndRed>();
-                b.SetMin(0.385f) ; b.SetBorder(0.00189f);
-                b.Color = Color.blue;
+                ColorBlueAndRed blue = go2.GetComponent<ColorBlueAndRed>();
+                blue.SetMin(0.385f) ; blue.SetBorder(0.00189f);
+                blue.Color = Color.blue;
 
 
                 go_listB.Add(go2.transform);
