@@ -202,7 +202,7 @@ namespace sjjx_009
         }
 
         /// <summary>
-        /// id has to be 0 to 4 to stay inside num and txtFishScore.
+        /// id has to be 0 to 4 to stay inside catchCounts and txtFishScore.
         /// </summary>
         private void AddFishNum(int id, int score)
         {
