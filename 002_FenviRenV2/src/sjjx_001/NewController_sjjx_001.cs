@@ -29,7 +29,7 @@ namespace sjjx_001 {
         private bool isPlayClip = true;
         public Transform v;
         public GameObject g;
-        bool b;
+        bool followBall;
         public bool isOver;
         public UIFrameEventAction ui;
         private void Awake() {
@@ -37,7 +37,7 @@ namespace sjjx_001 {
             Time.timeScale = 1;
             // Finds the starting ball by name, so the scene must have a "boll" object at Awake.
             v = GameObject.Find("boll").transform;
-            b = false;
+            followBall = false;
             userScore = score;
             userName = "userName";
             isOver = false;
@@ -58,9 +58,9 @@ namespace sjjx_001 {
             bloodText.text = "X " + bollNum.ToString();
             brickText.text = bricksLeftLabel + ":" + brickNum.ToString();
             ui.SetScoreText(score.ToString());
-            // b is set once a respawn has happened. From then on v follows the current ball for
+            // followBall is set once a respawn has happened. From then on v follows the current ball for
             // power-up spawns.
-            if (b && g != null)
+            if (followBall && g != null)
                 v = g.transform;
 
             // isPlayClip makes a level clear run once. It is set true again by the coroutines and
@@ -114,14 +114,14 @@ namespace sjjx_001 {
                     g.transform.SetParent(GameObject.Find("main").transform);
                     v = g.transform;
                     g.transform.name = instanBrick.transform.name;
-                    b = true;
+                    followBall = true;
                 }
             }
             else {
                 if (isOver) {
                     return;
                 }
-                b = false;
+                followBall = false;
                 AudioSource.PlayClipAtPoint(loseClip, Camera.main.transform.position, float.Parse(Edata.GetData("Sound_Sound", "0")));
                 ui.OpenGameoverPanel();
 
@@ -168,7 +168,7 @@ namespace sjjx_001 {
         public void ReplayGame() {
             GetBrickList();
             bollNum = 10;
-            b = true;
+            followBall = true;
             isPlayClip = true;
             isOver = false;
         }
