@@ -13,8 +13,8 @@ namespace sjjx_001 {
         private bool isRegulation = true;
         NewController_sjjx_001 gc;
         public GameObject brickR;
-        Vector3 v;
-        int r;
+        Vector3 startScale;
+        int effect;
         float timer;
         private void Awake() {
             gc = GameObject.Find("controller").GetComponent<NewController_sjjx_001>();
@@ -23,7 +23,7 @@ namespace sjjx_001 {
         // Use this for initialization
         void Start() {
             gc = GameObject.Find("controller").GetComponent<NewController_sjjx_001>();
-            v = transform.localScale;
+            startScale = transform.localScale;
             Camera.main.GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_BG", "0"));
             FilePath.IsPLAY = true;
             StartCoroutine(MoveBoaredupdate());
@@ -38,23 +38,23 @@ namespace sjjx_001 {
                 return;
             }
             timer += Time.deltaTime;
-            // r is a one-shot command. 0 resets the size, 1 widens by 30%, 2 shrinks by 30%, and 3
-            // and 4 spawn two extra balls. Every case then sets r to 10 so it runs only once.
-            switch (r) {
+            // effect is a one-shot command. 0 resets the size, 1 widens by 30%, 2 shrinks by 30%, and 3
+            // and 4 spawn two extra balls. Every case then sets effect to 10 so it runs only once.
+            switch (effect) {
                 case 0:
-                    transform.localScale = new Vector3(v.x, v.y, v.z);
-                    r = 10;
+                    transform.localScale = new Vector3(startScale.x, startScale.y, startScale.z);
+                    effect = 10;
                     break;
                 case 1:
                     transform.localScale += new Vector3(transform.localScale.x * 0.3f, 0, 0);
-                    r = 10;
+                    effect = 10;
                     break;
                 case 2:
                     transform.localScale -= new Vector3(transform.localScale.x * 0.3f, 0, 0);
-                    r = 10;
+                    effect = 10;
                     break;
                 case 3:
-                    r = 10;
+                    effect = 10;
                     if (brickR == null) {
                         print("BrickR == null");
                     }
@@ -87,7 +87,7 @@ namespace sjjx_001 {
 
                     go01.name = "boll2";
                     go02.name = "boll2";
-                    r = 10;
+                    effect = 10;
                     break;
             }
             // Size clamp. Above 20 the paddle shrinks by 30%, and at 5 or below it grows by 30%.
@@ -98,10 +98,10 @@ namespace sjjx_001 {
             if (transform.localScale.x <= 5f) {
                 transform.localScale += new Vector3(transform.localScale.x * 0.3f, 0f, 0f);
             }
-            // Size power-ups last 10 seconds. After that, r = 0 restores the original scale every
+            // Size power-ups last 10 seconds. After that, effect = 0 restores the original scale every
             // frame until the next pickup resets the timer.
             if (timer >= 10) {
-                r = 0;
+                effect = 0;
             }
 
             MoveBoared();
@@ -155,7 +155,7 @@ namespace sjjx_001 {
             if (col.transform.name == "reward1") {
 
                 Destroy(col.gameObject);
-                r = 1;
+                effect = 1;
                 timer = 0;
                 AudioSource.PlayClipAtPoint(eatClip, Camera.main.transform.position, float.Parse(Edata.GetData("Sound_Sound", "0")));
             }
@@ -164,20 +164,20 @@ namespace sjjx_001 {
 
                 Destroy(col.gameObject);
 
-                r = 2;
+                effect = 2;
                 timer = 0;
             }
             if (col.transform.name == "reward3") {
                 AudioSource.PlayClipAtPoint(eatClip, Camera.main.transform.position, float.Parse(Edata.GetData("Sound_Sound", "0")));
 
                 Destroy(col.gameObject);
-                r = 3;
+                effect = 3;
             }
             if (col.transform.name == "reward4") {
                 AudioSource.PlayClipAtPoint(eatClip, Camera.main.transform.position, float.Parse(Edata.GetData("Sound_Sound", "0")));
 
                 Destroy(col.gameObject);
-                r = 4;
+                effect = 4;
             }
         }
 
@@ -198,7 +198,7 @@ namespace sjjx_001 {
             }
         }
         public void RefreshBorad() {
-            r = 0;
+            effect = 0;
         }
 
         /// <summary>
