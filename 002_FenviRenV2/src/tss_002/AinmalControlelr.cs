@@ -19,9 +19,9 @@ namespace tss_002
         /// The new colour applies after a 2 second delay, and ShowNew also re-picks which child is
         /// visible.
         /// </summary>
-        public void SetColor(Color col2)
+        public void SetColor(Color newColor)
         {
-            col = col2;
+            col = newColor;
             Invoke("ShowNew", 2);
         }
 
