@@ -32,8 +32,7 @@ public class WordSelector : MonoBehaviour {
 
         if (TipsController.curr_words_key == "cn" && this.loaded_cn == false)
         {
-            string text = TipsController.Text(this.source_text);
-            txt.text = text;
+            txt.text = TipsController.Text(this.source_text);
 
             if (this.font_size_cn != 0)
             {
@@ -52,8 +51,7 @@ public class WordSelector : MonoBehaviour {
 
         if (TipsController.curr_words_key == "en" && this.loaded_en == false)
         {
-            string text = TipsController.Text(this.source_text);
-            txt.text = text;
+            txt.text = TipsController.Text(this.source_text);
 
             if(this.font_size_en != 0)
             {

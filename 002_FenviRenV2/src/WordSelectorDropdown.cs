@@ -20,8 +20,7 @@ public class WordSelectorDropdown : MonoBehaviour
         }
 
         Text txt = this.transform.Find("Label").GetComponent<Text>();
-        string text = TipsController.Text(txt.text);
-        txt.text = text;
+        txt.text = TipsController.Text(txt.text);
 
 
     }
