@@ -16,14 +16,14 @@ public class VersionInfo : MonoBehaviour
     {
         Hashtable UPVersion = HttpApi.GetclientVersion();
         // Shows only the first version entry; no reply or an empty list leaves the texts as they are.
-        ArrayList array = (UPVersion?["content"] as Hashtable)?["data"] as ArrayList;
-        if (array == null || array.Count == 0)
+        ArrayList versions = (UPVersion?["content"] as Hashtable)?["data"] as ArrayList;
+        if (versions == null || versions.Count == 0)
         {
             return;
         }
-        Hashtable ary = array[0] as Hashtable;
-        upContent.text = ary["content"].ToString() + "\n\n";
-        versionLine.text = ary["version"].ToString();
+        Hashtable version = versions[0] as Hashtable;
+        upContent.text = version["content"].ToString() + "\n\n";
+        versionLine.text = version["version"].ToString();
     }
 
     private void OnEnable()
