@@ -20,9 +20,9 @@ public class Sjjx_008_BgAction : MonoBehaviour
 
         render = GetComponent<SpriteRenderer>();
         // A blank texture at screen size gives the material a full-screen quad to draw on.
-        Texture2D t = new Texture2D(Screen.width, Screen.height);
-        Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-        render.sprite = s;
+        Texture2D texture = new Texture2D(Screen.width, Screen.height);
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        render.sprite = sprite;
     }
 
     void Start()
@@ -55,8 +55,8 @@ public class Sjjx_008_BgAction : MonoBehaviour
             
             k++;
             // Random.Range with ints excludes the upper bound, so _Type is 0 or 1.
-            int f = Random.Range(0,2);
-            GetComponent<SpriteRenderer>().material.SetFloat("_Type",f);
+            int type = Random.Range(0,2);
+            GetComponent<SpriteRenderer>().material.SetFloat("_Type",type);
             
         }
         yield return new WaitForSeconds(15);
