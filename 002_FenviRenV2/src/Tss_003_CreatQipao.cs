@@ -55,11 +55,11 @@ public class Tss_003_CreatQipao : MonoBehaviour
                 // The integer overload excludes the upper bound, so every prefab index can be
                 // picked.
                 int index = UnityEngine.Random.Range(0, QiqiuPrefabs.Length); // ...get a random index from the array...
-                GameObject g = Instantiate(QiqiuPrefabs[index]) as GameObject; // ...instantiate a new gameobject from it...
+                GameObject bubble = Instantiate(QiqiuPrefabs[index]); // ...instantiate a new gameobject from it...
                 // The parent is looked up by name for each spawn, so an object called "main" must
                 // exist in the scene.
-                g.transform.SetParent(GameObject.Find("main").transform);
-                Rigidbody2D body = g.GetComponent<Rigidbody2D>(); 
+                bubble.transform.SetParent(GameObject.Find("main").transform);
+                Rigidbody2D body = bubble.GetComponent<Rigidbody2D>(); 
                 float scale = Random.Range(ScaleMin, ScaleMax); //获取随机的体积集群 引索
 
                 float speed = Random.Range(SpeedMin, SpeedMax); //获取随机的速度群引索
@@ -67,21 +67,21 @@ public class Tss_003_CreatQipao : MonoBehaviour
                 Vector3 pos=new Vector3(Random.Range(min_x,max_x),Random.Range(min_y,max_y),Random.Range(min_z,max_z));//在LimitBox的范围内生成泡泡                
                 // The integer overload returns 0 or 1, so the bubble is mirrored about half the
                 // time.
-                int running = Random.Range(0, 2);    
-                g.transform.position = pos;
+                int flip = Random.Range(0, 2);    
+                bubble.transform.position = pos;
 
                 // This multiplies the prefab's own scale, so a ScaleMin of 0.8 makes a bubble 80
                 // percent of the prefab size.
-                g.transform.localScale =  g.transform.localScale * scale; //改变气泡的大小
+                bubble.transform.localScale =  bubble.transform.localScale * scale; //改变气泡的大小
 
                 //对气泡进行翻转
-                if (running == 1)
+                if (flip == 1)
                 {
-                    g.transform.localRotation = Quaternion.Euler(0, -180f, 0);
+                    bubble.transform.localRotation = Quaternion.Euler(0, -180f, 0);
                 }
                 else
                 {
-                    g.transform.localRotation = Quaternion.Euler(0, 0f, 0);
+                    bubble.transform.localRotation = Quaternion.Euler(0, 0f, 0);
                 }
                 if (body != null) //给泡泡添加上力，改变其运动方式
                 {                 
@@ -90,9 +90,9 @@ public class Tss_003_CreatQipao : MonoBehaviour
                     body.AddForce(Vector2.up * speed,ForceMode2D.Impulse);
                 }
 
-                if (g != null)  // ...tell it to destroy itself (and its attached Game Object) in 25 seconds
+                if (bubble != null)  // ...tell it to destroy itself (and its attached Game Object) in 25 seconds
                 {
-                    Destroy(g, 25f);
+                    Destroy(bubble, 25f);
                 }
             }
         }
