@@ -9,7 +9,7 @@ using DG.Tweening;
 public class Toast : MonoBehaviour
 {
   private int count = 3;
-  private GameObject global;
+  private GameObject toastTemplate;
   public static Toast toast;
   private GameObject loadingPanel;
   private Text tex;
@@ -21,14 +21,14 @@ public class Toast : MonoBehaviour
   {
     toast = this;
     // Child 0 is a hidden template that every toast clones; it must stay first in the hierarchy.
-    global = transform.GetChild(0).gameObject;
+    toastTemplate = transform.GetChild(0).gameObject;
     loadingPanel = transform.Find("loadingPanel").gameObject;
     tex = loadingPanel.transform.Find("Text").GetComponent<Text>();
   }
 
   public void Run(string str = "消息提示", float Time = 1.5f)
   {
-    GameObject addObj = Instantiate(global);
+    GameObject addObj = Instantiate(toastTemplate);
     addObj.transform.GetChild(0).GetComponent<Text>().text = str;
     addObj.transform.SetParent(transform, false);
     addObj.SetActive(true);
@@ -61,7 +61,7 @@ public class Toast : MonoBehaviour
     if (curCount < count)
     {
       timedel += Time.deltaTime;
-      if ((double) timedel <= 0.5)
+      if (timedel <= 0.5)
         return;
       timedel = 0.0f;
       ++curCount;
