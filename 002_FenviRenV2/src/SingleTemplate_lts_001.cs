@@ -19,11 +19,11 @@ public abstract class SingleTemplate_lts_001<T> : MonoBehaviour where T : Single
                 if (_instance == null)
                 {
                     //生成脚本名字物体  挂载相应脚本
-                    string goneName = typeof(T).Name;
-                    GameObject go = GameObject.Find(goneName);
+                    string objectName = typeof(T).Name;
+                    GameObject go = GameObject.Find(objectName);
                     if (go == null)
                     {
-                        go = new GameObject(goneName);
+                        go = new GameObject(objectName);
                         DontDestroyOnLoad(go);
                         _instance = go.AddComponent<T>();
                         DontDestroyOnLoad(_instance);
