@@ -59,7 +59,7 @@ public class Tss_001_PaoAction : MonoBehaviour {
             if (System.Convert.ToBoolean(PlayerPrefs.GetInt("tss_001_gameover")))
             {
                 print("发射炮弹");
-		 GameObject bullet = (GameObject)Instantiate(bulletPrefab,shootPoint.transform.position,shootPoint.transform.rotation);
+		 GameObject bullet = Instantiate(bulletPrefab,shootPoint.transform.position,shootPoint.transform.rotation);
                render = bullet.GetComponent<SpriteRenderer>();
                 // Bullets take the reduced red alpha only for the left-side settings; otherwise
                 // they are opaque red.
@@ -94,9 +94,9 @@ public class Tss_001_PaoAction : MonoBehaviour {
     private void FollowByJoyStick()
     {
         // 先是左右shift
-        var val2 = Input.GetAxis("X");
+        var shiftAxis = Input.GetAxis("X");
         // 后是XY轴的摇杆
-        var val3 = Input.GetAxis("6th");
+        var stickAxis = Input.GetAxis("6th");
         if (JoystickWatcher.IsHandingX)
         {
             // Turns 40 degrees per second while the stick is held. Negative input turns
