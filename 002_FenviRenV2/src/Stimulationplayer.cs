@@ -36,20 +36,20 @@ public class Stimulationplayer : MonoBehaviour
     if (materials == null || materials.Count == 0)
     {
       materials = new List<Material>();
-      Material resource1 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_CircleBand");
-      Material resource2 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_ColBand");
-      Material resource3 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_Diamond");
-      Material resource4 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_FullScreenFlash");
-      Material resource5 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_Grid");
-      Material resource6 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_RotateBand");
-      Material resource7 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_RowBand");
-      Material resource8 = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_Square");
-      materials.Add(resource5);
-      materials.Add(resource2);
-      materials.Add(resource7);
-      materials.Add(resource1);
-      materials.Add(resource3);
-      materials.Add(resource8);
+      Material circleBand = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_CircleBand");
+      Material colBand = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_ColBand");
+      Material diamond = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_Diamond");
+      Material fullScreenFlash = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_FullScreenFlash");
+      Material grid = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_Grid");
+      Material rotateBand = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_RotateBand");
+      Material rowBand = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_RowBand");
+      Material square = Resources.Load<Material>("Shader/gridstimulationplayer/FenviRen_Square");
+      materials.Add(grid);
+      materials.Add(colBand);
+      materials.Add(rowBand);
+      materials.Add(circleBand);
+      materials.Add(diamond);
+      materials.Add(square);
     }
     this.colors = new List<Color>();
     this.colors.Add(new Color(1f, 0.3411f, 0.3411f));
@@ -70,10 +70,10 @@ public class Stimulationplayer : MonoBehaviour
     // The stored distance index 0 to 3 maps to 0.6 down to 0.3. A value that is missing, fails to
     // parse or is out of range becomes 0.4.
     string distance = Edata.GetData("CheckDistance", "2");
-    int result = 2;
-    if (!int.TryParse(distance, out result))
-      result = 2;
-    switch (result)
+    int distanceIndex = 2;
+    if (!int.TryParse(distance, out distanceIndex))
+      distanceIndex = 2;
+    switch (distanceIndex)
     {
       case 0:
         visualCheck.distance = 0.6f;
@@ -91,32 +91,32 @@ public class Stimulationplayer : MonoBehaviour
         visualCheck.distance = 0.4f;
         break;
     }
-    string s = "";
+    string vision = "";
     TreatManager.TreatPlan treatInfoByStage = TreatManager.GetTreatInfoByStage(TreatManager.currentStage);
     // Chooses which eye's vision value to use. For alternating training, the right eye is used
     // until eyeCompletedStatus becomes non-zero.
     if (treatInfoByStage.trainEyeType == "双眼")
-      s = this.checkData.el;
+      vision = this.checkData.el;
     else if (treatInfoByStage.trainEyeType == "右眼")
-      s = this.checkData.er;
+      vision = this.checkData.er;
     else if (treatInfoByStage.trainEyeType == "左眼")
-      s = this.checkData.el;
+      vision = this.checkData.el;
     else if (treatInfoByStage.trainEyeType == "右眼+左眼")
-      s = treatInfoByStage.eyeCompletedStatus != 0 ? this.checkData.el : this.checkData.er;
+      vision = treatInfoByStage.eyeCompletedStatus != 0 ? this.checkData.el : this.checkData.er;
     else
-      s = this.checkData.el;
+      vision = this.checkData.el;
     visualCheck.RefreshList();
-    VisualCheck.EyeValue eyeValue1 = null;
-    foreach (VisualCheck.EyeValue eyeValue2 in visualCheck.eyeValues)
+    VisualCheck.EyeValue eyeValue = null;
+    foreach (VisualCheck.EyeValue row in visualCheck.eyeValues)
     {
-      if (eyeValue2.value2 == s)
+      if (row.value2 == vision)
       {
-        eyeValue1 = eyeValue2;
+        eyeValue = row;
         break;
       }
     }
     // When no vision row matches, E keeps its default of 50 and the pattern still runs.
-    if (eyeValue1 == null)
+    if (eyeValue == null)
     {
       MessageBox.ShowMessageBox("初始化检测数据失败", null, null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
     }
@@ -124,8 +124,8 @@ public class Stimulationplayer : MonoBehaviour
     {
       // Converts w_mm to pixels: divide by 10 for cm, multiply by 0.3937 for inches, then by dpi.
       // For example, 10 mm at 400 dpi is about 157 px, and E is 157/5 scaled by visionValue.
-      float num = eyeValue1.w_mm / 10f * 0.3937f * (float) Screen.dpi;
-      E = num / 5f * GameParam.visionValue;
+      float pixels = eyeValue.w_mm / 10f * 0.3937f * Screen.dpi;
+      E = pixels / 5f * GameParam.visionValue;
     }
     this.isChange = true;
     this.StartCoroutine(this.ChangeMat());
@@ -162,21 +162,20 @@ public class Stimulationplayer : MonoBehaviour
   {
     while (this.isChange)
     {
-      Debug.Log((object) ("k:" + this.k.ToString()));
-      int num1 = UnityEngine.Random.Range(0, 2);
+      Debug.Log("k:" + this.k.ToString());
+      int type = UnityEngine.Random.Range(0, 2);
       this.displayUGUI.material = materials[this.k];
       // Each 15 s cycle picks a random colour from three and a random type of 0 or 1.
       this.displayUGUI.material.SetColor("_Color1", this.colors[UnityEngine.Random.Range(0, 3)]);
-      this.displayUGUI.material.SetFloat("_Type", (float) num1);
+      this.displayUGUI.material.SetFloat("_Type", type);
       this.displayUGUI.material.SetFloat("_E", this.E);
       this.displayUGUI.material.SetFloat("_scale", 0.6f);
       this.displayUGUI.material.SetFloat("_viewwidth", 1f);
       this.displayUGUI.material.SetFloat("_viewheight", 1f);
-      this.displayUGUI.material.SetVector("_rect", new Vector4(0f, 0f, (float) Screen.width, (float) Screen.height));
+      this.displayUGUI.material.SetVector("_rect", new Vector4(0f, 0f, Screen.width, Screen.height));
       yield return new WaitForSeconds(15f);
       // Moves to the next material and wraps to the first after the last one.
-      int num2 = this.k + 1 != materials.Count ? this.k + 1 : 0;
-      this.k = num2;
+      this.k = this.k + 1 != materials.Count ? this.k + 1 : 0;
     }
   }
 
