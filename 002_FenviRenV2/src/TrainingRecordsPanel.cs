@@ -77,7 +77,7 @@ public class TrainingRecordsPanel : MonoBehaviour
         {
             // Ceiling via float, e.g. 25 / 12 gives 3. Clamped to at least 1 so an empty history
             // shows "1/1".
-            pagemax = int.Parse(Mathf.Ceil((float)total / (float)pageSize).ToString());
+            pagemax = int.Parse(Mathf.Ceil((float)total / pageSize).ToString());
             if (pagemax<1)
             {
                 pagemax = 1;
@@ -92,24 +92,24 @@ public class TrainingRecordsPanel : MonoBehaviour
                 //初始化item的位置
                 Hashtable slot = HashTool.ObjAsHashtable(datas[i]);
                 
-                Transform Menber = GameObject.Instantiate(Item,Content.transform).transform;
+                Transform row = GameObject.Instantiate(Item,Content.transform).transform;
                 //编号
-                Menber.GetChild(0).GetComponent<Text>().text = string.Format("{0:D2}", (index - 1) * 12 + i + 1);
+                row.GetChild(0).GetComponent<Text>().text = string.Format("{0:D2}", (index - 1) * pageSize + i + 1);
                 //训练类型
-                Menber.GetChild(1).GetComponent<Text>().text = GetType(HashTool.RandHash(slot, "type").ToString());
+                row.GetChild(1).GetComponent<Text>().text = GetTypeText(HashTool.RandHash(slot, "type").ToString());
                 //训练内容
-                Text txt3 = Menber.GetChild(2).GetComponent<Text>();
+                Text contentText = row.GetChild(2).GetComponent<Text>();
 
                 string gameName = HashTool.RandHash(slot, "gameName").ToString();
                 string result = AdaptName(gameName);
 
-                txt3.text = TipsController.Text(result);
+                contentText.text = TipsController.Text(result);
                 //训练时间
-                Menber.GetChild(4).GetComponent<Text>().text = HashTool.RandHash(slot, "loginTime").ToString();
+                row.GetChild(4).GetComponent<Text>().text = HashTool.RandHash(slot, "loginTime").ToString();
                 //训练用时
-                Menber.GetChild(5).GetComponent<Text>().text = HashTool.RandHash(slot, "logoutTime").ToString();
-                Menber.SetAsLastSibling();
-                Menber.gameObject.SetActive(true);
+                row.GetChild(5).GetComponent<Text>().text = HashTool.RandHash(slot, "logoutTime").ToString();
+                row.SetAsLastSibling();
+                row.gameObject.SetActive(true);
 
             }
         }
@@ -118,33 +118,33 @@ public class TrainingRecordsPanel : MonoBehaviour
     /// <summary>
     /// Maps known type keys to translated labels; an unknown key is shown as it is.
     /// </summary>
-    private string GetType(string index)
+    private string GetTypeText(string type)
     {
-        if (index == "SimultaneousVision")
+        if (type == "SimultaneousVision")
         {
             return TipsController.Text("同时视");
         }
-        else if (index == "FusionVision")
+        else if (type == "FusionVision")
         {
             return TipsController.Text("融合视");
         }
-        else if (index == "Stereopsis")
+        else if (type == "Stereopsis")
         {
             return TipsController.Text("立体视");
         }
-        else if (index == "VisualFineness")
+        else if (type == "VisualFineness")
         {
             return TipsController.Text("视觉精细");
         }
-        else if (index == "VisualStimulation")
+        else if (type == "VisualStimulation")
         {
             return TipsController.Text("视觉刺激");
         }
-        else if (index == "Main")
+        else if (type == "Main")
         {
             return TipsController.Text("主场景");
         }
-        return index;
+        return type;
     }
 
     /// <summary>
