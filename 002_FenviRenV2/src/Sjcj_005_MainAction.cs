@@ -129,12 +129,12 @@ public class Sjcj_005_MainAction : MonoBehaviour
     {
         float t = Random.Range(4f, 6f);
         yield return new WaitForSeconds(t);
-        float g = Random.Range(2f, 5f);
-        int cn = Random.Range(0, cloudGroup.Length);
+        float height = Random.Range(2f, 5f);
+        int index = Random.Range(0, cloudGroup.Length);
 
-        GameObject child = Instantiate((cloudGroup[cn])) as GameObject;
+        GameObject child = Instantiate(cloudGroup[index]);
         child.transform.SetParent(transform.parent);
-        child.transform.position = wallbornpoint.position + new Vector3(0, g, 0);
+        child.transform.position = wallbornpoint.position + new Vector3(0, height, 0);
         Destroy(child, 10f);
 
         StartCoroutine(CreatCloud());
@@ -147,11 +147,11 @@ public class Sjcj_005_MainAction : MonoBehaviour
     /// </summary>
     public IEnumerator CreatWall()
     {
-        float u = Random.Range(-1f, 4f);
+        float height = Random.Range(-1f, 4f);
 
-        GameObject child = Instantiate((wallPrefab)) as GameObject;
+        GameObject child = Instantiate(wallPrefab);
         child.transform.SetParent(transform.parent);
-        child.transform.position = wallbornpoint.position + new Vector3(0, u, 0);
+        child.transform.position = wallbornpoint.position + new Vector3(0, height, 0);
         s_speed += 0.1f;
         child.GetComponent<Sjcj_005_MoveAction>().speed = s_speed;
 
