@@ -20,7 +20,7 @@ public class Tss_001_MainControl : MonoBehaviour
     public GameObject ballGroup;
     public List<GameObject> ballArray;
     public List<Transform> nowArray;
-    int[] testArray;
+    int[] shownIndices;
 
     public GameObject helpTips;
     public UIFrameEventAction ui;
@@ -72,14 +72,14 @@ public class Tss_001_MainControl : MonoBehaviour
     /// </summary>
     public void SetGroup( )
     {
-        int a =0;
+        int count =0;
         foreach (Transform t in ballGroup.transform)
         {
-            a ++;
+            count ++;
             t.gameObject.SetActive(false);
             ballArray.Add(t.gameObject);
         }
-	caidanNums = a;
+	caidanNums = count;
     }
 
     private void SetGroupColor(Color col)
@@ -96,10 +96,10 @@ public class Tss_001_MainControl : MonoBehaviour
         if (display_num > ballArray.Count) {
             display_num = ballArray.Count;
         }
-       testArray = GetRandomSequence(ballArray.Count, display_num);
+       shownIndices = GetRandomSequence(ballArray.Count, display_num);
         for (int i = 0; i < display_num; i++)
         {
-            ballArray[testArray[i]].SetActive(true);
+            ballArray[shownIndices[i]].SetActive(true);
         }
 
     }
@@ -227,9 +227,9 @@ public class Tss_001_MainControl : MonoBehaviour
         nowArray.Clear();
         // The result includes ballGroup's own transform, so a count of 1 means no egg is still
         // active.
-        Transform[] t = ballGroup.GetComponentsInChildren<Transform>(false);
-        foreach (Transform t1 in t) {
-            nowArray.Add(t1);
+        Transform[] children = ballGroup.GetComponentsInChildren<Transform>(false);
+        foreach (Transform child in children) {
+            nowArray.Add(child);
         }
 
         if (nowArray.Count <= 1) {
