@@ -185,7 +185,7 @@ public class Tss_003_MainAction : MonoBehaviour
 
                     // The explosion is parented to the bubble's parent, because the bubble itself
                     // is destroyed on the next line.
-                    GameObject exploder = Instantiate(exploder_prefab) as GameObject;
+                    GameObject exploder = Instantiate(exploder_prefab);
                     exploder.transform.parent = hit.collider.gameObject.transform.parent;
                     exploder.transform.position = hit.collider.gameObject.transform.position + new Vector3(0, 0.5f, 0);
                     exploder.GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_Sound", "0"));
@@ -203,11 +203,11 @@ public class Tss_003_MainAction : MonoBehaviour
 
     public void FollowMouseMove()
     {
-        Vector2 vector = Vector2.one;
+        Vector2 localPoint = Vector2.one;
         // Passing the canvas camera makes the position correct for screen-space camera and
         // world-space canvases.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.mousePosition, canvas.worldCamera, out vector);
-        miaozhunjing_obj.anchoredPosition = vector;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.mousePosition, canvas.worldCamera, out localPoint);
+        miaozhunjing_obj.anchoredPosition = localPoint;
     }
 
 
