@@ -68,16 +68,16 @@ public class Sjjx_010_MainAction : MonoBehaviour
 
     public void FollowMouse()
     {
-        Vector3 ves = Input.mousePosition;
+        Vector3 mouse = Input.mousePosition;
 
         float y = basket_obj.anchoredPosition.y;
 
         // Maps the screen pixel x onto a 1920-wide reference canvas. On a 960-wide screen, mouse x
         // 300 becomes 600.
-        ves.x = ves.x * 1920 / Screen.width;
+        mouse.x = mouse.x * 1920 / Screen.width;
         // The basket x is clamped to at least 450 so it never slides past the left edge. Its y is
         // kept unchanged.
-        basket_obj.anchoredPosition = new Vector3(ves.x < 450 ? 450 : ves.x, y, 0);
+        basket_obj.anchoredPosition = new Vector3(mouse.x < 450 ? 450 : mouse.x, y, 0);
     }
 
     public void FollowEyeTracer()
@@ -115,29 +115,29 @@ public class Sjjx_010_MainAction : MonoBehaviour
 
         int index = Random.Range(0, chicken_objs.Length);
         chicken_objs[index].GetComponent<Animator>().SetBool("isDownEgg", true);  // 播放动画
-        GameObject ves = Instantiate(voiceDownEggPrefab);
+        GameObject sound = Instantiate(voiceDownEggPrefab);
         // A stored value that is not numeric throws here.
-        ves.GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_Sound", "0"));
-        Destroy(ves, 2);
+        sound.GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_Sound", "0"));
+        Destroy(sound, 2);
         yield return new WaitForSeconds(1);
-        GameObject obj = Instantiate(egg_prefab);
-        obj.transform.SetParent(canvas);
-        obj.transform.localScale = new Vector3(1, 1, 1);
+        GameObject egg = Instantiate(egg_prefab);
+        egg.transform.SetParent(canvas);
+        egg.transform.localScale = new Vector3(1, 1, 1);
         
         // Gravity grows by 5 for each level. Level 1 adds 5 and level 3 adds 15 to the prefab's
         // own gravity scale.
         var speed = GameNumber * 5f;
-        obj.transform.GetComponent<Rigidbody2D>().gravityScale += speed;
+        egg.transform.GetComponent<Rigidbody2D>().gravityScale += speed;
 
-        obj.transform.position = chicken_objs[index].transform.position; // 设置鸡蛋位置
+        egg.transform.position = chicken_objs[index].transform.position; // 设置鸡蛋位置
         
         chicken_objs[index].GetComponent<Animator>().SetBool("isDownEgg", false); // 动画设置标识置否
     }
 
     // 增加次数
-    public void AddScore(int num)
+    public void AddScore(int count)
     {
-        CatchNumber += num;
+        CatchNumber += count;
         Score++;
         ui.SetScoreText(Score.ToString());
 
@@ -147,7 +147,7 @@ public class Sjjx_010_MainAction : MonoBehaviour
     }
 
     // 减少次数
-    public void ReduceScore(int num,bool isxx)
+    public void ReduceScore(int count,bool checkSuccess)
     {
         Score--;
 
@@ -160,8 +160,8 @@ public class Sjjx_010_MainAction : MonoBehaviour
         ui.SetScoreText(Score.ToString());
         FenviRenV2.Engine.TreatManager.LastGameScore = Score;
 
-        BrokenNumber += num;
-        GameState(isxx);
+        BrokenNumber += count;
+        GameState(checkSuccess);
     }
 
     /// <summary>
@@ -183,12 +183,12 @@ public class Sjjx_010_MainAction : MonoBehaviour
     }
     
     /// <summary>
-    /// isxx lets a miss skip the success check. Success fires at every multiple of 15 catches, so a
+    /// checkSuccess lets a miss skip the success check. Success fires at every multiple of 15 catches, so a
     /// level is won at 15, 30, 45 and so on.
     /// </summary>
-    public void GameState(bool isxx = true)
+    public void GameState(bool checkSuccess = true)
     {
-        if (CatchNumber >= 15 && CatchNumber % 15 == 0 && isxx)
+        if (CatchNumber >= 15 && CatchNumber % 15 == 0 && checkSuccess)
         {
             is_stop_creat_egg = true; // 成功之后 停止继续创建鸡蛋
 
