@@ -209,8 +209,7 @@ public class TipsController:MonoBehaviour
         {
             _instance.audioSource.Stop();
         }
-        float vol = GetVol();
-        _instance.audioSource.PlayOneShot(clip, vol);
+        _instance.audioSource.PlayOneShot(clip, GetVol());
     }
 
     // 根据key播放Audio
@@ -257,8 +256,7 @@ public class TipsController:MonoBehaviour
 
     public static float GetVol()
     {
-        string sound_tips = Edata.GetData("Sound_Tips", "0");
-        return float.Parse(sound_tips);
+        return float.Parse(Edata.GetData("Sound_Tips", "0"));
     }
 
     public static Vector3 AudioPositon()
