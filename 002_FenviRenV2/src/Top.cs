@@ -151,7 +151,7 @@ public class Top : MonoBehaviour
 #else
         btnClose.SetActive(true);
 #endif
-        if (Loading.softWareType == 3)
+        if (Loading.softWareType == SoftWareType.Advanced)
         {
             btnClose.GetComponent<Image>().sprite = quiteSP1;
             return;
@@ -180,7 +180,7 @@ public class Top : MonoBehaviour
     #region //公告
     public void btnNoticClick()
     {
-        if (Loading.softWareType == 2)
+        if (Loading.softWareType == SoftWareType.Offline)
         {
             return;
         }
@@ -192,7 +192,7 @@ public class Top : MonoBehaviour
     #region //网页
     public void btnWebClick()
     {
-        if (Loading.softWareType == 2)
+        if (Loading.softWareType == SoftWareType.Offline)
         {
             if (Loading.logoType == 1)
             {
@@ -222,7 +222,7 @@ public class Top : MonoBehaviour
     public void btnQuitClick()
     {
 
-        if (Loading.softWareType == 3)
+        if (Loading.softWareType == SoftWareType.Advanced)
         {
             MessageBox.ShowMessageBox(TipsController.Text("确认：确定关闭软件？"), () => { Application.Quit(); }, null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
             return;
@@ -254,7 +254,7 @@ public class Top : MonoBehaviour
     #region //帮助
     public void btnHelpClick()
     {
-        if (Loading.softWareType == 2)
+        if (Loading.softWareType == SoftWareType.Offline)
         {
             if (Loading.logoType == 1)
             {
@@ -278,7 +278,7 @@ public class Top : MonoBehaviour
     #region //SN序列号
     public void btnLogoClick()
     {
-        if (Loading.softWareType == 2)
+        if (Loading.softWareType == SoftWareType.Offline)
         {
             StartCoroutine(MainScene._Instance.ShowActiveInfo());
             return;
@@ -320,7 +320,7 @@ public class Top : MonoBehaviour
 
     public void Help_CloseClick()
     {
-        if (Loading.softWareType == 2)
+        if (Loading.softWareType == SoftWareType.Offline)
         {
             if (Loading.logoType == 1)
             {
