@@ -106,9 +106,9 @@ public class SoftwareUpdate : MonoBehaviour
             Debug.Log("更新包不存在");
 
 
-            ArrayList w1 = h_base_config[Loading.name_download] as ArrayList;
-            int index = UnityEngine.Random.Range(0, w1.Count);
-            string urlDownload =  w1[index].ToString();
+            ArrayList downloadUrls = h_base_config[Loading.name_download] as ArrayList;
+            int index = UnityEngine.Random.Range(0, downloadUrls.Count);
+            string urlDownload =  downloadUrls[index].ToString();
 
             Debug.Log("下载地址 : "+ urlDownload);
 
@@ -299,7 +299,7 @@ public class SoftwareUpdate : MonoBehaviour
         string _cmd = "icacls \"" + UnityEngine.Application.persistentDataPath + "/downloads/\"" +
                       " /setintegritylevel H &exit";
 
-        Process pid = new Process();
+        Process permissionProcess = new Process();
         ProcessStartInfo info = new ProcessStartInfo();
         info.FileName = "cmd.exe";
         info.Arguments = "/c " + _cmd;
@@ -310,10 +310,10 @@ public class SoftwareUpdate : MonoBehaviour
         info.RedirectStandardError = false;
         info.CreateNoWindow = false;
         info.WorkingDirectory = UnityEngine.Application.persistentDataPath + "/downloads/";
-        pid.StartInfo = info;
-        pid.Start();
-        pid.WaitForExit();
-        pid.Close();
+        permissionProcess.StartInfo = info;
+        permissionProcess.Start();
+        permissionProcess.WaitForExit();
+        permissionProcess.Close();
 
         //启动应用程序的实例
         Process process = new Process();
@@ -337,8 +337,8 @@ public class SoftwareUpdate : MonoBehaviour
     //安装安卓包
     public void InstallAndroid()
     {
-        AndroidJavaObject Instance = new AndroidJavaObject("com.garmevia.a03.T");
-        Instance.Call<string>("InstallAPK", exe_path);
+        AndroidJavaObject installer = new AndroidJavaObject("com.garmevia.a03.T");
+        installer.Call<string>("InstallAPK", exe_path);
     }
 
 
@@ -371,9 +371,9 @@ public class SoftwareUpdate : MonoBehaviour
     {
         try
         {
-            RegistryKey Classes = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true).OpenSubKey("Microsoft", true).OpenSubKey("Windows", true).OpenSubKey("CurrentVersion", true).OpenSubKey("Policies", true).OpenSubKey("System", true);
+            RegistryKey policies = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true).OpenSubKey("Microsoft", true).OpenSubKey("Windows", true).OpenSubKey("CurrentVersion", true).OpenSubKey("Policies", true).OpenSubKey("System", true);
 
-            var keyValue = Classes.GetValue("EnableLUA");
+            var keyValue = policies.GetValue("EnableLUA");
             if (keyValue != null)
             {
                 int enableUA = Convert.ToInt32(keyValue);
@@ -399,7 +399,7 @@ public class SoftwareUpdate : MonoBehaviour
     {
         try
         {
-            RegistryKey Classes =
+            RegistryKey policies =
                 Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true)
                     .OpenSubKey("Microsoft", true)
                     .OpenSubKey("Windows", true)
@@ -407,8 +407,8 @@ public class SoftwareUpdate : MonoBehaviour
                     .OpenSubKey("Policies", true)
                     .OpenSubKey("System", true);
 
-            var keyValue = Classes.GetValue("EnableLUA");
-            Classes.SetValue("EnableLUA", 1);
+            var keyValue = policies.GetValue("EnableLUA");
+            policies.SetValue("EnableLUA", 1);
             Debug.Log("WriteUAC OK!");
         }
         catch (System.Exception e)
