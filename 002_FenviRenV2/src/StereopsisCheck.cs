@@ -321,21 +321,21 @@ public class StereopsisCheck : MonoBehaviour
         randomPoint.SetOffset(1, offset);
         // If the draw repeats the previous direction it is moved back by one (0 wraps to 3), so
         // two arrows in a row never point the same way.
-        int num = Random.Range(0, 4);
-        if (num == tempAnswer)
+        int direction = Random.Range(0, 4);
+        if (direction == tempAnswer)
         {
-            if (num == 0)
+            if (direction == 0)
             {
                 tempAnswer = 3;
             }
             else
             {
-                tempAnswer = num - 1;
+                tempAnswer = direction - 1;
             }
         }
         else
         {
-            tempAnswer = num;
+            tempAnswer = direction;
         }
         randomPoint.SetLocalEuler(1, tempAnswer * 90);
         // Once the arrow's disparity relative to the background is under one pixel it cannot be
