@@ -161,8 +161,8 @@ public class VideoPlayer : MonoBehaviour
             if (move != null)
             {
                 //传递镜片分离角度参数
-                VideoScreen.SetParam(7, move.offset);
-                VideoScreen.SetParam(8, move.offsetBG);
+                VideoScreen.SetParam(VideoScreen.C02_BR02_OFFSET, move.offset);
+                VideoScreen.SetParam(VideoScreen.C02_BR02_OFFSET_BG, move.offsetBG);
 
                 //合视训练三开合键盘输入控制
                 if (VideoScreen.GetKeUpPress() == 1)
@@ -201,7 +201,7 @@ public class VideoPlayer : MonoBehaviour
                 {
                     curr_band = 1;
                 }
-                VideoScreen.SetModel(4, curr_band);
+                VideoScreen.SetModel(VideoScreen.C02_BAND, curr_band);
 
 
                 //切换颜色
@@ -210,12 +210,12 @@ public class VideoPlayer : MonoBehaviour
                 {
                     curr_band_color = 0;
                 }
-                VideoScreen.SetModel(13, curr_band_color);
+                VideoScreen.SetModel(VideoScreen.C02_BAND_COL_NUM, curr_band_color);
 
                 // Random.Range with ints excludes the upper bound, so this gives only 0 or 1.
                 int rand = Random.Range(0, 2);
                 Debug.Log("C02_BAND_TYPE: " + rand);
-                VideoScreen.SetModel(12, rand);
+                VideoScreen.SetModel(VideoScreen.C02_BAND_TYPE, rand);
             }
         }
     }
@@ -269,11 +269,11 @@ public class VideoPlayer : MonoBehaviour
     [AOT.MonoPInvokeCallback(typeof(UnityCallBack))]
     public string SetParamSimultaneous(string s)
     {
-        TreatManager.AdjuectData Check = TreatManager.AdjustSetting("simultaneousvisioncheck");
-        VideoScreen.SetParam(1, 1);//设备串口定义的训练模式
-        VideoScreen.SetParam(6, Check.Alpha);//屏幕透明度
-        VideoScreen.SetParam(3, 0.65f);//像素/厘米系数
-        VideoScreen.SetParam(9, Check.E);//RGB亮度调节
+        TreatManager.AdjuectData checkData = TreatManager.AdjustSetting("simultaneousvisioncheck");
+        VideoScreen.SetParam(VideoScreen.C02_MODEL, 1);//设备串口定义的训练模式
+        VideoScreen.SetParam(VideoScreen.C02_BR01_ALPHA, checkData.Alpha);//屏幕透明度
+        VideoScreen.SetParam(VideoScreen.C02_SCALE, 0.65f);//像素/厘米系数
+        VideoScreen.SetParam(VideoScreen.C02_BAND_E, checkData.E);//RGB亮度调节
         SetParamLang();
 
         return "0";
@@ -285,9 +285,9 @@ public class VideoPlayer : MonoBehaviour
         // Clears any handler left on move by an earlier session.
         move.OnState7 = null;
 
-        TreatManager.AdjuectData Check = TreatManager.AdjustSetting("fusioncheck");
-        VideoScreen.SetParam(1, 2);//设备串口定义的训练模式
-        VideoScreen.SetParam(3, 0.65f);//像素/厘米系数
+        TreatManager.AdjuectData checkData = TreatManager.AdjustSetting("fusioncheck");
+        VideoScreen.SetParam(VideoScreen.C02_MODEL, 2);//设备串口定义的训练模式
+        VideoScreen.SetParam(VideoScreen.C02_SCALE, 0.65f);//像素/厘米系数
         SetParamLang();
 
         return "0";
@@ -296,13 +296,13 @@ public class VideoPlayer : MonoBehaviour
     [AOT.MonoPInvokeCallback(typeof(UnityCallBack))]
     public string SetParamStereopsis(string s)
     {
-        TreatManager.AdjuectData Check = TreatManager.AdjustSetting("stereopsischeck");
-        VideoScreen.SetParam(1, 3);//设备串口定义的训练模式
-        VideoScreen.SetParam(3, 0.65f);//像素/厘米系数
+        TreatManager.AdjuectData checkData = TreatManager.AdjustSetting("stereopsischeck");
+        VideoScreen.SetParam(VideoScreen.C02_MODEL, 3);//设备串口定义的训练模式
+        VideoScreen.SetParam(VideoScreen.C02_SCALE, 0.65f);//像素/厘米系数
 
         //设置视差参数
-        VideoScreen.SetParam(7, -Check.disPix);
-        VideoScreen.SetParam(8, 20);
+        VideoScreen.SetParam(VideoScreen.C02_BR02_OFFSET, -checkData.disPix);
+        VideoScreen.SetParam(VideoScreen.C02_BR02_OFFSET_BG, 20);
 
         SetParamLang();
 
@@ -319,11 +319,11 @@ public class VideoPlayer : MonoBehaviour
             E = stimulationplayer.E;
         }
 
-        TreatManager.AdjuectData Check = TreatManager.AdjustSetting("visualchack");
-        VideoScreen.SetParam(1, 4);//设备串口定义的训练模式
-        VideoScreen.SetParam(9, E);//RGB亮度调节
-        VideoScreen.SetModel(4, curr_band);
-        VideoScreen.SetModel(13, curr_band_color);
+        TreatManager.AdjuectData checkData = TreatManager.AdjustSetting("visualchack");
+        VideoScreen.SetParam(VideoScreen.C02_MODEL, 4);//设备串口定义的训练模式
+        VideoScreen.SetParam(VideoScreen.C02_BAND_E, E);//RGB亮度调节
+        VideoScreen.SetModel(VideoScreen.C02_BAND, curr_band);
+        VideoScreen.SetModel(VideoScreen.C02_BAND_COL_NUM, curr_band_color);
         SetParamLang();
 
         return "0";
@@ -337,7 +337,7 @@ public class VideoPlayer : MonoBehaviour
         FilePath.IsPLAY = false;
 
         // Shows the main window again when training exits.
-        VideoScreen.ShowWindow(VideoScreen.FindWindow(null, "BeiShiYou"), 3);
+        VideoScreen.ShowWindow(VideoScreen.FindWindow(null, "BeiShiYou"), VideoScreen.SW_SHOWMAXIMIZED);
 
         return "1";
     }
@@ -640,13 +640,13 @@ public class VideoPlayer : MonoBehaviour
         switch (TipsController.curr_words_key)
         {
             case "cn":
-                VideoScreen.SetParam(14, 1);//1-中文ChineseSimplified 2-英文English
+                VideoScreen.SetParam(VideoScreen.C02_LANG, 1);//1-中文ChineseSimplified 2-英文English
                 break;
             case "en":
-                VideoScreen.SetParam(14, 2);//1-中文ChineseSimplified 2-英文English
+                VideoScreen.SetParam(VideoScreen.C02_LANG, 2);//1-中文ChineseSimplified 2-英文English
                 break;
             default:
-                VideoScreen.SetParam(14, 1);//1-中文ChineseSimplified 2-英文English
+                VideoScreen.SetParam(VideoScreen.C02_LANG, 1);//1-中文ChineseSimplified 2-英文English
                 break;
         }
     }
