@@ -98,10 +98,10 @@ public class UIFrameEventAction : MonoBehaviour
 
     private void Start()
     {
-        string key1 = "tips." + SceneManager.currentSceneInfo.sceneName;
+        string tipKey = "tips." + SceneManager.currentSceneInfo.sceneName;
         // The tip sound setting is stored per scene and defaults to "open" the first time a scene
         // is played.
-        isOpenTip = Edata.GetData(key1, "open");
+        isOpenTip = Edata.GetData(tipKey, "open");
         SetTipState();
         #region 显示隐藏功能区
         if (!this.EnableTimeText)
@@ -158,7 +158,7 @@ public class UIFrameEventAction : MonoBehaviour
 
         // When softWareType is 2, ranking is hidden from both the top bar and the game-over panel,
         // whatever EnableRankPanel says.
-        if (Loading.softWareType == 2)
+        if (Loading.softWareType == SoftWareType.Offline)
         {
             this.RankTpisBtn.transform.parent.gameObject.SetActive(false);
             this.transform.Find("GameOverPanel/RankBtn").gameObject.SetActive(false);
@@ -360,11 +360,11 @@ public class UIFrameEventAction : MonoBehaviour
     /// 设置关卡提示文字
     /// </summary>
     /// <param name="txt"></param>
-    public void SetGuanKaText(string txt, string str1 = "")
+    public void SetGuanKaText(string txt, string title = "")
     {
         // The title argument comes second here but first in SetTitleAndValue3, and the level box
         // always uses background 2.
-        SetTitleAndValue3(str1, txt, 2);
+        SetTitleAndValue3(title, txt, 2);
     }
     /// <summary>
     /// 设置时间文字及相关，1，2，3都可使用
@@ -538,7 +538,7 @@ public class UIFrameEventAction : MonoBehaviour
         {
             joystickMaps.Add(joystickMapActions[1]);
         }
-        if (EnableRankPanel && Loading.softWareType != 2)
+        if (EnableRankPanel && Loading.softWareType != SoftWareType.Offline)
         {
             joystickMaps.Add(joystickMapActions[2]);
         }
