@@ -102,11 +102,11 @@ public class Simutaneousvisioncheck : MonoBehaviour
         alpha_last = 0.2f;
         clickTime = 0.2f;
         backTime = 20f;
-        AudioSource[] sourceTemp = transform.Find("Step3").GetComponents<AudioSource>();
+        AudioSource[] sources = transform.Find("Step3").GetComponents<AudioSource>();
         // Depends on the component order on Step3: the first AudioSource is the hit sound and the
         // second is the miss sound.
-        hit = sourceTemp[0];
-        loss = sourceTemp[1];
+        hit = sources[0];
+        loss = sources[1];
         GetComponent<AudioSource>().volume = float.Parse(Edata.GetData("Sound_BG", "0"));
         hit.volume = float.Parse(Edata.GetData("Sound_Sound", "0"));
         loss.volume = float.Parse(Edata.GetData("Sound_Sound", "0"));
@@ -312,10 +312,10 @@ public class Simutaneousvisioncheck : MonoBehaviour
         btnSure.enabled = true;
         dropdown.enabled = true;
 
-        int RandomIndex = UnityEngine.Random.Range(0, 2);
-        int RandomIndex2 = UnityEngine.Random.Range(0, 2);
+        int xSide = UnityEngine.Random.Range(0, 2);
+        int ySide = UnityEngine.Random.Range(0, 2);
 
-        if (RandomIndex == 0)
+        if (xSide == 0)
         {
             // Start offset is 150–499 units sideways and 150–299 up or down, with a random sign,
             // so the cross never starts near the circle.
@@ -326,7 +326,7 @@ public class Simutaneousvisioncheck : MonoBehaviour
             cross_x = UnityEngine.Random.Range(150, 500) * -1;
         }
 
-        if (RandomIndex2 == 0)
+        if (ySide == 0)
         {
             cross_y = UnityEngine.Random.Range(150, 300);
         }
@@ -354,12 +354,12 @@ public class Simutaneousvisioncheck : MonoBehaviour
 
         RectTransform canvasRect = CanvasUI.GetComponent<RectTransform>();
 
-        Vector2 po2 = cross.GetComponent<RectTransform>().anchoredPosition;
+        Vector2 crossPos = cross.GetComponent<RectTransform>().anchoredPosition;
         // The circle is taken to sit at the canvas origin, so the deviation is simply the cross's
         // anchored position.
-        Vector2 po3 = new Vector2(0, 0);
+        Vector2 circlePos = new Vector2(0, 0);
 
-        float temp = 0;
+        float offset = 0;
         float result = 0;
         float result2 = 0;
         float dis = 0;
@@ -367,13 +367,13 @@ public class Simutaneousvisioncheck : MonoBehaviour
         // Converts the horizontal offset from canvas units to screen pixels, then to centimetres
         // using dpi/2.54 pixels per cm. Example: a 254-unit offset on a 1920-wide canvas and a
         // 1920-pixel screen at 96 dpi gives 254 / 37.8 ≈ 6.72 cm.
-        temp = Mathf.Abs(po2.x - po3.x) * (Screen.width / canvasRect.sizeDelta.x) / (Screen.dpi / 2.54f);
+        offset = Mathf.Abs(crossPos.x - circlePos.x) * (Screen.width / canvasRect.sizeDelta.x) / (Screen.dpi / 2.54f);
 
         // -1 is the distance value that uses the fixed 600 viewing distance with a scaled offset;
         // any other value is used directly as the distance.
         if (distance == -1)
         {
-            temp = temp * 27.4545f;
+            offset = offset * 27.4545f;
             dis = 600f;
         }
         else
@@ -384,20 +384,20 @@ public class Simutaneousvisioncheck : MonoBehaviour
 
         // The angle is taken from the offset and the distance, converted to degrees and multiplied
         // by 1.75. The vertical axis on the next lines uses the same steps with the screen height.
-        result = Mathf.Atan2(temp, dis) * Mathf.Rad2Deg * (1.35f + 0.4f);
-        temp = Mathf.Abs(po2.y - po3.y) * (Screen.height / canvasRect.sizeDelta.y) / (Screen.dpi / 2.54f);
+        result = Mathf.Atan2(offset, dis) * Mathf.Rad2Deg * (1.35f + 0.4f);
+        offset = Mathf.Abs(crossPos.y - circlePos.y) * (Screen.height / canvasRect.sizeDelta.y) / (Screen.dpi / 2.54f);
         if (distance == -1)
         {
-            temp = temp * 27.4545f;
+            offset = offset * 27.4545f;
         }
-        result2 = Mathf.Atan2(temp, dis) * Mathf.Rad2Deg * (1.35f + 0.4f);
+        result2 = Mathf.Atan2(offset, dis) * Mathf.Rad2Deg * (1.35f + 0.4f);
 
         StringBuilder sb = new StringBuilder();
 
         {
             // A cross left of the circle is reported as Eso and a cross right of it (or level with
             // it) as Exo.
-            if (po2.x < po3.x)
+            if (crossPos.x < circlePos.x)
             {
                 sb.Append("Eso ");
             }
@@ -413,7 +413,7 @@ public class Simutaneousvisioncheck : MonoBehaviour
         {
             // A cross above the circle is reported as Hyper, otherwise Hypo. The magnitudes are
             // always non-negative because the offsets were taken with Abs.
-            if (po2.y > po3.y)
+            if (crossPos.y > circlePos.y)
             {
                 sb.Append("Hyper ");
             }
@@ -587,8 +587,8 @@ public class Simutaneousvisioncheck : MonoBehaviour
 
                 // The joystick moves the cross relative to where it is, while the mouse and tracer
                 // place it absolutely.
-                Vector2 tempPos = cross.GetComponent<RectTransform>().anchoredPosition;
-                cross.GetComponent<RectTransform>().anchoredPosition = new Vector2(tempPos.x + x, tempPos.y + y);
+                Vector2 crossPos = cross.GetComponent<RectTransform>().anchoredPosition;
+                cross.GetComponent<RectTransform>().anchoredPosition = new Vector2(crossPos.x + x, crossPos.y + y);
 
             }
             else if (BVEyeTracer.IsUseEyeTracering)
@@ -687,7 +687,7 @@ public class Simutaneousvisioncheck : MonoBehaviour
         txtFinish.text = TipsController.Text("正常");
         // Software type 3 skips the eye-position check and returns to the lobby after the
         // countdown.
-        if (Loading.softWareType == 3)
+        if (Loading.softWareType == SoftWareType.Advanced)
         {
             isGoToState4 = false;
         }
@@ -705,7 +705,7 @@ public class Simutaneousvisioncheck : MonoBehaviour
         result_db = "对比度:1";
         TreatManager.SetChackResult(result, result_db, "");
         txtFinish.text = TipsController.Text("斜视");
-        if (Loading.softWareType == 3)
+        if (Loading.softWareType == SoftWareType.Advanced)
         {
             isGoToState4 = false;
         }
@@ -881,12 +881,12 @@ public class Simutaneousvisioncheck : MonoBehaviour
         hit.Play();
         // Holes are matched by sibling index, so the shared Step3 layout must list its holes in
         // the same order as the eye canvases.
-        int a = collider.transform.parent.GetSiblingIndex();
-        GameObject temp = Instantiate(boomObj, CanvasUI.transform.Find("Step3").GetChild(a));
-        temp.transform.localScale = Vector3.one;
-        temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 20);
-        temp.SetActive(true);
-        Destroy(temp, 1);
+        int hole = collider.transform.parent.GetSiblingIndex();
+        GameObject boom = Instantiate(boomObj, CanvasUI.transform.Find("Step3").GetChild(hole));
+        boom.transform.localScale = Vector3.one;
+        boom.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 20);
+        boom.SetActive(true);
+        Destroy(boom, 1);
         Destroy(collider.gameObject);
         // alpha_last keeps the contrast of the mole just hit, and alpha the contrast of the next
         // spawn. With a step of 0.2 from 0.2, the fifth hit makes alpha_last reach 1 and the
@@ -934,11 +934,11 @@ public class Simutaneousvisioncheck : MonoBehaviour
         {
             // Children 6 and 7 of the panel are the templates (mouse or pig) and children 0–5 are
             // the holes; Range's upper bound is exclusive.
-            int i = UnityEngine.Random.Range(6, 8);
-            int index = UnityEngine.Random.Range(0, 6);
+            int templateIndex = UnityEngine.Random.Range(6, 8);
+            int holeIndex = UnityEngine.Random.Range(0, 6);
 
-            Transform holeChild = step3Panel.GetChild(i);
-            Transform parent = step3Panel.GetChild(index);
+            Transform holeChild = step3Panel.GetChild(templateIndex);
+            Transform parent = step3Panel.GetChild(holeIndex);
 
             GameObject newAnim = Instantiate(holeChild.gameObject, parent);
             newAnim.transform.localScale = Vector3.one * 1.6f;
