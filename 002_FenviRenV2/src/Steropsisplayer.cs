@@ -45,8 +45,8 @@ public class Steropsisplayer : MonoBehaviour
 
     // The separation is turned into degrees with 16 as the second factor. For example, a disPix of
     // 5 gives 10 px.
-    float num = TreatManager.PixToDegInStero(offset * 2f, 16f);
-    distance.text = TreatManager.DegToStringInStero(num);
+    float degrees = TreatManager.PixToDegInStero(offset * 2f, 16f);
+    distance.text = TreatManager.DegToStringInStero(degrees);
 
     // The picked path comes back through Get_Vidoe_Url to StartPlayVideo.
     MonoSingleton<EventCenter>.Instance.AddListener(FenviRenV2.Engine.EventType.Get_Vidoe_Url, new Action<ErrorCode>(this.StartPlayVideo));
