@@ -55,7 +55,7 @@ namespace Assets.Res.Scenes.mainscene.Scripts
     /// </summary>
     public void OnEnable()
     {
-      Debug.Log((object) "FindPassword OnEnable");
+      Debug.Log("FindPassword OnEnable");
       this.BackGroupPlanl1.gameObject.SetActive(true);
       this.BackGroupPlanl2.gameObject.SetActive(false);
       this.BackGroupPlanl3.gameObject.SetActive(false);
@@ -69,7 +69,7 @@ namespace Assets.Res.Scenes.mainscene.Scripts
     {
       if (this.send_vcode_state != 1)
         return;
-      if ((double) this.send_vcode_sec > 0.0)
+      if (this.send_vcode_sec > 0.0)
       {
         this.send_vcode_sec -= Time.deltaTime;
         this.GetCodeText.text = Convert.ToInt32(this.send_vcode_sec).ToString() + "秒";
@@ -188,24 +188,24 @@ namespace Assets.Res.Scenes.mainscene.Scripts
         Hashtable rand = HttpApi.FindPassword(new Hashtable()
         {
           {
-            (object) "mobile",
-            (object) text1
+            "mobile",
+            text1
           },
           {
-            (object) "code",
-            (object) this.validate_code
+            "code",
+            this.validate_code
           },
           {
-            (object) "userName",
-            (object) this.str_ZhangHao
+            "userName",
+            this.str_ZhangHao
           },
           {
-            (object) "password",
-            (object) text2
+            "password",
+            text2
           },
           {
-            (object) "confirmPassword",
-            (object) text3
+            "confirmPassword",
+            text3
           }
         });
         string str1 = HashTool.RandHash(rand, "code").ToString();
