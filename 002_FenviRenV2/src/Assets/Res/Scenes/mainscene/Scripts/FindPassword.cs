@@ -90,25 +90,25 @@ namespace Assets.Res.Scenes.mainscene.Scripts
     /// </summary>
     public void GetCode_OnClick()
     {
-      string text1 = this.Phone.text;
-      string text2 = this.InputZhangHao.text;
-      if (string.IsNullOrEmpty(text2))
+      string phone = this.Phone.text;
+      string account = this.InputZhangHao.text;
+      if (string.IsNullOrEmpty(account))
       {
         MessageBox.ShowMessageBox("提示：请输入账号！", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
       }
       else
       {
-        if (string.IsNullOrEmpty(text1))
+        if (string.IsNullOrEmpty(phone))
         {
           MessageBox.ShowMessageBox("提示：请输入手机号码！", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
           return;
         }
-        if (!Regex.IsMatch(text1, MainScenceStatics.reg_mobile))
+        if (!Regex.IsMatch(phone, MainScenceStatics.reg_mobile))
         {
           MessageBox.ShowMessageBox("提示：请输入正确的手机号码！", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
           return;
         }
-        if (HttpApi.mobileValidCode(text1, 1, text2)["code"].ToString() == "10000")
+        if (HttpApi.mobileValidCode(phone, 1, account)["code"].ToString() == "10000")
           MessageBox.ShowMessageBox("提示：验证码已发送", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
         else
           MessageBox.ShowMessageBox("提示：验证码发送失败", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
@@ -155,41 +155,41 @@ namespace Assets.Res.Scenes.mainscene.Scripts
     {
       // The phone is read live from the first panel, unlike code and account, which were stored in
       // Next1_OnClick.
-      string text1 = this.Phone.text;
-      string text2 = this.passwordInput.text;
-      string text3 = this.passwordComfireInput.text;
-      if (string.IsNullOrEmpty(text2))
+      string phone = this.Phone.text;
+      string password = this.passwordInput.text;
+      string confirmPassword = this.passwordComfireInput.text;
+      if (string.IsNullOrEmpty(password))
       {
         MessageBox.ShowMessageBox("提示：请输入新密码!", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
       }
       else
       {
         // Both entries must be 6 to 15 characters and equal before the request is made.
-        if (text2.Length < 6 || text2.Length > 15)
+        if (password.Length < 6 || password.Length > 15)
         {
           MessageBox.ShowMessageBox("提示：密码长度在6到15位", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
           return;
         }
-        if (string.IsNullOrEmpty(text3))
+        if (string.IsNullOrEmpty(confirmPassword))
         {
           MessageBox.ShowMessageBox("提示：请输入确认密码！", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
           return;
         }
-        if (text3.Length < 6 || text3.Length > 15)
+        if (confirmPassword.Length < 6 || confirmPassword.Length > 15)
         {
           MessageBox.ShowMessageBox("提示：密码长度在6到15位", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
           return;
         }
-        if (text2 != text3)
+        if (password != confirmPassword)
         {
           MessageBox.ShowMessageBox("提示：两次密码输入不相同！", (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
           return;
         }
-        Hashtable rand = HttpApi.FindPassword(new Hashtable()
+        Hashtable response = HttpApi.FindPassword(new Hashtable()
         {
           {
             "mobile",
-            text1
+            phone
           },
           {
             "code",
@@ -201,24 +201,24 @@ namespace Assets.Res.Scenes.mainscene.Scripts
           },
           {
             "password",
-            text2
+            password
           },
           {
             "confirmPassword",
-            text3
+            confirmPassword
           }
         });
-        string str1 = HashTool.RandHash(rand, "code").ToString();
-        string str2 = HashTool.RandHash(rand, "msg").ToString();
+        string code = HashTool.RandHash(response, "code").ToString();
+        string msg = HashTool.RandHash(response, "msg").ToString();
         // "10000" is the success code; any other result shows the server's msg text and stays on
         // this panel.
-        if (str1 == "10000")
+        if (code == "10000")
         {
           this.BackGroupPlanl3.gameObject.SetActive(true);
           this.BackGroupPlanl2.gameObject.SetActive(false);
         }
         else
-          MessageBox.ShowMessageBox(str2, (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
+          MessageBox.ShowMessageBox(msg, (MessageBox.CB) null, (MessageBox.CB) null, MessageBox.Style.OKAndClose, MessageBox.MessageLavel.None);
       }
     }
   }
