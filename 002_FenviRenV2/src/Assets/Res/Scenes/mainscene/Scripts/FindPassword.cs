@@ -45,9 +45,9 @@ namespace Assets.Res.Scenes.mainscene.Scripts
       this.passwordInput = this.BackGroupPlanl2.transform.Find("Password").GetComponent<InputField>();
       this.passwordComfireInput = this.BackGroupPlanl2.transform.Find("ConfirmPassword").GetComponent<InputField>();
       this.Next2 = this.BackGroupPlanl2.transform.Find("Next2").GetComponent<Button>();
-      this.GetCode.onClick.AddListener(new UnityEngine.Events.UnityAction(this.GetCode_OnClick));
-      this.Next1.onClick.AddListener(new UnityEngine.Events.UnityAction(this.Next1_OnClick));
-      this.Next2.onClick.AddListener(new UnityEngine.Events.UnityAction(this.Next2_OnClick));
+      this.GetCode.onClick.AddListener(this.GetCode_OnClick);
+      this.Next1.onClick.AddListener(this.Next1_OnClick);
+      this.Next2.onClick.AddListener(this.Next2_OnClick);
     }
 
     /// <summary>
