@@ -26,26 +26,26 @@ namespace FenviRenV2.Bahaviour
             if (materials == null || materials.Count == 0)
             {
                 materials = new List<Material>();
-                var mat5 = Resources.Load<Material>("Material/camera/FenviRen_CircleBand");
-                var mat4 = Resources.Load<Material>("Material/camera/FenviRen_ColBand");
-                var mat7 = Resources.Load<Material>("Material/camera/FenviRen_Diamond");
-                var mat9 = Resources.Load<Material>("Material/camera/FenviRen_FullScreenFlash");
-                var mat6 = Resources.Load<Material>("Material/camera/FenviRen_Grid");
-                var mat1 = Resources.Load<Material>("Material/camera/FenviRen_RotateBand");
-                var mat8 = Resources.Load<Material>("Material/camera/FenviRen_RowBand");
-                var mat2 = Resources.Load<Material>("Material/camera/FenviRen_Square");
+                var circleBand = Resources.Load<Material>("Material/camera/FenviRen_CircleBand");
+                var colBand = Resources.Load<Material>("Material/camera/FenviRen_ColBand");
+                var diamond = Resources.Load<Material>("Material/camera/FenviRen_Diamond");
+                var fullScreenFlash = Resources.Load<Material>("Material/camera/FenviRen_FullScreenFlash");
+                var grid = Resources.Load<Material>("Material/camera/FenviRen_Grid");
+                var rotateBand = Resources.Load<Material>("Material/camera/FenviRen_RotateBand");
+                var rowBand = Resources.Load<Material>("Material/camera/FenviRen_RowBand");
+                var square = Resources.Load<Material>("Material/camera/FenviRen_Square");
                 //加入材质组
-                materials.Add(mat9);
-                materials.Add(mat6);
-                materials.Add(mat4);
-                materials.Add(mat8);
-                materials.Add(mat1);
-                materials.Add(mat5);
-                materials.Add(mat7);
-                materials.Add(mat2);
+                materials.Add(fullScreenFlash);
+                materials.Add(grid);
+                materials.Add(colBand);
+                materials.Add(rowBand);
+                materials.Add(rotateBand);
+                materials.Add(circleBand);
+                materials.Add(diamond);
+                materials.Add(square);
 
-                mat5.SetFloat("_Delta", 0.03f);
-                mat1.SetFloat("_Delta", 0.02f);
+                circleBand.SetFloat("_Delta", 0.03f);
+                rotateBand.SetFloat("_Delta", 0.02f);
             }
             checkData = TreatManager.AdjustSetting("visualchack");
 
