@@ -17,7 +17,7 @@ namespace FenviRenV2.Bahaviour
         private TreatManager.AdjuectData checkData;
         private bool isChange = true;
         private SpriteRenderer render;
-        private int k = 0;
+        private int materialIndex = 0;
 
         private void Awake()
         {
@@ -63,10 +63,10 @@ namespace FenviRenV2.Bahaviour
         void Start()
         {
             var height = 20.48f;
-            var scale_Temp = (Screen.height * 1.0f) / Screen.width;
+            var heightPerWidth = (Screen.height * 1.0f) / Screen.width;
             // Half the sprite's height in world units when it is stretched to the screen's aspect
             // ratio. On a 1920 by 1080 screen this is 20.48 × 0.5625 / 2 = 5.76.
-            var EyeSize = height * scale_Temp / 2;
+            var EyeSize = height * heightPerWidth / 2;
 
             //根据2048像素和横屏占20.48单位大小，求出屏幕尺寸
             var sizePerScreen =  Camera.main.orthographicSize/ EyeSize;
@@ -76,10 +76,10 @@ namespace FenviRenV2.Bahaviour
             transform.localScale=new Vector3(sizePerScreen,sizePerScreen,1);
 
 
-            var tempData = Edata.GetData("CheckDistance", "2");
+            var checkDistance = Edata.GetData("CheckDistance", "2");
             int index = 2;
             // A stored value that does not parse counts as 2, so the distance becomes 0.4.
-            if (!int.TryParse(tempData, out index))
+            if (!int.TryParse(checkDistance, out index))
             {
                 index = 2;
             }
@@ -187,19 +187,19 @@ namespace FenviRenV2.Bahaviour
         {
             while (isChange)
             {
-                GetComponent<SpriteRenderer>().material = materials[k];
+                GetComponent<SpriteRenderer>().material = materials[materialIndex];
                 // The integer Range excludes its maximum, so _Type is 0 or 1.
-                var index = Random.Range(0, 2);
-                GetComponent<SpriteRenderer>().material.SetFloat("_Type", index);
+                var type = Random.Range(0, 2);
+                GetComponent<SpriteRenderer>().material.SetFloat("_Type", type);
                 yield return new WaitForSeconds(15f);
                 // Each material is shown for 15 seconds, then the index wraps after the last one.
-                if (k >= materials.Count - 1)
+                if (materialIndex >= materials.Count - 1)
                 {
-                    k = 0;
+                    materialIndex = 0;
                 }
                 else
                 {
-                    k++;
+                    materialIndex++;
                 }
             }
         }
