@@ -342,17 +342,17 @@ public class TreatManager : MonoBehaviour
         dic.Add("msg", msg);
         dic.Add("style", "");
         Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
-        // The variable "sure" holds the Cancel button and is hidden together with Close. The only
+        // The Cancel button is hidden together with Close. The only
         // button left visible is Sure, which quits the application.
-        Button sure = go.Find("Image/Image/Cancel").GetComponent<Button>();
-        Button cancel = go.Find("Image/Image/Sure").GetComponent<Button>();
+        Button cancel = go.Find("Image/Image/Cancel").GetComponent<Button>();
+        Button sure = go.Find("Image/Image/Sure").GetComponent<Button>();
         Button close = go.Find("Image/Image/Close").GetComponent<Button>();
-        sure.onClick.RemoveAllListeners();
         cancel.onClick.RemoveAllListeners();
+        sure.onClick.RemoveAllListeners();
         close.onClick.RemoveAllListeners();
-        sure.gameObject.SetActive(false);
+        cancel.gameObject.SetActive(false);
         close.gameObject.SetActive(false);
-        cancel.onClick.AddListener(
+        sure.onClick.AddListener(
             () =>
             {
                 Application.Quit();
