@@ -676,7 +676,7 @@ public class TreatManager : MonoBehaviour
     
     public static CheckRecord GetLastCheck(string checkSceneName)
     {
-        CheckRecord ss = new CheckRecord();
+        CheckRecord record = new CheckRecord();
         try
         {
             Hashtable res;
@@ -690,32 +690,32 @@ public class TreatManager : MonoBehaviour
             }
             if (res == null)
             {
-                ss.code = "4000";
-                ss.msg = "检查记录为空";
-                return ss;
+                record.code = "4000";
+                record.msg = "检查记录为空";
+                return record;
             }
             string code = res["code"].ToString();
             string msg = res["msg"].ToString();
 
-            ss.code = code;
-            ss.msg = msg;
+            record.code = code;
+            record.msg = msg;
 
             // Any code other than "10000" is reported as an empty record with code "4000", which
             // AdjustSetting treats as a failure.
             if (code != "10000")
             {
-                ss.code = "4000";
-                ss.msg = "检查记录为空";
+                record.code = "4000";
+                record.msg = "检查记录为空";
                 Debug.LogError(code);
-                return ss;
+                return record;
             }
             Hashtable content = res["content"] as Hashtable;
-            ss.loginTime = DateTime.Parse(content["loginTime"].ToString());
-            ss.logoutTime = DateTime.Parse(content["logoutTime"].ToString());
-            ss.type = content["type"].ToString();
-            ss.result = content["checkResult"].ToString();
-            ss.details = content["details"].ToString();
-            ss.checkMode = content["checkMode"].ToString();
+            record.loginTime = DateTime.Parse(content["loginTime"].ToString());
+            record.logoutTime = DateTime.Parse(content["logoutTime"].ToString());
+            record.type = content["type"].ToString();
+            record.result = content["checkResult"].ToString();
+            record.details = content["details"].ToString();
+            record.checkMode = content["checkMode"].ToString();
             // Offline, the bundled JSON only supplies the header fields. Type, result and details
             // are then replaced by values stored locally for the current stage, or by the *_def
             // constants when none are stored.
@@ -724,29 +724,29 @@ public class TreatManager : MonoBehaviour
                 switch (currentStage)
                 {
                     case 0:
-                        ss.type = "simultaneousvisioncheck";
-                        ss.result = Edata.GetData("checkRecordResults1", checkRecordResults1_def);
-                        ss.details = Edata.GetData("checkRecordDetails1", checkRecordDetails1_def);
+                        record.type = "simultaneousvisioncheck";
+                        record.result = Edata.GetData("checkRecordResults1", checkRecordResults1_def);
+                        record.details = Edata.GetData("checkRecordDetails1", checkRecordDetails1_def);
                         break;
                     case 1:
-                        ss.type = "fusioncheck";
-                        ss.result = Edata.GetData("checkRecordResults2", checkRecordResults2_def);
-                        ss.details = Edata.GetData("checkRecordDetails2", checkRecordDetails2_def);
+                        record.type = "fusioncheck";
+                        record.result = Edata.GetData("checkRecordResults2", checkRecordResults2_def);
+                        record.details = Edata.GetData("checkRecordDetails2", checkRecordDetails2_def);
                         break;
                     case 2:
-                        ss.type = "stereopsischeck";
-                        ss.result = Edata.GetData("checkRecordResults3", checkRecordResults3_def);
-                        ss.details = Edata.GetData("checkRecordDetails3", checkRecordDetails3_def);
+                        record.type = "stereopsischeck";
+                        record.result = Edata.GetData("checkRecordResults3", checkRecordResults3_def);
+                        record.details = Edata.GetData("checkRecordDetails3", checkRecordDetails3_def);
                         break;
                     case 3:
-                        ss.type = "VisualFineness";
-                        ss.result = Edata.GetData("checkRecordResults4", checkRecordResults4_def);
-                        ss.details = Edata.GetData("checkRecordDetails4", checkRecordDetails4_def);
+                        record.type = "VisualFineness";
+                        record.result = Edata.GetData("checkRecordResults4", checkRecordResults4_def);
+                        record.details = Edata.GetData("checkRecordDetails4", checkRecordDetails4_def);
                         break;
                     case 4:
-                        ss.type = "VisualStimulation";
-                        ss.result = Edata.GetData("checkRecordResults5", checkRecordResults5_def);
-                        ss.details = Edata.GetData("checkRecordDetails5", checkRecordDetails5_def);
+                        record.type = "VisualStimulation";
+                        record.result = Edata.GetData("checkRecordResults5", checkRecordResults5_def);
+                        record.details = Edata.GetData("checkRecordDetails5", checkRecordDetails5_def);
                         break;
                     default:
                         break;
@@ -758,7 +758,7 @@ public class TreatManager : MonoBehaviour
             Debug.Log("获取检查记录为  0" + e);
             return null;
         }
-        return ss;
+        return record;
     }
     public static AdjuectData AdjustSetting(string gameName)
     {
