@@ -1007,19 +1007,19 @@ public class TreatManager : MonoBehaviour
     public static bool IsAllOverBeforeUpdate()
     {
         //在最近更新之前判断是否全部训练完成
-        List<TreatPlan> tempList =
+        List<TreatPlan> incompletePlans =
             treatPlanLists.Where(t => { return t.completed == false; }).ToList();
         // A single remaining plan counts as done only when UseTime has reached 0 and, for "右眼+左眼",
         // eyeCompletedStatus is past 0 and 1. No incomplete plans means done; two or more means
         // not done.
-        if (tempList.Count == 1)
+        if (incompletePlans.Count == 1)
         {
             if (UseTime > 0)
             {
                 CurrentPlanIsFinish = false;
                 return false;
             }
-            TreatPlan last = tempList[0];
+            TreatPlan last = incompletePlans[0];
             if (last.trainEyeType == "右眼+左眼")
             {
                 if (last.eyeCompletedStatus == 0
@@ -1032,7 +1032,7 @@ public class TreatManager : MonoBehaviour
             CurrentPlanIsFinish = true;
             return true;
         }
-        else if (tempList.Count == 0)
+        else if (incompletePlans.Count == 0)
         {
             CurrentPlanIsFinish = true;
             return true;
