@@ -330,8 +330,7 @@ public class TreatManager : MonoBehaviour
     public static void Box_Msg(string m = "提示")//提示
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        var lang = TipsController.Text(m);
-        dic.Add("msg", lang);
+        dic.Add("msg", TipsController.Text(m));
         dic.Add("style", "notice");
         ComponentManager.LoadComponent("debugger", dic);
     }
@@ -827,12 +826,12 @@ public class TreatManager : MonoBehaviour
             case "fusioncheck":
                 {
                     GameParam.data.mode = res.checkMode;
-                    string[] fl = res.details.Split(';');
+                    string[] fields = res.details.Split(';');
                     // The first field feeds dispersed and the second feeds polymerization. Each
                     // value is scaled by its initial-value factor and then offset. Example: the
                     // default "集合距离:4;散开距离:4" gives 4 × factor + set value.
-                    float jihe = float.Parse(fl[0].Split(':')[1]);
-                    float sankai = float.Parse(fl[1].Split(':')[1]);
+                    float jihe = float.Parse(fields[0].Split(':')[1]);
+                    float sankai = float.Parse(fields[1].Split(':')[1]);
 
                     GameParam.data.dispersed = jihe * GameParam.jh_training_initial_value + GameParam.fusionVisualSet;
                     GameParam.data.polymerization = sankai * GameParam.sk_training_initial_value + GameParam.fusionOpticDispersion;
@@ -854,8 +853,8 @@ public class TreatManager : MonoBehaviour
             case "simultaneousvisioncheck":
                 {
                     GameParam.data.mode = res.checkMode;
-                    string[] afl = res.details.Split(':');
-                    GameParam.data.Alpha = float.Parse(afl[1]);//像素
+                    string[] parts = res.details.Split(':');
+                    GameParam.data.Alpha = float.Parse(parts[1]);//像素
                     GameParam.data.colorL = new Color(1, 0, 0, 1);//红
                     GameParam.data.colorR = new Color(0, 1, 1, 1);//cyan
                     GameParam.data.mainEye = res.result;//左
@@ -870,8 +869,8 @@ public class TreatManager : MonoBehaviour
                     // Each field is expected as "label:acuity", and the acuity string must be a
                     // key in this table, or the lookup throws. Both "0.1" and "0.10" style keys
                     // are listed, so either formatting matches.
-                    string[] fl = res.details.Split(';');
-                    Dictionary<string, float> d = new Dictionary<string, float>()
+                    string[] fields = res.details.Split(';');
+                    Dictionary<string, float> acuityLevels = new Dictionary<string, float>()
                     {
                         { "0.05",2f},
                         { "0.10",1f},
@@ -900,15 +899,15 @@ public class TreatManager : MonoBehaviour
                         { "2.00",12},
                         { "2.0",12},
                     };
-                    // 1 / d × 100 / 5 equals 20 / d. Example: "0.05" maps to 2, giving 10. "1.0"
+                    // 1 / level × 100 / 5 equals 20 / level. Example: "0.05" maps to 2, giving 10. "1.0"
                     // maps to 9, giving about 2.22. A higher acuity gives a smaller value.
-                    float lok = 1 / d[fl[0].Split(':')[1]] * 100 / 5;
-                    float rok = 1 / d[fl[1].Split(':')[1]] * 100 / 5;
+                    float lok = 1 / acuityLevels[fields[0].Split(':')[1]] * 100 / 5;
+                    float rok = 1 / acuityLevels[fields[1].Split(':')[1]] * 100 / 5;
                     float value = GameParam.visionValue;
 
                     TreatPlan plan = GetTreatInfoByStage(currentStage);
-                    GameParam.data.el = fl[0].Split(':')[1];
-                    GameParam.data.er = fl[1].Split(':')[1];
+                    GameParam.data.el = fields[0].Split(':')[1];
+                    GameParam.data.er = fields[1].Split(':')[1];
                     if (plan.trainEyeType == "双眼")
                     {
                         // Binocular training uses the smaller of the two eye values.
