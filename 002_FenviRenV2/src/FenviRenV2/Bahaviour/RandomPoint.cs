@@ -107,8 +107,7 @@ namespace FenviRenV2.Bahaviour
                 left.name = randomImage.texture.name + "_l";
                 image.sprite = randomImage.texture;
                 // The texture tiles once per 2 units of size.
-                Vector2 imgUVRect = randomImage.size / 2;
-                material.SetTextureScale("_MainTex", imgUVRect);
+                material.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             else
             {
@@ -146,8 +145,7 @@ namespace FenviRenV2.Bahaviour
             {
                 right.name = randomImage.texture.name + "_r";
                 imageRight.sprite = randomImage.texture;
-                Vector2 imgUVRect = randomImage.size / 2;
-                materialRight.SetTextureScale("_MainTex", imgUVRect);
+                materialRight.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             else
             {
