@@ -64,8 +64,7 @@ namespace FenviRenV2.Bahaviour
         /// </summary>
         private int GetIndex(int layer)
         {
-            var index = randomImages.Count - 1 - layer;
-            return index;
+            return randomImages.Count - 1 - layer;
         }
 
         private void CreatePrimitiveInit(int layer, RandomImage randomImage)
@@ -116,8 +115,7 @@ namespace FenviRenV2.Bahaviour
                 image1.sprite = randomImage.texture;
                 // The texture repeats once per two UI units: a size of 1920 by 1080 gives a tiling
                 // of 960 by 540.
-                var scale = randomImage.size / 2;
-                mat1.SetTextureScale("_MainTex", scale);
+                mat1.SetTextureScale("_MainTex", randomImage.size / 2);
 
                 Debug.Log(randomImage.size);
                 Debug.Log(randomImage.texture.rect);
@@ -165,8 +163,7 @@ namespace FenviRenV2.Bahaviour
                 }
                 go2.name = randomImage.texture.name + "_r";
                 image2.sprite = randomImage.texture;
-                var scale = randomImage.size / 2;
-                mat2.SetTextureScale("_MainTex", scale);
+                mat2.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             else
             {
@@ -227,8 +224,7 @@ namespace FenviRenV2.Bahaviour
             {
                 go1.name = randomImage.texture.name + "_l";
                 image1.sprite = randomImage.texture;
-                var scale = randomImage.size / 2;
-                mat1.SetTextureScale("_MainTex", scale);
+                mat1.SetTextureScale("_MainTex", randomImage.size / 2);
                 Debug.Log(randomImage.size);
                 Debug.Log(randomImage.texture.rect);
                 Debug.Log(randomImage.texture.textureRect);
@@ -264,8 +260,7 @@ namespace FenviRenV2.Bahaviour
             {
                 go2.name = randomImage.texture.name + "_r";
                 image2.sprite = randomImage.texture;
-                var scale = randomImage.size / 2;
-                mat2.SetTextureScale("_MainTex", scale);
+                mat2.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             else
             {
