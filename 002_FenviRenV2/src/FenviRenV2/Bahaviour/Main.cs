@@ -59,8 +59,7 @@ namespace FenviRenV2.Bahaviour
             string str = "";
             while (QueueLog.Count > 0)
             {
-                string s = QueueLog.Dequeue();
-                str += s;
+                str += QueueLog.Dequeue();
             }
             if (!string.IsNullOrEmpty(str))
             {
