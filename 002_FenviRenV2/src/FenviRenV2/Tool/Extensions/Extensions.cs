@@ -47,8 +47,7 @@ namespace FenviRenV2.Tool.Extensions
                     return 0;
                 }
                
-                int result = int.Parse(str);
-                return result;
+                return int.Parse(str);
 
             }
             catch (Exception e)
@@ -70,8 +69,7 @@ namespace FenviRenV2.Tool.Extensions
                 {
                     return "";
                 }
-                string result = str.Replace(':', '=');
-                return result;
+                return str.Replace(':', '=');
 
             }
             catch (Exception e)
