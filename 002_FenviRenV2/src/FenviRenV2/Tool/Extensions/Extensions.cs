@@ -85,9 +85,9 @@ namespace FenviRenV2.Tool.Extensions
         public static string MD5Encrypt(this string password, int bit)
         {
             MD5 md5 = new MD5CryptoServiceProvider();
-            byte[] arryByte = md5.ComputeHash(System.Text.Encoding.GetEncoding("gb2312").GetBytes(password));
+            byte[] hash = md5.ComputeHash(System.Text.Encoding.GetEncoding("gb2312").GetBytes(password));
             System.Text.StringBuilder ret = new System.Text.StringBuilder();
-            foreach (byte b in arryByte)
+            foreach (byte b in hash)
             {
                 ret.Append(b.ToString("x2"));
             }
@@ -156,11 +156,11 @@ namespace FenviRenV2.Tool.Extensions
                 {
                     sum += int.Parse(Wi[i]) * int.Parse(Ai[i].ToString());
                 }
-                int y = -1;
-                // y is sum mod 11, always 0 to 10, so it indexes arrVarifyCode safely.
-                Math.DivRem(sum, 11, out y);
+                int remainder = -1;
+                // remainder is sum mod 11, always 0 to 10, so it indexes arrVarifyCode safely.
+                Math.DivRem(sum, 11, out remainder);
                 // The last character is lowercased so "X" and "x" both match.
-                if (arrVarifyCode[y] != idCard.Substring(17, 1).ToLower())
+                if (arrVarifyCode[remainder] != idCard.Substring(17, 1).ToLower())
                 {
                     return false;//校验码验证
                 }
