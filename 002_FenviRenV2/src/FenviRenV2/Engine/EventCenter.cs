@@ -75,9 +75,9 @@ namespace FenviRenV2.Engine
             {
                 if (m_EventQueue.Count > 0)
                 {
-                    EventType s = m_EventQueue.Dequeue();
-                    ErrorCode dataEvent = m_DataQueue.Dequeue();
-                    m_EventDict[s]?.Invoke(dataEvent);
+                    EventType eventType = m_EventQueue.Dequeue();
+                    ErrorCode data = m_DataQueue.Dequeue();
+                    m_EventDict[eventType]?.Invoke(data);
 
                 }
             }
