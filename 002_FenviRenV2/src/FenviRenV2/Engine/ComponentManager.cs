@@ -115,14 +115,12 @@ namespace FenviRenV2.Engine
 
         public static string GetAssetsPath()
         {
-            string path = Application.streamingAssetsPath + "/Components";
-            return path;
+            return Application.streamingAssetsPath + "/Components";
         }
 
         public static string GetComponentAssetPath(string componentName)
         {
-            string path = GetAssetsPath() + "/" + componentName + ".unity3d";
-            return path;
+            return GetAssetsPath() + "/" + componentName + ".unity3d";
         }
 
         public static void ShowTimer()
