@@ -251,8 +251,7 @@ namespace FenviRenV2.Engine
 
         public static string GetSceneAssetsPath()
         {
-            string path = GetStreamingAssetPath() + "/Scenes";
-            return path;
+            return GetStreamingAssetPath() + "/Scenes";
         }
 
         public static string GetPersistentPath()
@@ -267,8 +266,7 @@ namespace FenviRenV2.Engine
 
         public static string GetCurrentSceneAssetsPath()
         {
-            string path = GetSceneAssetsPath() + "/" + currentSceneInfo.sceneName;
-            return path;
+            return GetSceneAssetsPath() + "/" + currentSceneInfo.sceneName;
         }
 
         public static GameObject LoadSceneAssets(string assetsName)
