@@ -91,9 +91,9 @@ namespace FenviRenV2.Engine
         {
             if(compontents.ContainsKey(componentName))
             {
-                var cm = compontents[componentName];
+                var component = compontents[componentName];
                 compontents.Remove(componentName);
-                Destroy(cm.gameObject);
+                Destroy(component.gameObject);
             }
         }
 
@@ -126,9 +126,9 @@ namespace FenviRenV2.Engine
         public static void ShowTimer()
         {
             // The timer already shown is shown again, so HideTimer hides the only one.
-            var com = timerOBJ != null ? timerOBJ.GetComponent<LuaCompontent>() : LoadLuaComponent("timer");
-            com.gameObject.SetActive(true);
-            com.Init(null);
+            var timer = timerOBJ != null ? timerOBJ.GetComponent<LuaCompontent>() : LoadLuaComponent("timer");
+            timer.gameObject.SetActive(true);
+            timer.Init(null);
         }
 
         public static void HideTimer()
