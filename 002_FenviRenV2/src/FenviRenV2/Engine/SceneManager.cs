@@ -119,8 +119,8 @@ namespace FenviRenV2.Engine
 
                 string path = get_scene_path("mainscene");
                 yield return BundleUnit.LoadBundleRequest(path);
-                AssetBundle tmp_ab = BundleUnit.loadedBundles[BundleUnit.GetBundleNames(path)];
-                AssetBundleRequest request = tmp_ab.LoadAssetAsync<GameObject>(path);
+                AssetBundle bundle = BundleUnit.loadedBundles[BundleUnit.GetBundleNames(path)];
+                AssetBundleRequest request = bundle.LoadAssetAsync<GameObject>(path);
                 yield return request;
                 mainscene_proto = request.asset as GameObject;
                 mainscene_curr = Instantiate(mainscene_proto, mainscene_root.transform);
@@ -190,17 +190,17 @@ namespace FenviRenV2.Engine
                 float screenratio = (float)Screen.width / (float)Screen.height;
                 float diff_16_9 = Mathf.Abs(1.78f - screenratio);
                 float diff_4_3 = Mathf.Abs(1.33f - screenratio);
-                string Ratio = string.Empty;
+                string ratio = string.Empty;
                 if (diff_16_9 < diff_4_3)
                 {
-                    Ratio = "16_9";
+                    ratio = "16_9";
                 }
                 else
                 {
-                    Ratio = "4_3";
+                    ratio = "4_3";
                 }
 
-                path = "Assets/Res/Prefabs/Scenes/" + Ratio + "/" + sceneName + ".prefab";
+                path = "Assets/Res/Prefabs/Scenes/" + ratio + "/" + sceneName + ".prefab";
             }
             else
             {
