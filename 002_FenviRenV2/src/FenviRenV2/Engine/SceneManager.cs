@@ -187,7 +187,7 @@ namespace FenviRenV2.Engine
             }
             if (array_SceneName.Contains(sceneName))
             {
-                float screenratio = (float)Screen.width / (float)Screen.height;
+                float screenratio = (float)Screen.width / Screen.height;
                 float diff_16_9 = Mathf.Abs(1.78f - screenratio);
                 float diff_4_3 = Mathf.Abs(1.33f - screenratio);
                 string ratio = string.Empty;
