@@ -36,16 +36,16 @@ namespace FenviRenV2.Engine
                 settings.Add(key, value);
             }
 
-            string[] strs = new string[settings.Count];
+            string[] lines = new string[settings.Count];
 
             int index = 0;
             foreach (var item in settings)
             {
-                strs[index] = item.Key + "=" + item.Value;
+                lines[index] = item.Key + "=" + item.Value;
                 index++;
             }
 
-            File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", strs);
+            File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", lines);
 
             EventCenter.Instance.Broadcast(EventType.App_onSettingChanged, null);
         }
@@ -57,24 +57,24 @@ namespace FenviRenV2.Engine
                 settings.Add("3DMode", "红蓝眼镜（右蓝）");
                 settings.Add("Sound_BG","100");
                 settings.Add("Sound_Sound", "100");
-                string[] strs_ = new string[settings.Count];
-                int index_ = 0;
+                string[] lines = new string[settings.Count];
+                int index = 0;
                 foreach (var item in settings)
                 {
-                    strs_[index_] = item.Key + "=" + item.Value;
-                    index_++;
+                    lines[index] = item.Key + "=" + item.Value;
+                    index++;
                 }
-                File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", strs_);
+                File.WriteAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt", lines);
                 readSetting = true;
             }
             if(!readSetting)
             {
-                string[] strs = File.ReadAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt");
-                for (int i = 0; i < strs.Length; i++)
+                string[] lines = File.ReadAllLines(SceneManager.GetPersistentPath() + "/FenvirenSetting.txt");
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    if(!string.IsNullOrEmpty(strs[i]))
+                    if(!string.IsNullOrEmpty(lines[i]))
                     {
-                        var kv = strs[i].Split('=');
+                        var kv = lines[i].Split('=');
                         settings[kv[0]] = kv[1];
                     }
                 }
