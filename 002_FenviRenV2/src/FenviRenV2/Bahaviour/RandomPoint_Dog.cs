@@ -48,9 +48,9 @@ namespace FenviRenV2.Bahaviour
                 var randomImage = randomImages[i];
                 if (i == 0)
                 {
-                    var width_Temp = Screen.width < 1920 ? 1920 : Screen.width;
-                    var height_Temp = Screen.height < 1080 ? 1080 : Screen.height;
-                    randomImage.size = new Vector2(width_Temp, height_Temp);
+                    var width = Screen.width < 1920 ? 1920 : Screen.width;
+                    var height = Screen.height < 1080 ? 1080 : Screen.height;
+                    randomImage.size = new Vector2(width, height);
 
                 }
                 CreatePrimitiveInit(i, randomImage);
@@ -105,10 +105,10 @@ namespace FenviRenV2.Bahaviour
                 if (randomImage.texture.name == "CommonShaderBg" || randomImage.texture.name == "house")
                 {
                     rt1.anchoredPosition = randomImage.position + new Vector2(-randomImage.offset, 0);
-                    var width_Temp = Screen.width < 1920 ? 1920 : Screen.width;
-                    var height_Temp = Screen.height < 1080 ? 1080 : Screen.height;
-                    rt1.sizeDelta = new Vector2(width_Temp * 1.2f, height_Temp * 1.2f);
-                    randomImage.size = new Vector2(width_Temp * 1.2f, height_Temp * 1.2f);
+                    var width = Screen.width < 1920 ? 1920 : Screen.width;
+                    var height = Screen.height < 1080 ? 1080 : Screen.height;
+                    rt1.sizeDelta = new Vector2(width * 1.2f, height * 1.2f);
+                    randomImage.size = new Vector2(width * 1.2f, height * 1.2f);
 
                 }
                 go1.name = randomImage.texture.name + "_l";
@@ -155,10 +155,10 @@ namespace FenviRenV2.Bahaviour
                     // This branch enlarges rt1 again, not rt2, so the cyan copy keeps the size set
                     // above.
                     rt2.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
-                    var width_Temp = Screen.width < 1920 ? 1920 : Screen.width;
-                    var height_Temp = Screen.height < 1080 ? 1080 : Screen.height;
-                    rt1.sizeDelta = new Vector2(width_Temp * 1.2f, height_Temp * 1.2f);
-                    randomImage.size = new Vector2(width_Temp * 1.2f, height_Temp * 1.2f);
+                    var width = Screen.width < 1920 ? 1920 : Screen.width;
+                    var height = Screen.height < 1080 ? 1080 : Screen.height;
+                    rt1.sizeDelta = new Vector2(width * 1.2f, height * 1.2f);
+                    randomImage.size = new Vector2(width * 1.2f, height * 1.2f);
 
                 }
                 go2.name = randomImage.texture.name + "_r";
@@ -300,12 +300,12 @@ namespace FenviRenV2.Bahaviour
         public void SetOffset(int layer, float offset)
         {
             var randomImage = randomImages[layer];
-            var o1 = offset / canvas.transform.localScale.x;
-            randomImage.offset = o1;
+            var canvasOffset = offset / canvas.transform.localScale.x;
+            randomImage.offset = canvasOffset;
             if (Inited)
             {
-                randomImage.rectTransformL.anchoredPosition = randomImage.position + new Vector2(-o1, 0);
-                randomImage.rectTransformR.anchoredPosition = randomImage.position + new Vector2(o1, 0);
+                randomImage.rectTransformL.anchoredPosition = randomImage.position + new Vector2(-canvasOffset, 0);
+                randomImage.rectTransformR.anchoredPosition = randomImage.position + new Vector2(canvasOffset, 0);
             }
         }
 
