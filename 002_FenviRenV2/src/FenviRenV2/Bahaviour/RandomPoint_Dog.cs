@@ -70,32 +70,32 @@ namespace FenviRenV2.Bahaviour
         private void CreatePrimitiveInit(int layer, RandomImage randomImage)
         {
             var index = GetIndex(layer);
-            var go1 = Instantiate(prefab, transform);
+            var left = Instantiate(prefab, transform);
             // The offset of one keeps the red copies after child 0, the prefab template. Cyan
             // copies always go last, so every cyan copy draws over all red copies.
-            go1.transform.SetSiblingIndex(index + 1);
-            go1.SetActive(randomImage.activeSelf);
-            var rt1 = go1.GetComponent<RectTransform>();
-            rt1.anchoredPosition = randomImage.position;
-            rt1.sizeDelta = randomImage.size;
-            rt1.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
-            var image1 = go1.GetComponent<Image>();
-            image1.color = REDCOLOR;
+            left.transform.SetSiblingIndex(index + 1);
+            left.SetActive(randomImage.activeSelf);
+            var leftRect = left.GetComponent<RectTransform>();
+            leftRect.anchoredPosition = randomImage.position;
+            leftRect.sizeDelta = randomImage.size;
+            leftRect.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
+            var leftImage = left.GetComponent<Image>();
+            leftImage.color = REDCOLOR;
             // Each copy gets its own material so that stencil and texture settings do not leak
             // into the shared prefab material.
-            var mat1 = new Material(image1.material);
+            var leftMaterial = new Material(leftImage.material);
             if (onlyTex)
             {
-                mat1.EnableKeyword("_ONLYTEXTURE");
-                ColorCheckMain.SetGammar(mat1);
+                leftMaterial.EnableKeyword("_ONLYTEXTURE");
+                ColorCheckMain.SetGammar(leftMaterial);
             }
-            mat1.SetFloat("_Stencil", 1);
-            image1.material = mat1;
+            leftMaterial.SetFloat("_Stencil", 1);
+            leftImage.material = leftMaterial;
             if (anchorType == AnchorType.World)
             {
                 // In World mode the texture offset is half the layer's lower-left corner. For
                 // example, position (0,0) and size (200,100) give an offset of (-50,-25).
-                mat1.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
+                leftMaterial.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
             }
             if (randomImage.texture != null)
             {
@@ -104,18 +104,18 @@ namespace FenviRenV2.Bahaviour
                 // written back into the layer, so the cyan copy and the texture scale both use it.
                 if (randomImage.texture.name == "CommonShaderBg" || randomImage.texture.name == "house")
                 {
-                    rt1.anchoredPosition = randomImage.position + new Vector2(-randomImage.offset, 0);
+                    leftRect.anchoredPosition = randomImage.position + new Vector2(-randomImage.offset, 0);
                     var width = Screen.width < 1920 ? 1920 : Screen.width;
                     var height = Screen.height < 1080 ? 1080 : Screen.height;
-                    rt1.sizeDelta = new Vector2(width * 1.2f, height * 1.2f);
+                    leftRect.sizeDelta = new Vector2(width * 1.2f, height * 1.2f);
                     randomImage.size = new Vector2(width * 1.2f, height * 1.2f);
 
                 }
-                go1.name = randomImage.texture.name + "_l";
-                image1.sprite = randomImage.texture;
+                left.name = randomImage.texture.name + "_l";
+                leftImage.sprite = randomImage.texture;
                 // The texture repeats once per two UI units: a size of 1920 by 1080 gives a tiling
                 // of 960 by 540.
-                mat1.SetTextureScale("_MainTex", randomImage.size / 2);
+                leftMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
 
                 Debug.Log(randomImage.size);
                 Debug.Log(randomImage.texture.rect);
@@ -123,52 +123,52 @@ namespace FenviRenV2.Bahaviour
             }
             else
             {
-                go1.name = "bg_l";
-                mat1.SetTextureScale("_MainTex", randomImage.size / 2);
+                left.name = "bg_l";
+                leftMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
             }
 
-            var go2 = Instantiate(prefab, transform);
-            go2.transform.SetAsLastSibling();
-            go2.SetActive(randomImage.activeSelf);
-            var rt2 = go2.GetComponent<RectTransform>();
-            rt2.anchoredPosition = randomImage.position;
-            rt2.sizeDelta = randomImage.size;
-            rt2.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
-            var image2 = go2.GetComponent<Image>();
-            image2.color = CYANCOLOR;
-            var mat2 = new Material(image2.material);
+            var right = Instantiate(prefab, transform);
+            right.transform.SetAsLastSibling();
+            right.SetActive(randomImage.activeSelf);
+            var rightRect = right.GetComponent<RectTransform>();
+            rightRect.anchoredPosition = randomImage.position;
+            rightRect.sizeDelta = randomImage.size;
+            rightRect.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
+            var rightImage = right.GetComponent<Image>();
+            rightImage.color = CYANCOLOR;
+            var rightMaterial = new Material(rightImage.material);
             if (onlyTex)
             {
-                mat2.EnableKeyword("_ONLYTEXTURE");
-                ColorCheckMain.SetGammar(mat2);
+                rightMaterial.EnableKeyword("_ONLYTEXTURE");
+                ColorCheckMain.SetGammar(rightMaterial);
             }
-            mat2.SetFloat("_Stencil", 2);
-            image2.material = mat2;
+            rightMaterial.SetFloat("_Stencil", 2);
+            rightImage.material = rightMaterial;
             if (anchorType == AnchorType.World)
             {
-                mat2.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
+                rightMaterial.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
             }
             if (randomImage.texture != null)
             {
                 if (randomImage.texture.name == "CommonShaderBg" || randomImage.texture.name == "house")
                 {
-                    // This branch enlarges rt1 again, not rt2, so the cyan copy keeps the size set
+                    // This branch enlarges leftRect again, not rightRect, so the cyan copy keeps the size set
                     // above.
-                    rt2.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
+                    rightRect.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
                     var width = Screen.width < 1920 ? 1920 : Screen.width;
                     var height = Screen.height < 1080 ? 1080 : Screen.height;
-                    rt1.sizeDelta = new Vector2(width * 1.2f, height * 1.2f);
+                    leftRect.sizeDelta = new Vector2(width * 1.2f, height * 1.2f);
                     randomImage.size = new Vector2(width * 1.2f, height * 1.2f);
 
                 }
-                go2.name = randomImage.texture.name + "_r";
-                image2.sprite = randomImage.texture;
-                mat2.SetTextureScale("_MainTex", randomImage.size / 2);
+                right.name = randomImage.texture.name + "_r";
+                rightImage.sprite = randomImage.texture;
+                rightMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             else
             {
-                go2.name = "bg_r";
-                mat2.SetTextureScale("_MainTex", randomImage.size / 2);
+                right.name = "bg_r";
+                rightMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             // Each axis is scaled by size divided by screen length. A 2304-wide layer on a
             // 1920-wide screen is scaled by 1.2, to 2764.8.
@@ -176,13 +176,13 @@ namespace FenviRenV2.Bahaviour
             {
                 var offSetX = randomImage.size.x / Screen.width;
                 var offSetY = randomImage.size.y / Screen.height;
-                rt1.GetComponent<RectTransform>().sizeDelta = new Vector2(randomImage.size.x * offSetX, randomImage.size.y * offSetY);
-                rt2.GetComponent<RectTransform>().sizeDelta = new Vector2(randomImage.size.x * offSetX, randomImage.size.y * offSetY);
+                leftRect.GetComponent<RectTransform>().sizeDelta = new Vector2(randomImage.size.x * offSetX, randomImage.size.y * offSetY);
+                rightRect.GetComponent<RectTransform>().sizeDelta = new Vector2(randomImage.size.x * offSetX, randomImage.size.y * offSetY);
             }
-            randomImage.imageL = image1;
-            randomImage.imageR = image2;
-            randomImage.rectTransformL = rt1;
-            randomImage.rectTransformR = rt2;
+            randomImage.imageL = leftImage;
+            randomImage.imageR = rightImage;
+            randomImage.rectTransformL = leftRect;
+            randomImage.rectTransformR = rightRect;
             // Resets both colours to full opacity for these backgrounds, after all size changes.
             if (randomImage.texture != null && (randomImage.texture.name == "CommonShaderBg" || randomImage.texture.name == "house"))
             {
@@ -200,77 +200,77 @@ namespace FenviRenV2.Bahaviour
         private void CreatePrimitive(int layer, RandomImage randomImage)
         {
             var index = GetIndex(layer);
-            var go1 = Instantiate(prefab, transform);
-            go1.transform.SetSiblingIndex(index + 1);
-            go1.SetActive(randomImage.activeSelf);
-            var rt1 = go1.GetComponent<RectTransform>();
-            rt1.anchoredPosition = randomImage.position + new Vector2(-randomImage.offset, 0);
-            rt1.sizeDelta = randomImage.size;
-            rt1.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
-            var image1 = go1.GetComponent<Image>();
-            image1.color = REDCOLOR;
-            var mat1 = new Material(image1.material);
+            var left = Instantiate(prefab, transform);
+            left.transform.SetSiblingIndex(index + 1);
+            left.SetActive(randomImage.activeSelf);
+            var leftRect = left.GetComponent<RectTransform>();
+            leftRect.anchoredPosition = randomImage.position + new Vector2(-randomImage.offset, 0);
+            leftRect.sizeDelta = randomImage.size;
+            leftRect.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
+            var leftImage = left.GetComponent<Image>();
+            leftImage.color = REDCOLOR;
+            var leftMaterial = new Material(leftImage.material);
             if (onlyTex)
             {
-                mat1.EnableKeyword("_ONLYTEXTURE");
+                leftMaterial.EnableKeyword("_ONLYTEXTURE");
             }
-            mat1.SetFloat("_Stencil", 1);
-            image1.material = mat1;
+            leftMaterial.SetFloat("_Stencil", 1);
+            leftImage.material = leftMaterial;
             if (anchorType == AnchorType.World)
             {
-                mat1.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
+                leftMaterial.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
             }
             if (randomImage.texture != null)
             {
-                go1.name = randomImage.texture.name + "_l";
-                image1.sprite = randomImage.texture;
-                mat1.SetTextureScale("_MainTex", randomImage.size / 2);
+                left.name = randomImage.texture.name + "_l";
+                leftImage.sprite = randomImage.texture;
+                leftMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
                 Debug.Log(randomImage.size);
                 Debug.Log(randomImage.texture.rect);
                 Debug.Log(randomImage.texture.textureRect);
             }
             else
             {
-                go1.name = "bg_l";
-                mat1.SetTextureScale("_MainTex", randomImage.size / 2);
+                left.name = "bg_l";
+                leftMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
             }
 
-            var go2 = Instantiate(prefab, transform);
+            var right = Instantiate(prefab, transform);
             // The cyan copies, last among the children, keep the layer order of the red copies.
-            go2.transform.SetSiblingIndex(transform.childCount - 1 - layer);
-            go2.SetActive(randomImage.activeSelf);
-            var rt2 = go2.GetComponent<RectTransform>();
-            rt2.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
-            rt2.sizeDelta = randomImage.size;
-            rt2.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
-            var image2 = go2.GetComponent<Image>();
-            image2.color = CYANCOLOR;
-            var mat2 = new Material(image2.material);
+            right.transform.SetSiblingIndex(transform.childCount - 1 - layer);
+            right.SetActive(randomImage.activeSelf);
+            var rightRect = right.GetComponent<RectTransform>();
+            rightRect.anchoredPosition = randomImage.position + new Vector2(randomImage.offset, 0);
+            rightRect.sizeDelta = randomImage.size;
+            rightRect.localEulerAngles = Vector3.forward * randomImage.eulerAngles;
+            var rightImage = right.GetComponent<Image>();
+            rightImage.color = CYANCOLOR;
+            var rightMaterial = new Material(rightImage.material);
             if (onlyTex)
             {
-                mat2.EnableKeyword("_ONLYTEXTURE");
+                rightMaterial.EnableKeyword("_ONLYTEXTURE");
             }
-            mat2.SetFloat("_Stencil", 2);
-            image2.material = mat2;
+            rightMaterial.SetFloat("_Stencil", 2);
+            rightImage.material = rightMaterial;
             if (anchorType == AnchorType.World)
             {
-                mat2.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
+                rightMaterial.SetTextureOffset("_MainTex", (randomImage.position - randomImage.size / 2) / 2);
             }
             if (randomImage.texture != null)
             {
-                go2.name = randomImage.texture.name + "_r";
-                image2.sprite = randomImage.texture;
-                mat2.SetTextureScale("_MainTex", randomImage.size / 2);
+                right.name = randomImage.texture.name + "_r";
+                rightImage.sprite = randomImage.texture;
+                rightMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
             }
             else
             {
-                go2.name = "bg_r";
-                mat2.SetTextureScale("_MainTex", randomImage.size / 2);
+                right.name = "bg_r";
+                rightMaterial.SetTextureScale("_MainTex", randomImage.size / 2);
             }
-            randomImage.imageL = image1;
-            randomImage.imageR = image2;
-            randomImage.rectTransformL = rt1;
-            randomImage.rectTransformR = rt2;
+            randomImage.imageL = leftImage;
+            randomImage.imageR = rightImage;
+            randomImage.rectTransformL = leftRect;
+            randomImage.rectTransformR = rightRect;
         }
 
         public void Add(RandomImage randomImage)
