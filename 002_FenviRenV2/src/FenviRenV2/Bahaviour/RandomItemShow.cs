@@ -19,15 +19,15 @@ namespace FenviRenV2.Bahaviour
            
             //除了当前Index以外全部隐藏
             list_showIndex.Add(index-1);
-            foreach (var i in list_gos) {
-                i.SetActive(false);
+            foreach (var go in list_gos) {
+                go.SetActive(false);
             }
             //随机添加七个图标
             for (int i = 0; i < 7; i++) {
                 GetIndex();
             }
-            foreach (var j in  list_showIndex) {
-                list_gos[j].SetActive(true);
+            foreach (var showIndex in  list_showIndex) {
+                list_gos[showIndex].SetActive(true);
             }
         }
 
