@@ -103,15 +103,15 @@ namespace FenviRenV2.Data
         }
         public static Version Parse(string str)
         {
-            string[] n = str.Split('.');
-            if (n.Length == 4)
+            string[] parts = str.Split('.');
+            if (parts.Length == 4)
             {
                 return new Version()
                 {
-                    majorVersion = int.Parse(n[0]),
-                    minorVersion = int.Parse(n[1]),
-                    revisionVersion = int.Parse(n[2]),
-                    buildVersion = int.Parse(n[3])
+                    majorVersion = int.Parse(parts[0]),
+                    minorVersion = int.Parse(parts[1]),
+                    revisionVersion = int.Parse(parts[2]),
+                    buildVersion = int.Parse(parts[3])
                 };
             }
             else
