@@ -120,11 +120,11 @@ namespace XLua.CSObjectWrap
         {
             try
             {
-                string phone;
+                string account;
                 string psw;
-                FenviRenV2.Engine.AccountManager.GetLocalPassword(out phone, out psw);
-                // Returns two values to Lua, phone then password.
-                LuaAPI.lua_pushstring(L, phone);
+                FenviRenV2.Engine.AccountManager.GetLocalPassword(out account, out psw);
+                // Returns two values to Lua, account then password.
+                LuaAPI.lua_pushstring(L, account);
                 LuaAPI.lua_pushstring(L, psw);
                 return 2;
             }
