@@ -14,10 +14,10 @@ namespace FenviRenV2.Engine
         public static List<SignInRecord> signInRecords = new List<SignInRecord>();
         public static int signErrorRemainCount = 5;
         public static int currentFreezeCount = 0;
-        public static void BoxMsg(string m = "提示")
+        public static void BoxMsg(string msg = "提示")
         {
             var param = new Dictionary<string, object>();
-            param.Add("msg", m);
+            param.Add("msg", msg);
             param.Add("style", "notice");
             ComponentManager.LoadComponent("debugger", param);
         }
