@@ -294,19 +294,19 @@ public class TreatManager : MonoBehaviour
     }
 
 
-        public static void BoxMsg(string m = "提示")//提示
+        public static void BoxMsg(string msg = "提示")//提示
     {
-        Debug.Log("显示提示-----------------" + m);
+        Debug.Log("显示提示-----------------" + msg);
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic.Add("msg", TipsController.Text("开始" + m + "训练"));
+        dic.Add("msg", TipsController.Text("开始" + msg + "训练"));
         dic.Add("style", "notice");
         ComponentManager.LoadComponent("debugger", dic);
     }
-    public static void BoxMsgQuite(string m = "确定关闭软件？")//提示
+    public static void BoxMsgQuite(string msg = "确定关闭软件？")//提示
     {
-        Debug.Log($"<color=yellow>  box quite:{m}   </color>");
+        Debug.Log($"<color=yellow>  box quite:{msg}   </color>");
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic.Add("msg", TipsController.Text(m));
+        dic.Add("msg", TipsController.Text(msg));
         dic.Add("style", "");
         Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
         // Listeners are cleared before adding new ones, so a reused dialog does not stack handlers
@@ -327,10 +327,10 @@ public class TreatManager : MonoBehaviour
     }
 
 
-    public static void Box_Msg(string m = "提示")//提示
+    public static void Box_Msg(string msg = "提示")//提示
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic.Add("msg", TipsController.Text(m));
+        dic.Add("msg", TipsController.Text(msg));
         dic.Add("style", "notice");
         ComponentManager.LoadComponent("debugger", dic);
     }
