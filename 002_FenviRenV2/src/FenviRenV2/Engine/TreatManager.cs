@@ -308,18 +308,18 @@ public class TreatManager : MonoBehaviour
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic.Add("msg", TipsController.Text(msg));
         dic.Add("style", "");
-        Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
+        Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
         // Listeners are cleared before adding new ones, so a reused dialog does not stack handlers
         // from earlier calls.
-        go.Find("Image/Image/Cancel").GetComponent<Button>().onClick.RemoveAllListeners();
-        go.Find("Image/Image/Cancel").GetComponent<Button>().onClick.AddListener(
+        dialog.Find("Image/Image/Cancel").GetComponent<Button>().onClick.RemoveAllListeners();
+        dialog.Find("Image/Image/Cancel").GetComponent<Button>().onClick.AddListener(
             () =>
             {
-                go.gameObject.SetActive(false);
+                dialog.gameObject.SetActive(false);
                 Debug.Log("2222");
             });
-        go.Find("Image/Image/Sure").GetComponent<Button>().onClick.RemoveAllListeners();
-        go.Find("Image/Image/Sure").GetComponent<Button>().onClick.AddListener(
+        dialog.Find("Image/Image/Sure").GetComponent<Button>().onClick.RemoveAllListeners();
+        dialog.Find("Image/Image/Sure").GetComponent<Button>().onClick.AddListener(
             () =>
             {
                 Application.Quit();
@@ -340,12 +340,12 @@ public class TreatManager : MonoBehaviour
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic.Add("msg", msg);
         dic.Add("style", "");
-        Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
+        Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
         // The Cancel button is hidden together with Close. The only
         // button left visible is Sure, which quits the application.
-        Button cancel = go.Find("Image/Image/Cancel").GetComponent<Button>();
-        Button sure = go.Find("Image/Image/Sure").GetComponent<Button>();
-        Button close = go.Find("Image/Image/Close").GetComponent<Button>();
+        Button cancel = dialog.Find("Image/Image/Cancel").GetComponent<Button>();
+        Button sure = dialog.Find("Image/Image/Sure").GetComponent<Button>();
+        Button close = dialog.Find("Image/Image/Close").GetComponent<Button>();
         cancel.onClick.RemoveAllListeners();
         sure.onClick.RemoveAllListeners();
         close.onClick.RemoveAllListeners();
@@ -369,13 +369,13 @@ public class TreatManager : MonoBehaviour
         {
             dic["style"] = "";
         }
-        Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
-        Button button = go.GetChild(0).GetChild(0).Find("Sure").GetComponent<Button>();
+        Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
+        Button button = dialog.GetChild(0).GetChild(0).Find("Sure").GetComponent<Button>();
         button.onClick.RemoveAllListeners();
         button.onClick.AddListener(
             () =>
             {
-                go.gameObject.SetActive(false);
+                dialog.gameObject.SetActive(false);
                 if (GameParam.forcedTerminationGame)
                 {
                     MainScene.fromState = 4;
