@@ -22,13 +22,13 @@ namespace Scripts.Base
         }
         private void Update()
         {
-            lts_001.NewController_lts_001 shader = lts_001.NewController_lts_001.Instance;
+            lts_001.NewController_lts_001 controller = lts_001.NewController_lts_001.Instance;
             // Chosen by material name. The instance name keeps the asset name as a prefix, so
             // Contains still matches it.
             if (material.name.Contains("shader1lts001"))
             {
-                material.SetVector("_OffsetL", new Vector4(0, 0, shader.offset, 0));
-                material.SetVector("_OffsetR", new Vector4(0, 0, -shader.offset, 0));
+                material.SetVector("_OffsetL", new Vector4(0, 0, controller.offset, 0));
+                material.SetVector("_OffsetR", new Vector4(0, 0, -controller.offset, 0));
             }
             if (material.name.Contains("shader2lts001"))
             {
@@ -44,12 +44,12 @@ namespace Scripts.Base
             Debug.Log("OnMouseDown!!");
 
             /*先取消上一个水果的选择状态*/
-            GameObject GO = lts_001.GameManager._INSTANCE.prevSelected;
+            GameObject previous = lts_001.GameManager._INSTANCE.prevSelected;
             // Only one fruit is highlighted at a time: the previous selection is cleared before
             // this one is marked.
-            if (GO != null)
+            if (previous != null)
 
-                GO.GetComponent<SpriteRenderer>().material.SetFloat("_Selected", 0f);
+                previous.GetComponent<SpriteRenderer>().material.SetFloat("_Selected", 0f);
             /*让自己处于选择状态*/
             gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Selected", 1f);
             /*把自己标号，在下一次点击水果的时候，把我取消选择状态*/
