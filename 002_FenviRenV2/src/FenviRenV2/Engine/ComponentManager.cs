@@ -91,9 +91,9 @@ namespace FenviRenV2.Engine
         {
             if(compontents.ContainsKey(componentName))
             {
-                var cm = compontents[componentName];
+                var component = compontents[componentName];
                 compontents.Remove(componentName);
-                Destroy(cm.gameObject);
+                Destroy(component.gameObject);
             }
         }
 
@@ -115,22 +115,20 @@ namespace FenviRenV2.Engine
 
         public static string GetAssetsPath()
         {
-            string path = Application.streamingAssetsPath + "/Components";
-            return path;
+            return Application.streamingAssetsPath + "/Components";
         }
 
         public static string GetComponentAssetPath(string componentName)
         {
-            string path = GetAssetsPath() + "/" + componentName + ".unity3d";
-            return path;
+            return GetAssetsPath() + "/" + componentName + ".unity3d";
         }
 
         public static void ShowTimer()
         {
             // The timer already shown is shown again, so HideTimer hides the only one.
-            var com = timerOBJ != null ? timerOBJ.GetComponent<LuaCompontent>() : LoadLuaComponent("timer");
-            com.gameObject.SetActive(true);
-            com.Init(null);
+            var timer = timerOBJ != null ? timerOBJ.GetComponent<LuaCompontent>() : LoadLuaComponent("timer");
+            timer.gameObject.SetActive(true);
+            timer.Init(null);
         }
 
         public static void HideTimer()

@@ -294,32 +294,32 @@ public class TreatManager : MonoBehaviour
     }
 
 
-        public static void BoxMsg(string m = "提示")//提示
+        public static void BoxMsg(string msg = "提示")//提示
     {
-        Debug.Log("显示提示-----------------" + m);
+        Debug.Log("显示提示-----------------" + msg);
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic.Add("msg", TipsController.Text("开始" + m + "训练"));
+        dic.Add("msg", TipsController.Text("开始" + msg + "训练"));
         dic.Add("style", "notice");
         ComponentManager.LoadComponent("debugger", dic);
     }
-    public static void BoxMsgQuite(string m = "确定关闭软件？")//提示
+    public static void BoxMsgQuite(string msg = "确定关闭软件？")//提示
     {
-        Debug.Log($"<color=yellow>  box quite:{m}   </color>");
+        Debug.Log($"<color=yellow>  box quite:{msg}   </color>");
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic.Add("msg", TipsController.Text(m));
+        dic.Add("msg", TipsController.Text(msg));
         dic.Add("style", "");
-        Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
+        Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
         // Listeners are cleared before adding new ones, so a reused dialog does not stack handlers
         // from earlier calls.
-        go.Find("Image/Image/Cancel").GetComponent<Button>().onClick.RemoveAllListeners();
-        go.Find("Image/Image/Cancel").GetComponent<Button>().onClick.AddListener(
+        dialog.Find("Image/Image/Cancel").GetComponent<Button>().onClick.RemoveAllListeners();
+        dialog.Find("Image/Image/Cancel").GetComponent<Button>().onClick.AddListener(
             () =>
             {
-                go.gameObject.SetActive(false);
+                dialog.gameObject.SetActive(false);
                 Debug.Log("2222");
             });
-        go.Find("Image/Image/Sure").GetComponent<Button>().onClick.RemoveAllListeners();
-        go.Find("Image/Image/Sure").GetComponent<Button>().onClick.AddListener(
+        dialog.Find("Image/Image/Sure").GetComponent<Button>().onClick.RemoveAllListeners();
+        dialog.Find("Image/Image/Sure").GetComponent<Button>().onClick.AddListener(
             () =>
             {
                 Application.Quit();
@@ -327,11 +327,10 @@ public class TreatManager : MonoBehaviour
     }
 
 
-    public static void Box_Msg(string m = "提示")//提示
+    public static void Box_Msg(string msg = "提示")//提示
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        var lang = TipsController.Text(m);
-        dic.Add("msg", lang);
+        dic.Add("msg", TipsController.Text(msg));
         dic.Add("style", "notice");
         ComponentManager.LoadComponent("debugger", dic);
     }
@@ -341,18 +340,18 @@ public class TreatManager : MonoBehaviour
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic.Add("msg", msg);
         dic.Add("style", "");
-        Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
-        // The variable "sure" holds the Cancel button and is hidden together with Close. The only
+        Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
+        // The Cancel button is hidden together with Close. The only
         // button left visible is Sure, which quits the application.
-        Button sure = go.Find("Image/Image/Cancel").GetComponent<Button>();
-        Button cancel = go.Find("Image/Image/Sure").GetComponent<Button>();
-        Button close = go.Find("Image/Image/Close").GetComponent<Button>();
-        sure.onClick.RemoveAllListeners();
+        Button cancel = dialog.Find("Image/Image/Cancel").GetComponent<Button>();
+        Button sure = dialog.Find("Image/Image/Sure").GetComponent<Button>();
+        Button close = dialog.Find("Image/Image/Close").GetComponent<Button>();
         cancel.onClick.RemoveAllListeners();
+        sure.onClick.RemoveAllListeners();
         close.onClick.RemoveAllListeners();
-        sure.gameObject.SetActive(false);
+        cancel.gameObject.SetActive(false);
         close.gameObject.SetActive(false);
-        cancel.onClick.AddListener(
+        sure.onClick.AddListener(
             () =>
             {
                 Application.Quit();
@@ -370,13 +369,13 @@ public class TreatManager : MonoBehaviour
         {
             dic["style"] = "";
         }
-        Transform go = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
-        Button button = go.GetChild(0).GetChild(0).Find("Sure").GetComponent<Button>();
+        Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
+        Button button = dialog.GetChild(0).GetChild(0).Find("Sure").GetComponent<Button>();
         button.onClick.RemoveAllListeners();
         button.onClick.AddListener(
             () =>
             {
-                go.gameObject.SetActive(false);
+                dialog.gameObject.SetActive(false);
                 if (GameParam.forcedTerminationGame)
                 {
                     MainScene.fromState = 4;
@@ -676,7 +675,7 @@ public class TreatManager : MonoBehaviour
     
     public static CheckRecord GetLastCheck(string checkSceneName)
     {
-        CheckRecord ss = new CheckRecord();
+        CheckRecord record = new CheckRecord();
         try
         {
             Hashtable res;
@@ -690,32 +689,32 @@ public class TreatManager : MonoBehaviour
             }
             if (res == null)
             {
-                ss.code = "4000";
-                ss.msg = "检查记录为空";
-                return ss;
+                record.code = "4000";
+                record.msg = "检查记录为空";
+                return record;
             }
             string code = res["code"].ToString();
             string msg = res["msg"].ToString();
 
-            ss.code = code;
-            ss.msg = msg;
+            record.code = code;
+            record.msg = msg;
 
             // Any code other than "10000" is reported as an empty record with code "4000", which
             // AdjustSetting treats as a failure.
             if (code != "10000")
             {
-                ss.code = "4000";
-                ss.msg = "检查记录为空";
+                record.code = "4000";
+                record.msg = "检查记录为空";
                 Debug.LogError(code);
-                return ss;
+                return record;
             }
             Hashtable content = res["content"] as Hashtable;
-            ss.loginTime = DateTime.Parse(content["loginTime"].ToString());
-            ss.logoutTime = DateTime.Parse(content["logoutTime"].ToString());
-            ss.type = content["type"].ToString();
-            ss.result = content["checkResult"].ToString();
-            ss.details = content["details"].ToString();
-            ss.checkMode = content["checkMode"].ToString();
+            record.loginTime = DateTime.Parse(content["loginTime"].ToString());
+            record.logoutTime = DateTime.Parse(content["logoutTime"].ToString());
+            record.type = content["type"].ToString();
+            record.result = content["checkResult"].ToString();
+            record.details = content["details"].ToString();
+            record.checkMode = content["checkMode"].ToString();
             // Offline, the bundled JSON only supplies the header fields. Type, result and details
             // are then replaced by values stored locally for the current stage, or by the *_def
             // constants when none are stored.
@@ -724,29 +723,29 @@ public class TreatManager : MonoBehaviour
                 switch (currentStage)
                 {
                     case 0:
-                        ss.type = "simultaneousvisioncheck";
-                        ss.result = Edata.GetData("checkRecordResults1", checkRecordResults1_def);
-                        ss.details = Edata.GetData("checkRecordDetails1", checkRecordDetails1_def);
+                        record.type = "simultaneousvisioncheck";
+                        record.result = Edata.GetData("checkRecordResults1", checkRecordResults1_def);
+                        record.details = Edata.GetData("checkRecordDetails1", checkRecordDetails1_def);
                         break;
                     case 1:
-                        ss.type = "fusioncheck";
-                        ss.result = Edata.GetData("checkRecordResults2", checkRecordResults2_def);
-                        ss.details = Edata.GetData("checkRecordDetails2", checkRecordDetails2_def);
+                        record.type = "fusioncheck";
+                        record.result = Edata.GetData("checkRecordResults2", checkRecordResults2_def);
+                        record.details = Edata.GetData("checkRecordDetails2", checkRecordDetails2_def);
                         break;
                     case 2:
-                        ss.type = "stereopsischeck";
-                        ss.result = Edata.GetData("checkRecordResults3", checkRecordResults3_def);
-                        ss.details = Edata.GetData("checkRecordDetails3", checkRecordDetails3_def);
+                        record.type = "stereopsischeck";
+                        record.result = Edata.GetData("checkRecordResults3", checkRecordResults3_def);
+                        record.details = Edata.GetData("checkRecordDetails3", checkRecordDetails3_def);
                         break;
                     case 3:
-                        ss.type = "VisualFineness";
-                        ss.result = Edata.GetData("checkRecordResults4", checkRecordResults4_def);
-                        ss.details = Edata.GetData("checkRecordDetails4", checkRecordDetails4_def);
+                        record.type = "VisualFineness";
+                        record.result = Edata.GetData("checkRecordResults4", checkRecordResults4_def);
+                        record.details = Edata.GetData("checkRecordDetails4", checkRecordDetails4_def);
                         break;
                     case 4:
-                        ss.type = "VisualStimulation";
-                        ss.result = Edata.GetData("checkRecordResults5", checkRecordResults5_def);
-                        ss.details = Edata.GetData("checkRecordDetails5", checkRecordDetails5_def);
+                        record.type = "VisualStimulation";
+                        record.result = Edata.GetData("checkRecordResults5", checkRecordResults5_def);
+                        record.details = Edata.GetData("checkRecordDetails5", checkRecordDetails5_def);
                         break;
                     default:
                         break;
@@ -758,7 +757,7 @@ public class TreatManager : MonoBehaviour
             Debug.Log("获取检查记录为  0" + e);
             return null;
         }
-        return ss;
+        return record;
     }
     public static AdjuectData AdjustSetting(string gameName)
     {
@@ -827,12 +826,12 @@ public class TreatManager : MonoBehaviour
             case "fusioncheck":
                 {
                     GameParam.data.mode = res.checkMode;
-                    string[] fl = res.details.Split(';');
+                    string[] fields = res.details.Split(';');
                     // The first field feeds dispersed and the second feeds polymerization. Each
                     // value is scaled by its initial-value factor and then offset. Example: the
                     // default "集合距离:4;散开距离:4" gives 4 × factor + set value.
-                    float jihe = float.Parse(fl[0].Split(':')[1]);
-                    float sankai = float.Parse(fl[1].Split(':')[1]);
+                    float jihe = float.Parse(fields[0].Split(':')[1]);
+                    float sankai = float.Parse(fields[1].Split(':')[1]);
 
                     GameParam.data.dispersed = jihe * GameParam.jh_training_initial_value + GameParam.fusionVisualSet;
                     GameParam.data.polymerization = sankai * GameParam.sk_training_initial_value + GameParam.fusionOpticDispersion;
@@ -854,8 +853,8 @@ public class TreatManager : MonoBehaviour
             case "simultaneousvisioncheck":
                 {
                     GameParam.data.mode = res.checkMode;
-                    string[] afl = res.details.Split(':');
-                    GameParam.data.Alpha = float.Parse(afl[1]);//像素
+                    string[] parts = res.details.Split(':');
+                    GameParam.data.Alpha = float.Parse(parts[1]);//像素
                     GameParam.data.colorL = new Color(1, 0, 0, 1);//红
                     GameParam.data.colorR = new Color(0, 1, 1, 1);//cyan
                     GameParam.data.mainEye = res.result;//左
@@ -870,8 +869,8 @@ public class TreatManager : MonoBehaviour
                     // Each field is expected as "label:acuity", and the acuity string must be a
                     // key in this table, or the lookup throws. Both "0.1" and "0.10" style keys
                     // are listed, so either formatting matches.
-                    string[] fl = res.details.Split(';');
-                    Dictionary<string, float> d = new Dictionary<string, float>()
+                    string[] fields = res.details.Split(';');
+                    Dictionary<string, float> acuityLevels = new Dictionary<string, float>()
                     {
                         { "0.05",2f},
                         { "0.10",1f},
@@ -900,15 +899,15 @@ public class TreatManager : MonoBehaviour
                         { "2.00",12},
                         { "2.0",12},
                     };
-                    // 1 / d × 100 / 5 equals 20 / d. Example: "0.05" maps to 2, giving 10. "1.0"
+                    // 1 / level × 100 / 5 equals 20 / level. Example: "0.05" maps to 2, giving 10. "1.0"
                     // maps to 9, giving about 2.22. A higher acuity gives a smaller value.
-                    float lok = 1 / d[fl[0].Split(':')[1]] * 100 / 5;
-                    float rok = 1 / d[fl[1].Split(':')[1]] * 100 / 5;
+                    float lok = 1 / acuityLevels[fields[0].Split(':')[1]] * 100 / 5;
+                    float rok = 1 / acuityLevels[fields[1].Split(':')[1]] * 100 / 5;
                     float value = GameParam.visionValue;
 
                     TreatPlan plan = GetTreatInfoByStage(currentStage);
-                    GameParam.data.el = fl[0].Split(':')[1];
-                    GameParam.data.er = fl[1].Split(':')[1];
+                    GameParam.data.el = fields[0].Split(':')[1];
+                    GameParam.data.er = fields[1].Split(':')[1];
                     if (plan.trainEyeType == "双眼")
                     {
                         // Binocular training uses the smaller of the two eye values.
@@ -1007,19 +1006,19 @@ public class TreatManager : MonoBehaviour
     public static bool IsAllOverBeforeUpdate()
     {
         //在最近更新之前判断是否全部训练完成
-        List<TreatPlan> tempList =
+        List<TreatPlan> incompletePlans =
             treatPlanLists.Where(t => { return t.completed == false; }).ToList();
         // A single remaining plan counts as done only when UseTime has reached 0 and, for "右眼+左眼",
         // eyeCompletedStatus is past 0 and 1. No incomplete plans means done; two or more means
         // not done.
-        if (tempList.Count == 1)
+        if (incompletePlans.Count == 1)
         {
             if (UseTime > 0)
             {
                 CurrentPlanIsFinish = false;
                 return false;
             }
-            TreatPlan last = tempList[0];
+            TreatPlan last = incompletePlans[0];
             if (last.trainEyeType == "右眼+左眼")
             {
                 if (last.eyeCompletedStatus == 0
@@ -1032,7 +1031,7 @@ public class TreatManager : MonoBehaviour
             CurrentPlanIsFinish = true;
             return true;
         }
-        else if (tempList.Count == 0)
+        else if (incompletePlans.Count == 0)
         {
             CurrentPlanIsFinish = true;
             return true;
