@@ -9,7 +9,7 @@ public class LoadGame_yslb : MonoBehaviour
     IEnumerator Start()
     {
         yield return new WaitForEndOfFrame();
-        GameObject go = Instantiate(game) as GameObject;
+        GameObject go = Instantiate(game);
         go.transform.SetParent(transform);
     }
 }

@@ -9,7 +9,7 @@ public class NewRePlayergame_qinwga : MonoBehaviour
 
     void Start()
     {
-        GameObject go = Instantiate(game) as GameObject;
+        GameObject go = Instantiate(game);
         go.transform.SetParent(transform);
     }
 }

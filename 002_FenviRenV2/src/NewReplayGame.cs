@@ -9,7 +9,7 @@ public class NewReplayGame : MonoBehaviour {
     /// </summary>
     private void Awake()
     {
-        g = Instantiate(gamePre) as GameObject;
+        g = Instantiate(gamePre);
         g.transform.SetParent(transform);
     }
 

@@ -9,7 +9,7 @@ public class NewReplayGame_sjcjelus : MonoBehaviour {
     IEnumerator Start () {
         // Waits for the end of the first frame, then spawns the game under this object.
         yield return new WaitForEndOfFrame();
-        GameObject go = Instantiate(game) as GameObject;
+        GameObject go = Instantiate(game);
         go.transform.SetParent(transform);
     }
 }

@@ -7,7 +7,7 @@ public class NewReplayeGame_pintu : MonoBehaviour {
     public GameObject gameObj;
     IEnumerator Start () {
         yield return new WaitForEndOfFrame();
-        GameObject go = Instantiate(gameObj) as GameObject;
+        GameObject go = Instantiate(gameObj);
         go.transform.SetParent(transform);
     }
 }

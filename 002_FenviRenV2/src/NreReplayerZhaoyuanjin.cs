@@ -9,7 +9,7 @@ public class NreReplayerZhaoyuanjin : MonoBehaviour
     IEnumerator Start()
     {
         yield return new WaitForSeconds(0.1f);
-        GameObject go = Instantiate(game) as GameObject;
+        GameObject go = Instantiate(game);
         go.transform.SetParent(transform);
     }
 }

@@ -49,7 +49,7 @@ public class VideoScreen : MonoBehaviour
     [AOT.MonoPInvokeCallbackAttribute(typeof(UnityCallBack))]
     public static string CallBackShow(string s)
     {
-        Debug.Log(("CallBackShow"));
+        Debug.Log("CallBackShow");
         FilePath.IsPLAY = true;
         return s;
     }
@@ -57,7 +57,7 @@ public class VideoScreen : MonoBehaviour
     [AOT.MonoPInvokeCallbackAttribute(typeof(UnityCallBack))]
     public static string CallBackHide(string s)
     {
-        Debug.Log(("CallBackHide"));
+        Debug.Log("CallBackHide");
         FilePath.IsPLAY = false;
         return s;
     }

@@ -63,10 +63,10 @@ namespace sjjx_001 {
                     }
                     // Extra balls spawn 0.2 above the current main ball, gc.v. They are named
                     // "boll2" so bricks count their hits but losing one costs no life.
-                    GameObject go1 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity) as GameObject;
+                    GameObject go1 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity);
                     go1.transform.SetParent(GameObject.Find("main").transform);
 
-                    GameObject go2 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity) as GameObject;
+                    GameObject go2 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity);
                     go2.transform.SetParent(GameObject.Find("main").transform);
 
                     go1.name = "boll2";
@@ -79,10 +79,10 @@ namespace sjjx_001 {
                     if (gc.v == null) {
                         print("gc.v == null");
                     }
-                    GameObject go01 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity) as GameObject;
+                    GameObject go01 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity);
                     go01.transform.SetParent(GameObject.Find("main").transform);
 
-                    GameObject go02 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity) as GameObject;
+                    GameObject go02 = Instantiate(brickR, new Vector3(gc.v.position.x, (gc.v.position.y) + 0.2f, gc.v.position.z), Quaternion.identity);
                     go02.transform.SetParent(GameObject.Find("main").transform);
 
                     go01.name = "boll2";

@@ -23,7 +23,7 @@ namespace sjjx_001 {
             mat.SetTexture("_MainTex", NewLevelController_sjjx_001.instance.list_Texts[r]);
         }
         private void InitGo(GameObject _go) {
-            GameObject go = Instantiate(_go, transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(_go, transform.position, Quaternion.identity);
             go.transform.SetParent(GameObject.Find("main").transform);
             go.transform.name = _go.transform.name;
         }

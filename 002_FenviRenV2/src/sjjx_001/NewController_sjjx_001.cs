@@ -110,7 +110,7 @@ namespace sjjx_001 {
                 insPoint = GameObject.Find("insPoint").transform;
                 if (insPoint != null) {
                     print("2");
-                    g = Instantiate(instanBrick, insPoint.position, Quaternion.identity) as GameObject;
+                    g = Instantiate(instanBrick, insPoint.position, Quaternion.identity);
                     g.transform.SetParent(GameObject.Find("main").transform);
                     v = g.transform;
                     g.transform.name = instanBrick.transform.name;
@@ -152,7 +152,7 @@ namespace sjjx_001 {
             isPlayClip = true;
             yield return new WaitForSeconds(2);
             GetBrickList();
-            g = Instantiate(instanBrick, insPoint.position, Quaternion.identity) as GameObject;
+            g = Instantiate(instanBrick, insPoint.position, Quaternion.identity);
             g.transform.name = instanBrick.transform.name;
             v = g.transform;
 

@@ -45,7 +45,7 @@ namespace tss_006
             if (kuang == null)
             {
                 // The frame is created once per picture, on first show, and then reused.
-                kuang = Instantiate(Controller_tss_006.Instance.kuang, transform) as GameObject;
+                kuang = Instantiate(Controller_tss_006.Instance.kuang, transform);
             }
             kuang.SetActive(true);
         }
