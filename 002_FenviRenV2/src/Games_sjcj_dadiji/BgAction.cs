@@ -7,7 +7,7 @@ namespace Games_sjcj_dadiji
     public class BgAction : MonoBehaviour
     {
         public Material[] mat_group;
-        private int k = 0;
+        private int materialIndex = 0;
 
 
         // 保存当前图形的对象
@@ -42,16 +42,16 @@ namespace Games_sjcj_dadiji
         // 改变材质
         public IEnumerator ChangeMat()
         {
-            // After the last material, this tick only resets k, so the background holds for one
+            // After the last material, this tick only resets materialIndex, so the background holds for one
             // extra 15 s cycle.
-            if (k >= mat_group.Length)
+            if (materialIndex >= mat_group.Length)
             {
-                k = 0;
+                materialIndex = 0;
             }
             else
             {
-                GetComponent<SpriteRenderer>().material = mat_group[k];
-                k++;
+                GetComponent<SpriteRenderer>().material = mat_group[materialIndex];
+                materialIndex++;
                 int random = Random.Range(0, 2);
                 render.material.SetFloat("_Type", random);
             }

@@ -10,7 +10,7 @@ namespace Games_sjjx_007
     public class BgAction : MonoBehaviour
     {
         public Material[] mat_group;
-        int k = 0;
+        int materialIndex = 0;
         TreatManager.AdjuectData checkData;
         SpriteRenderer render;
         public Text tex;
@@ -37,17 +37,17 @@ namespace Games_sjjx_007
         public IEnumerator ChangeMat()
 
         {
-            // Wrapping resets k and applies the first material again.
-            if (k >= mat_group.Length)
+            // Wrapping resets materialIndex and applies the first material again.
+            if (materialIndex >= mat_group.Length)
             {
-                k = 0;
+                materialIndex = 0;
             }
-            if (k < mat_group.Length)
+            if (materialIndex < mat_group.Length)
             {
-                GetComponent<SpriteRenderer>().material = mat_group[k];
+                GetComponent<SpriteRenderer>().material = mat_group[materialIndex];
                 int type = Random.Range(0, 2);
                 render.material.SetFloat("_Type", type);
-                k++;
+                materialIndex++;
 
             }
 

@@ -12,7 +12,7 @@ namespace Games_sjjx_011
     public class BgAction : MonoBehaviour
     {
         public Material[] mat_group;
-        int k;
+        int materialIndex;
 
         TreatManager.AdjuectData checkData;
         RawImage render;
@@ -44,14 +44,14 @@ namespace Games_sjjx_011
         public IEnumerator ChangeMat()
         {
             // On wrap-around the index resets and the first material comes back.
-            if (k >= mat_group.Length)
+            if (materialIndex >= mat_group.Length)
             {
-                k = 0;
+                materialIndex = 0;
             }
-            if (k < mat_group.Length)
+            if (materialIndex < mat_group.Length)
             {
-                GetComponent<RawImage>().material = mat_group[k];
-                k++;
+                GetComponent<RawImage>().material = mat_group[materialIndex];
+                materialIndex++;
                 // The upper bound is exclusive, so _Type is 0 or 1.
                 int type = Random.Range(0, 2);
                 render.material.SetFloat("_Type", type);

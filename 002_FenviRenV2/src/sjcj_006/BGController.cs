@@ -9,7 +9,7 @@ namespace sjcj_006
     {
         public float ShaderValue;
         public Material[] mat_group;
-        private int k = 0;
+        private int materialIndex = 0;
 
 
         // 保存当前图形的对象
@@ -45,15 +45,15 @@ namespace sjcj_006
         // 改变材质
         public IEnumerator ChangeMat()
         {
-            // After the last material, k wraps and the first material comes back on this tick.
-            if (k >= mat_group.Length)
+            // After the last material, materialIndex wraps and the first material comes back on this tick.
+            if (materialIndex >= mat_group.Length)
             {
-                k = 0;
+                materialIndex = 0;
             }
-            if (k < mat_group.Length)
+            if (materialIndex < mat_group.Length)
             {
-                GetComponent<RawImage>().material = mat_group[k];
-                k++;
+                GetComponent<RawImage>().material = mat_group[materialIndex];
+                materialIndex++;
                 int random = Random.Range(0, 2);
                 // _Type is chosen at random as 0 or 1 on each switch.
                 GetComponent<RawImage>().material.SetFloat("_Type", random);
