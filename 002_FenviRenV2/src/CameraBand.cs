@@ -14,7 +14,7 @@ public class CameraBand : MonoBehaviour
     /// is seen by all.
     /// </summary>
     public static List<Material> materials;
-    int bandIndex = 0;
+    int materialIndex = 0;
     float E = 50;
     bool isChange = true;
     FenviRenV2.Engine.TreatManager.AdjuectData checkData;
@@ -23,31 +23,30 @@ public class CameraBand : MonoBehaviour
     public VisualCheck visualCheck;
     void Awake()
     {
-        // Loads only when the list is empty. The Add order below fixes the cycle order, not the
-        // band1..band8 numbering.
+        // Loads only when the list is empty. The Add order below fixes the cycle order.
         if (materials == null || materials.Count == 0)
         {
             materials = new List<Material>();
-            Material band1 = Resources.Load<Material>("Material/camera/Camera_CircleBand");
-            Material band2 = Resources.Load<Material>("Material/camera/Camera_ColBand");
-            Material band3 = Resources.Load<Material>("Material/camera/Camera_Diamond");
-            Material band4 = Resources.Load<Material>("Material/camera/Camera_FullScreenFlash");
-            Material band5 = Resources.Load<Material>("Material/camera/Camera_Grid");
-            Material band6 = Resources.Load<Material>("Material/camera/Camera_RotateBand");
-            Material band7 = Resources.Load<Material>("Material/camera/Camera_RowBand");
-            Material band8 = Resources.Load<Material>("Material/camera/Camera_Square");
-            materials.Add(band4);
-            materials.Add(band5);
-            materials.Add(band2);
-            materials.Add(band7);
-            materials.Add(band6);
-            materials.Add(band1);
-            materials.Add(band3);
-            materials.Add(band8);
+            Material circleBand = Resources.Load<Material>("Material/camera/Camera_CircleBand");
+            Material colBand = Resources.Load<Material>("Material/camera/Camera_ColBand");
+            Material diamond = Resources.Load<Material>("Material/camera/Camera_Diamond");
+            Material fullScreenFlash = Resources.Load<Material>("Material/camera/Camera_FullScreenFlash");
+            Material grid = Resources.Load<Material>("Material/camera/Camera_Grid");
+            Material rotateBand = Resources.Load<Material>("Material/camera/Camera_RotateBand");
+            Material rowBand = Resources.Load<Material>("Material/camera/Camera_RowBand");
+            Material square = Resources.Load<Material>("Material/camera/Camera_Square");
+            materials.Add(fullScreenFlash);
+            materials.Add(grid);
+            materials.Add(colBand);
+            materials.Add(rowBand);
+            materials.Add(rotateBand);
+            materials.Add(circleBand);
+            materials.Add(diamond);
+            materials.Add(square);
             // Set only on the first load, so later instances keep whatever values the shared
             // materials already hold.
-            band1.SetFloat("_Delta", 0.03f);
-            band6.SetFloat("_Delta", 0.02f);
+            circleBand.SetFloat("_Delta", 0.03f);
+            rotateBand.SetFloat("_Delta", 0.02f);
         }
         colors = new List<Color>();
         colors.Add(new Color(1, 0.3411f, 0.3411f));
@@ -185,45 +184,45 @@ public class CameraBand : MonoBehaviour
     }
 
     /// <summary>
-    /// bandIndex stays within 0..materials.Count-1 because ChangeMat wraps it.
+    /// materialIndex stays within 0..materials.Count-1 because ChangeMat wraps it.
     /// </summary>
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        Graphics.Blit(source, destination, materials[bandIndex]);
+        Graphics.Blit(source, destination, materials[materialIndex]);
     }
    /// <summary>
    /// Each pass sets the current material's properties, then shows it for 15 seconds. After the
-   /// wait, bandIndex moves on and the next material gets its values in the same resume.
+   /// wait, materialIndex moves on and the next material gets its values in the same resume.
    /// </summary>
    public IEnumerator ChangeMat()
     {
         while (true)
         {
-            Debug.Log("k:" + bandIndex);
+            Debug.Log("k:" + materialIndex);
             
             // Integer Random.Range excludes the upper bound, so this is 0 or 1.
             int bandType = Random.Range(0, 2);
-            materials[bandIndex].SetColor("_Color1", colors[Random.Range(0, colors.Count)]);
-            materials[bandIndex].SetFloat("_Type", bandType);
+            materials[materialIndex].SetColor("_Color1", colors[Random.Range(0, colors.Count)]);
+            materials[materialIndex].SetFloat("_Type", bandType);
 
 
             //根据视力修改
             
-            materials[bandIndex].SetFloat("_E", E);
+            materials[materialIndex].SetFloat("_E", E);
 
             //图像深度
-            materials[bandIndex].SetFloat("_BandAlpha", GameParam.colorIntensity);
+            materials[materialIndex].SetFloat("_BandAlpha", GameParam.colorIntensity);
 
             yield return new WaitForSeconds(15);
 
             // Wraps to the first material after the last one.
-            if (bandIndex + 1 == materials.Count)
+            if (materialIndex + 1 == materials.Count)
             {
-                bandIndex = 0;
+                materialIndex = 0;
             }
             else
             {
-                bandIndex++;
+                materialIndex++;
             }
         }
     }

@@ -20,7 +20,7 @@ public class Stimulationplayer : MonoBehaviour
   public GameObject rotateTip;
   public VisualCheck visualCheck;
   public List<Color> colors;
-  private int k;
+  private int materialIndex;
   public static List<Material> materials;
   public DisplayUGUI displayUGUI;
   public float E = 50f;
@@ -162,9 +162,9 @@ public class Stimulationplayer : MonoBehaviour
   {
     while (this.isChange)
     {
-      Debug.Log("k:" + this.k.ToString());
+      Debug.Log("k:" + this.materialIndex.ToString());
       int type = UnityEngine.Random.Range(0, 2);
-      this.displayUGUI.material = materials[this.k];
+      this.displayUGUI.material = materials[this.materialIndex];
       // Each 15 s cycle picks a random colour from three and a random type of 0 or 1.
       this.displayUGUI.material.SetColor("_Color1", this.colors[UnityEngine.Random.Range(0, 3)]);
       this.displayUGUI.material.SetFloat("_Type", type);
@@ -175,7 +175,7 @@ public class Stimulationplayer : MonoBehaviour
       this.displayUGUI.material.SetVector("_rect", new Vector4(0f, 0f, Screen.width, Screen.height));
       yield return new WaitForSeconds(15f);
       // Moves to the next material and wraps to the first after the last one.
-      this.k = this.k + 1 != materials.Count ? this.k + 1 : 0;
+      this.materialIndex = this.materialIndex + 1 != materials.Count ? this.materialIndex + 1 : 0;
     }
   }
 

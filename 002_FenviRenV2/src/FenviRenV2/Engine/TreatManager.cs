@@ -341,8 +341,8 @@ public class TreatManager : MonoBehaviour
         dic.Add("msg", msg);
         dic.Add("style", "");
         Transform dialog = ComponentManager.LoadComponent("debugger", dic).gameObject.transform;
-        // The Cancel button is hidden together with Close. The only
-        // button left visible is Sure, which quits the application.
+        // The Cancel button is hidden together with Close. The only button left visible is Sure,
+        // which quits the application.
         Button cancel = dialog.Find("Image/Image/Cancel").GetComponent<Button>();
         Button sure = dialog.Find("Image/Image/Sure").GetComponent<Button>();
         Button close = dialog.Find("Image/Image/Close").GetComponent<Button>();
